@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing of its own; all file handling is inherited from FileManager_Local.
+/// </summary>
+public class FileManager_iCloud : FileManager_Local
+{
+}

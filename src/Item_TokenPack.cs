@@ -1,0 +1,21 @@
+public class Item_TokenPack : Item_ConsumableProduct
+{
+	public override string Description
+	{
+		get
+		{
+			string str = string.Empty;
+			// Key is NAME_DESC, or NAME_DESC_AND when NAME_PLATFORMED; the token count is
+			// substituted.
+			if (NAME_PLATFORMED)
+			{
+				str = base.name.ToUpper() + "_DESC_AND";
+			}
+			else
+			{
+				str = base.name.ToUpper() + "_DESC";
+			}
+			return GUIUtils.GetTermTranslation(str, Reward.token.ToString());
+		}
+	}
+}
