@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the program afresh for one test, as a new launch of the game: its own data folder, the statics of the
+/// game and the stand-ins back to their first values (the engine's domain reload), the start's scene built.
+/// </summary>
+public static class GameFixture
+{
+	public static string DataPath { get; private set; }
+
+	/// <summary>A new, empty data folder and a reloaded domain; no scene yet.</summary>
+	public static void Reload(string dataPath = null)
+	{
+		EngineLoop.Reset();
+		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(DataPath);
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", DataPath);
+		foreach (Assembly assembly in new[] { typeof(GUIScreenManager).Assembly, typeof(UnityEngine.Object).Assembly })
+			foreach (Type type in ClosedTypes(assembly))
+				ResetStatics(type);
+	}
+
+	/// <summary>A fresh start: reload, build the scene, run the frames of its first second.</summary>
+	public static Dictionary<Type, Component> Start(string dataPath = null)
+	{
+		Reload(dataPath);
+		Dictionary<Type, Component> scene = Scene.Build();
+		EngineLoop.RunFrames(30);
+		return scene;
+	}
+
+	/// <summary>Runs frames until the condition holds; fails after the given number of frames.</summary>
+	public static void RunUntil(Func<bool> condition, int maxFrames = 3000)
+	{
+		for (int i = 0; i < maxFrames && !condition(); ++i)
+			EngineLoop.RunFrame();
+		Assert.True(condition(), "condition not reached within " + maxFrames + " frames");
+	}
+
+	static IEnumerable<Type> ClosedTypes(Assembly assembly)
+	{
+		var seen = new HashSet<Type>();
+		foreach (Type type in assembly.GetTypes())
+		{
+			for (Type t = type; t != null && t.Assembly == assembly; t = t.BaseType)
+			{
+				if (!t.ContainsGenericParameters && seen.Add(t))
+					yield return t;
+			}
+		}
+	}
+
+	static void ResetStatics(Type type)
+	{
+		if (type.IsEnum || type.IsInterface)
+			return;
+		foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		{
+			if (!field.IsLiteral && !field.IsInitOnly)
+				field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+		}
+		type.TypeInitializer?.Invoke(null, null);
+	}
+}
