@@ -7,7 +7,7 @@ using System.Collections;
 public class AnalyticsManager_Countly : AnalyticsManager_None
 {
     public string appKey;
-    public string appHost = "https://cloud.count.ly";
+    public string appHost = System.Environment.GetEnvironmentVariable("COUNTLY_URL") ?? OnlineClient.BaseUrl;
 
     /// <summary>
     /// For testing: 2, For normal games: 60

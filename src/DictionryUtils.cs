@@ -27,7 +27,7 @@ public static class DictionryUtils
     }
 
     public static TValue GetValue<TKey, TValue>(this IDictionary<TKey, TValue> dict,
-        TKey key, TValue defaultValue)
+        TKey key, TValue defaultValue = default(TValue))
     {
         return dict.ContainsKey(key) ? dict[key] : defaultValue;
     }

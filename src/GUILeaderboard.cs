@@ -194,13 +194,13 @@ public class GUILeaderboard : MonoBehaviour
 				}
 				else if (m_recentEntry != null)
 				{
-					if (m_recentEntry.Category == LeaderboardCategory.Default && entry.Score == m_recentEntry.Score && entry.PlayerName == m_recentEntry.PlayerName)
+					if (m_recentEntry.Category == LeaderboardEntryCategory.Default && entry.Score == m_recentEntry.Score && entry.PlayerName == m_recentEntry.PlayerName)
 					{
 						isMyEntry = true;
 						myIndex = entryIndex;
 					}
 				}
-				else if (myIndex == -1 && entry.Category == LeaderboardCategory.Default)
+				else if (myIndex == -1 && entry.Category == LeaderboardEntryCategory.Default)
 				{
 					isMyEntry = true;
 					myIndex = entryIndex;

@@ -14,7 +14,7 @@ public class GUINewSticker : MonoBehaviour
 		}
 		set
 		{
-			if (m_isShowing) Hide();
+			if (m_isShowing && !value) Hide();
 			else {
 				// A tween still running means a hide was in progress; it is removed and the scale
 				// is reset so the pivot does not stay partly shrunk.

@@ -39,14 +39,14 @@ public class GUIPiece_BuyGift : GUIPiece
         gift = GiftManager.Instance.GetGiftByItemName(itemName);
         BGTexture.mainTexture = Resources.Load(gift.GetGiftTexture(gift.BuyTextureName)) as Texture;
 
-        // A single buy button is used when third-party pay is off, or when the coin cost allows
+        // A single buy button is used when third-party pay is off, or when the money cost allows
         // only the other pay type.
         if (!Yodo1SDKManager.instance.IsOpenThirdPay)
         {
             UseOneButton();
         }
         
-        if (Yodo1SDKManager.CheckIfOtherPaytypeOnly(gift.CoinCost))
+        if (Yodo1SDKManager.CheckIfOtherPaytypeOnly(gift.MoneyCost))
         {
             UseOneButton();
         }

@@ -55,7 +55,7 @@ public class GUIPiece_GiftBagButton : GUIPiece
             }
         }
     }
-    protected virtual void OnHiding()
+    protected override void OnHiding()
     {
         base.OnHiding();
         StartCoroutine(ParticleActive(false));

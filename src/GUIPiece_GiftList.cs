@@ -163,7 +163,7 @@ public class GUIPiece_GiftList : GUIPiece
 		buyPrefabGift = gift;
 		// The pay type is a static that the store reads during PurchaseProduct, so it has to be
 		// set before that call.
-		Yodo1SDKManager.payType = Yodo1SDKManager.CheckIfOtherPaytypeOnly (gift.item.MoneyCost) ? Yodo1SDKManager.PayType.Other : Yodo1SDKManager.PayType.Iap;
+		Yodo1SDKManager.payType = Yodo1SDKManager.CheckIfOtherPaytypeOnly (gift.item.MoneyCost) ? Yodo1SDKManager.PayType.Other : Yodo1SDKManager.PayType.Message;
 		Singleton<StoreManager>.Instance.PurchaseProduct(gift.item.ProductID);
 		
 		

@@ -61,12 +61,13 @@ public class GUIPiece_HubMissionButtons : GUIPiece
 				Yodo1SDKManager.payType = Yodo1SDKManager.PayType.Other;
 			}
 
-			// Money path: this registers listeners and equips items but starts no purchase here;
+			// Money path: this registers listeners, equips items and buys the mission's product;
 			// the success callback travels to the mission.
 			Singleton<StoreManager>.Instance.OnPurchaseProductSucceeded += OnPurchaseSuccess;
 			Singleton<StoreManager>.Instance.OnPurchaseProductFailed += OnPurechaseFailed;
 			ItemManager.Instance.EquipDependentItems(m_currentMission);
 			SoundManager.Instance.PlaySound(m_BuySound, SoundGroup.UI);
+			Singleton<StoreManager>.Instance.PurchaseProduct(m_currentMission.ProductID);
 
 		} else if (m_currentMission.TokenCost > 0)
 		{
@@ -116,8 +117,8 @@ public class GUIPiece_HubMissionButtons : GUIPiece
 			} else
 			{
 				Item_CoinPack coinPack1 = ItemManager.Instance.FindProduct("product_coin_1") as Item_CoinPack;
-				// Same choice for coins, comparing against the first pack's CoinCost field.
-				if (m_currentMission.CoinCost + SaveGameManager.Coins <= coinPack1.CoinCost)
+				// Same choice for coins, comparing against what the first pack gives.
+				if (m_currentMission.CoinCost + SaveGameManager.Coins <= coinPack1.Reward.coin)
 				{
 					Singleton<StoreManager>.Instance.PurchaseProduct(coinPack1.ProductID,true,"COIN_NOT_ENOUGH");
 				} else

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ArabicSupport;
 using UnityEngine;
 
+[RequireComponent(typeof(GUITransition))]
 public class GUIPiece_TitleCenter : GUIPiece
 {
 	private int wide = 200;
@@ -17,6 +18,9 @@ public class GUIPiece_TitleCenter : GUIPiece
 
 	protected override void Start()
 	{
+		this.ClearTarget();
+		this.AddActions();
+		this.InitCenterButton();
 	}
 
 	private void InitCenterButton()

@@ -72,6 +72,7 @@ public class GUIPlayerName : MonoBehaviour {
                 // into this method.
                 isFromStopEditing = true;
                 StopEditingName();
+                isFromStopEditing = false;
         }
 	}
     /// <summary>

@@ -340,7 +340,7 @@ public class GUIScreen_GameOver : GUIScreen
     public override bool OnBack()
     {
         // Back is consumed only to end name editing. Otherwise it returns false.
-        if (this.highScoreWindowTransition.IsShowing)
+        if (this.new_HighScoreWindowTransition.IsShowing)
         {
             if (this.playerName.IsEditing)
             {

@@ -103,6 +103,7 @@ public class GUIScreen_Launcher : GUIScreen
 		Invoke("DisableLogo", logoDisableTime);
 
 		OnlineManager.Instance.Init();
+		CSVDataMananger.CreateInstance();
 		// Recorded but not read by the shown code.
 		float loginStartTime = Time.realtimeSinceStartup;
 		Singleton<RankManager>.Instance.Load();

@@ -1670,6 +1670,8 @@ public class GUIShopItemPedestal : MonoBehaviour {
 
                 }
                 else if (this.m_currentItem is Item_Collection) {
+                    SaveGameManager.RemoveCoins(this.m_currentItem.CoinCost);
+
                     // tell the collection it was purchased for coin payment
                     this.m_currentItem.OnPurchase(string.Empty);
 

@@ -49,7 +49,7 @@ public class GameTools
     /// <param name="title">Title.</param>
     /// <param name="des">Des.</param>
     /// <param name="CallSure">Call sure.</param>
-    public static void PopWindows(string title, string des, GUIPiece_Tip.delegateDo CallSure)
+    public static void PopWindows(string title, string des, GUIPiece_Tip.delegateDo CallSure = null)
     {
         GameTools.PopWindows(title, des, CallSure, null);
     }
@@ -174,8 +174,8 @@ public class GameTools
         }
         if (m_sb.Length > 0)
             m_sb = m_sb.Remove(m_sb.Length - 1, 1);
-        Regex reg = new Regex(msg);
-        if (reg.IsMatch(m_sb))
+        Regex reg = new Regex(m_sb);
+        if (reg.IsMatch(msg))
         {
             return true;
         }

@@ -15,7 +15,7 @@ public class Item_Product_Gift : Item_NonConsumableProduct
 			{
 				str = base.name.ToUpper() + "_DESC";
 			}
-			return GUIUtils.GetTermTranslation(str, Reward.token.ToString("NO"));
+			return GUIUtils.GetTermTranslation(str, Reward.token.ToString("N0"));
 		}
 	}
 

@@ -1123,7 +1123,7 @@ public abstract class Mission : Item
 
     protected Challenge InstantiateChallenge(Challenge challengePrefab, bool useSaveGameState)
     {
-        Challenge challengeInstance = challengePrefab.Instantiate<Challenge>(transform);
+        Challenge challengeInstance = TransformUtils.Instantiate(challengePrefab, transform);
         challengeInstance.name = challengePrefab.name;
 
         challengeInstance.enabled = challengePrefab.HasBasicRequirements;
@@ -2242,7 +2242,7 @@ public abstract class Mission : Item
 
         foreach (var modifier in modifiers)
         {
-            modifier.Instantiate<Modifier>(transform, true);
+            TransformUtils.Instantiate(modifier, transform, true);
         }
 
         #endregion

@@ -35,9 +35,9 @@ public class PenguinPeaksEnvironmentModifier : MissionEnvironmentModifierSinglet
 	{
 		if (Yodo1SDKManager.instance.IsOpenFifaMapDefault)
 		{
-			// With the default map flag set, None falls back to FifaJul, so a reload without a
+			// With the default map flag set, None falls back to Football, so a reload without a
 			// theme still picks a themed variant.
-			m_type = ((_suitType == SuitManager.SuitType.None) ? SuitManager.SuitType.FifaJul : _suitType);
+			m_type = ((_suitType == SuitManager.SuitType.None) ? SuitManager.SuitType.Football : _suitType);
 		}
 		else
 		{

@@ -236,6 +236,7 @@ public class Police : Threat
 		float height = position.y;
 		Vector2 normal = Vector2.up;
 		PhysicsManager.Instance.GetGroundHeightAndNormal(position, ref height, ref normal);
+		position.y = height;
 		base.transform.position = position;
 		base.transform.rotation = GeometryUtils.QuaternionFromUp(normal);
 		ResetPoliceman();

@@ -1934,15 +1934,14 @@ public class SaveGame {
         int index = 0;
 
         // The index only moves on when a retry fails. A transaction that succeeds is added to
-        // m_transactions but stays in m_discardedTransactions, so the loop processes it again.
-        // Each pass then adds the same transaction and applies its effect once more, until it
-        // fails.
+        // m_transactions and taken out of m_discardedTransactions, so it is applied once.
         while (index < m_discardedTransactions.Count) {
             SaveGameTransaction transaction
                         = m_discardedTransactions[index];
 
             if (ProcessTransaction(transaction)) {
                 m_transactions.Add(transaction);
+                m_discardedTransactions.RemoveAt(index);
                 ++m_modifications;
             } else {
                 ++index;
@@ -2218,10 +2217,7 @@ public class SaveGame {
             return false;
         }
 
-        // The non-short-circuit & means GetItem runs even when itemCount is not negative, which
-        // creates an empty item entry for the name. With a null itemName, the dictionary lookup
-        // throws.
-        if (transaction.itemCount < 0 & (GetItem(transaction.itemName).Count
+        if (transaction.itemCount < 0 && (GetItem(transaction.itemName).Count
                                           + transaction.itemCount) < 0) {
             return false;
         }

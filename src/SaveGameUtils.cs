@@ -64,7 +64,7 @@ public static class SaveGameUtils
       // Not in our list yet, add a copy.
       else
       {
-        // Added elements count as updates here; MergeDictionary below does not count them.
+        // Added elements count as updates, as in MergeDictionary below.
         ++updateCount;
         list.Add (otherElement.Copy());
       }
@@ -144,8 +144,8 @@ public static class SaveGameUtils
       // Not in our dictionary yet, add a copy.
       else
       {
-        // New keys are added but not counted, so a result of 0 does not mean the dictionary is
-        // unchanged.
+        // Added keys count as updates, as in MergeList.
+        ++updateCount;
         dictionary [p.Key] = p.Value.Copy();
       }
     }

@@ -316,10 +316,8 @@ public class ScreenshotManager : Singleton<ScreenshotManager> {
 			SaveMetadata();
 			if (screenshotId == m_recentScreenshotId) {
 				m_recentScreenshotId = 0;
-				// Mathf.Max with one argument returns that argument, so this leaves the last id in
-				// list order, not the largest.
 				foreach (Screenshot s in m_screenshots) {
-					m_recentScreenshotId = Mathf.Max(s.screenshotId);
+					m_recentScreenshotId = Mathf.Max(m_recentScreenshotId, s.screenshotId);
 				}
 			}
 		}
@@ -403,8 +401,7 @@ public class ScreenshotManager : Singleton<ScreenshotManager> {
 	private int GetNextScreenshotId() {
 		int screenshotId = TimeUtils.GetCurrentUnixTimestamp();
 		while (true) {
-			// The path comes from the index entry, so it is empty for an id that is not indexed.
-			string path = GetImageFullPath(screenshotId);
+			string path = BaseScreenshotPath + GetImageName(screenshotId);
 			Screenshot screenshot = m_screenshots.Find(s => s.screenshotId == screenshotId);
 			if (screenshot == null && !File.Exists(path)) {
 				break;

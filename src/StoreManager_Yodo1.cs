@@ -77,12 +77,8 @@ public class StoreManager_Yodo1 : StoreManager
 
 		public override void PurchaseProduct (string productId, bool showConfirm = false, string title = "")
 		{
-			SaveGameManager.RemoveAd = true;
-			SaveGameManager.Synchronise (false);
-
-			if (OnPurchaseProductSucceeded != null) {
-				OnPurchaseProductSucceeded.Invoke (productId,"");
-			}
+				purchasingProduct = ItemManager.Instance.FindProduct (productId);
+				ConfirmePurchase ();
 		}
 
 		public void PurchaseCallBack (Yodo1U3dConstants.PayEvent result)
@@ -90,6 +86,8 @@ public class StoreManager_Yodo1 : StoreManager
 				GUIPiece.Get<GUIPiece_Yodo1Loading> ().Hide ();
 				Yodo1SDKManager.PurchaseCallBack -= PurchaseCallBack;
 				if (result == Yodo1U3dConstants.PayEvent.PaySuccess) {
+						SaveGameManager.RemoveAd = true;
+						SaveGameManager.Synchronise (false);
 						HandlePurchaseProductSucceeded (purchasingProduct.ProductID,purchasingProduct.MoneyCost.ToString(),null,null,null,null);
 
 						TalkingDataPurchaseSuccessfulCallBack (orderId);

@@ -619,7 +619,7 @@ public class Yodo1SDKManager : MonoBehaviour {
 		Yodo1U3dAnalytics.customEvent(eventId, eventData);
 	}
 
-	public static void EventWithSwitchScreenAndType(string eventId, EventKind eventKind, string switchScreen)
+	public static void EventWithSwitchScreenAndType(string eventId, EventKind eventKind, string switchScreen = "")
 	{
 		string eventPrefix = string.Empty;
 		string switchScreenType = string.Empty;
@@ -646,7 +646,7 @@ public class Yodo1SDKManager : MonoBehaviour {
             eventPrefix = eventId + switchScreenType;
 			break;
 		}
-        EventWithJson(eventId, string.Empty);
+        EventWithJson(eventPrefix, string.Empty);
 	}
 
 	public static bool CheckIfOtherPaytypeOnly(float MoneyCost)

@@ -622,7 +622,7 @@ public class GUIPiece_GiftPack : GUIPiece
 			}
 			else
 			{			
-				Yodo1SDKManager.payType = Yodo1SDKManager.CheckIfOtherPaytypeOnly (m_Item.MoneyCost) ? Yodo1SDKManager.PayType.Other : Yodo1SDKManager.PayType.SmsPay;
+				Yodo1SDKManager.payType = Yodo1SDKManager.CheckIfOtherPaytypeOnly (m_Item.MoneyCost) ? Yodo1SDKManager.PayType.Other : Yodo1SDKManager.PayType.Message;
 			}
 			PurchaseProduct ();
 		}

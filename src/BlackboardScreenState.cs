@@ -1,0 +1,8 @@
+/// <summary>
+/// The screen a multiplayer match wants its players on.
+/// </summary>
+public enum BlackboardScreenState
+{
+	None,
+	Game
+}

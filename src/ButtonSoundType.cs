@@ -1,0 +1,5 @@
+public enum ButtonSoundType
+{
+	Normal,
+	Back
+}

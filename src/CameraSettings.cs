@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Camera settings a location carries with its environment.
+/// </summary>
+[Serializable]
+public class CameraSettings
+{
+}

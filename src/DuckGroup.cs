@@ -1,0 +1,5 @@
+public enum DuckGroup
+{
+	Music,
+	World
+}

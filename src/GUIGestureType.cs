@@ -1,0 +1,7 @@
+public enum GUIGestureType
+{
+	SwipeLeft,
+	SwipeRight,
+	SwipeUp,
+	SwipeDown
+}

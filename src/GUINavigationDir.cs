@@ -1,0 +1,7 @@
+public enum GUINavigationDir
+{
+	Up,
+	Down,
+	Left,
+	Right
+}

@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The title screen over the world: its menu (GUIPiece_TitleCenter) leads to the other screens
+/// and a tap anywhere else starts the mission. The camera eases to the mission start framed by
+/// cameraTargetSettings.
+/// </summary>
+public class GUIScreen_Title : GUIScreen
+{
+	public const string HubVisitedKey = "hub_visited";
+
+	public CameraTargetSettings cameraTargetSettings;
+	public GoEaseType cameraEaseType = GoEaseType.SineOut;
+	public float cameraEaseDuration = 0.5f;
+	public bool enableWorldHub = true;
+	public GUIButton GradeAwardButton;
+
+	/// <summary>
+	/// The hint to the world hub shows on the open title until the player has been to the hub.
+	/// </summary>
+	public bool ShouldShowHubHint
+	{
+		get { return enableWorldHub && IsOpen && !IsTransitioning && SaveGameManager.GetProperty(HubVisitedKey) != 1; }
+	}
+
+	public override bool UpdateCameraTarget(float deltaTime, float elapsedTime, CameraTarget initialTarget, ref CameraTarget currentTarget)
+	{
+		currentTarget.Copy(initialTarget);
+		currentTarget.EaseToSettings(cameraTargetSettings, cameraEaseType, elapsedTime, cameraEaseDuration);
+		if (Mission.Instance)
+		{
+			currentTarget.pos = MathUtils.Ease(initialTarget.pos, Mission.Instance.StartPos, cameraEaseType, elapsedTime, cameraEaseDuration);
+		}
+		return true;
+	}
+
+	public override void OnOpening()
+	{
+		// The title's own menu piece shows with it when no piece list was laid out for it.
+		if (pieces == null || pieces.Length == 0)
+		{
+			List<GUIPiece> titlePieces = new List<GUIPiece>();
+			GUIPiece titleCenter = GUIPiece.Get<GUIPiece_TitleCenter>();
+			if (titleCenter)
+			{
+				titlePieces.Add(titleCenter);
+			}
+			pieces = titlePieces.ToArray();
+		}
+		base.OnOpening();
+	}
+
+	/// <summary>
+	/// A tap that reaches no button starts the mission, through the video booster offer when the
+	/// lucky view is on.
+	/// </summary>
+	public override void OnPress(bool isPressed)
+	{
+		base.OnPress(isPressed);
+		if (isPressed || !IsOpen || IsTransitioning || GUIScreenManager.IsBlocked || !Mission.Instance)
+		{
+			return;
+		}
+		GUIPiece_Yodo1Video videoPiece = GUIPiece.Get<GUIPiece_Yodo1Video>();
+		if (videoPiece && videoPiece.IsShowing)
+		{
+			return;
+		}
+		if (videoPiece)
+		{
+			videoPiece.ResetVideoValue();
+		}
+		if (videoPiece && Yodo1SDKManager.instance.IsOpenLuckyView)
+		{
+			videoPiece.Show(string.Empty);
+		}
+		else
+		{
+			Mission.Instance.Begin();
+		}
+	}
+
+	public override bool OnBack()
+	{
+		Yodo1SDKManager.instance.ShowExitGame();
+		return true;
+	}
+}

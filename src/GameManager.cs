@@ -1,0 +1,51 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's long-lived object: runs coroutines for code without an object of its own, keeps
+/// the player's nickname set and knows whether the application is quitting.
+/// </summary>
+public class GameManager : MonoBehaviour
+{
+	public static GameManager Instance { get; private set; }
+
+	public static bool HasApplicationQuit { get; private set; }
+
+	/// <summary>
+	/// Opens the community view, where the player signs in, unless already signed in.
+	/// </summary>
+	public void LoginTK()
+	{
+		if (!KTAccountManager.isLoggedIn())
+		{
+			KTManager.ShowKT();
+		}
+	}
+
+	/// <summary>
+	/// Sets the online nickname; an empty name falls back to the local player name, then the
+	/// default one.
+	/// </summary>
+	public void SetNickName(string nickName)
+	{
+		if (string.IsNullOrEmpty(nickName))
+		{
+			nickName = SaveGameManager.LocalPlayerName;
+		}
+		if (string.IsNullOrEmpty(nickName))
+		{
+			nickName = SaveGameManager.DefaultPlayerName;
+		}
+		OnlineManager.Instance.PlayerName = nickName;
+	}
+
+	void Awake()
+	{
+		Instance = this;
+		DontDestroyOnLoad(gameObject);
+	}
+
+	void OnApplicationQuit()
+	{
+		HasApplicationQuit = true;
+	}
+}

@@ -1,0 +1,361 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Keeps the item sets and their items, loads the items' values into ShopValueManager and equips
+/// items. The sets and items the code names are created in their plainest form when the scene has
+/// none; they sit under an inactive holder, as prefabs do, so they wake only as instances.
+/// </summary>
+public class ItemManager : MonoBehaviour
+{
+	public static ItemManager Instance { get; private set; }
+
+	public static Action<Item> ItemEquipped;
+
+	public List<ItemSet> itemSets = new List<ItemSet>();
+
+	[Tooltip("File under StreamingAssets/Config holding one ShopValueData as JSON per line")]
+	public string valuesFileName = "shop_value.txt";
+
+	private bool m_valuesLoaded;
+
+	private Transform m_holder;
+
+	private static readonly string[] s_setNames =
+	{
+		"avatar", "booster", "costume", "scarf", "equipment", "vehicle", "product", "gift", "collection", "challenge_star", "func"
+	};
+
+	private static readonly string[] s_equipSetNames = { "avatar", "costume", "scarf", "equipment", "vehicle" };
+
+	private class NamedItem
+	{
+		public string setName;
+		public string itemName;
+		public Type type;
+		public string productId;
+
+		public NamedItem(string setName, string itemName, Type type, string productId)
+		{
+			this.setName = setName;
+			this.itemName = itemName;
+			this.type = type;
+			this.productId = productId;
+		}
+	}
+
+	private static readonly NamedItem[] s_namedItems =
+	{
+		new NamedItem("avatar", "Item_Avatar_Default", typeof(Item), string.Empty),
+		new NamedItem("costume", "Item_Costume_Default", typeof(Item_Costume), string.Empty),
+		new NamedItem("scarf", "Item_Scarf_Default", typeof(Item), string.Empty),
+		new NamedItem("equipment", "Item_Equipment_Default", typeof(Item_Equipment), string.Empty),
+		new NamedItem("vehicle", "Item_Vehicle_Default", typeof(Item), string.Empty),
+		new NamedItem("booster", "Item_Booster_CoinMagnet", typeof(Item_CoinMagnet), string.Empty),
+		new NamedItem("booster", "Item_Booster_PocketRocket", typeof(Item_InstantMount), string.Empty),
+		new NamedItem("booster", "Item_Booster_SuperBlueBoost", typeof(Item_SuperBlueBoost), string.Empty),
+		new NamedItem("product", "Item_Product_CoinPack1", typeof(Item_CoinPack), "product_coin_1"),
+		new NamedItem("product", "Item_Product_CoinPack2", typeof(Item_CoinPack), "product_coin_2"),
+		new NamedItem("product", "Item_Product_TokenPack1", typeof(Item_TokenPack), "product_token_1"),
+		new NamedItem("product", "Item_Product_TokenPack2", typeof(Item_TokenPack), "product_token_2"),
+		new NamedItem("func", "Item_Product_Func_CompleteChallenges", typeof(Item_Product_Func), Item_Product_Func.PRODUCT_FUNC_COMPLETECHALLENGES),
+		new NamedItem("func", "Item_Product_Func_InfiniteRevive", typeof(Item_Product_Func), Item_Product_Func.PRODUCT_FUNC_INFINITEREVIVE),
+		new NamedItem("func", "Item_Product_Func_UnlockAllMap", typeof(Item_Product_Func), Item_Product_Func.PRODUCT_FUNC_UNLOCKALLMAP),
+		new NamedItem("func", "Item_Product_Func_UnlockAllPlayer", typeof(Item_Product_Func), Item_Product_Func.PRODUCT_FUNC_UNLOCKALLPLAYER),
+		new NamedItem("func", "Item_Product_Func_maptry", typeof(Item_Product_Func), Item_Product_Func.PRODUCT_FUNC_MAPTRY),
+		new NamedItem("func", "Item_Product_Func_relive_2", typeof(Item_Product_Func), Item_Product_Func.PRODUCT_FUNC_RELIVE),
+		new NamedItem("gift", "Item_Gift_Daily", typeof(Item_Product_Gift), "product_daily_gift"),
+		new NamedItem("gift", "Item_Gift_Fresh", typeof(Item_Product_Gift), "product_fresh"),
+		new NamedItem("gift", "Item_Gift_Nobility", typeof(Item_Product_Gift), "product_nobility_gift"),
+		new NamedItem("gift", "Item_Gift_WorldCupSoccerGift", typeof(Item_Product_Gift), string.Empty),
+		new NamedItem("gift", "Item_Gift_Welfare", typeof(Item_Product_Gift), string.Empty),
+		new NamedItem("gift", "Item_Gift_Newbie", typeof(Item_Product_Gift), string.Empty),
+	};
+
+	protected virtual void Awake()
+	{
+		Instance = this;
+		foreach (ItemSet itemSet in GetComponentsInChildren<ItemSet>(true))
+		{
+			if (!itemSets.Contains(itemSet))
+			{
+				itemSets.Add(itemSet);
+			}
+		}
+		CreateNamedContent();
+	}
+
+	protected virtual void OnDestroy()
+	{
+		if (Instance == this)
+		{
+			Instance = null;
+		}
+	}
+
+	private void CreateNamedContent()
+	{
+		foreach (string setName in s_setNames)
+		{
+			if (GetItemSet(setName) == null)
+			{
+				GameObject setObject = new GameObject(setName);
+				setObject.transform.SetParent(Holder, false);
+				ItemSet itemSet = setObject.AddComponent<ItemSet>();
+				itemSet.canEquipItems = Array.IndexOf(s_equipSetNames, setName) >= 0;
+				itemSets.Add(itemSet);
+			}
+		}
+
+		foreach (NamedItem namedItem in s_namedItems)
+		{
+			if (GetItem(namedItem.itemName) != null)
+			{
+				continue;
+			}
+			ItemSet itemSet = GetItemSet(namedItem.setName);
+			GameObject itemObject = new GameObject(namedItem.itemName);
+			itemObject.transform.SetParent(itemSet.transform, false);
+			Item item = (Item)itemObject.AddComponent(namedItem.type);
+			item.ProductID = namedItem.productId;
+			itemSet.itemsList.Add(item);
+		}
+	}
+
+	private Transform Holder
+	{
+		get
+		{
+			if (m_holder == null)
+			{
+				GameObject holder = new GameObject("Items");
+				holder.SetActive(false);
+				holder.transform.SetParent(transform, false);
+				m_holder = holder.transform;
+			}
+			return m_holder;
+		}
+	}
+
+	public ItemSet GetItemSet(string itemSetName)
+	{
+		return itemSets.Find(s => s != null && s.name == itemSetName);
+	}
+
+	/// <summary>
+	/// The set that holds the item, or null.
+	/// </summary>
+	public ItemSet GetItemSet(Item item)
+	{
+		if (item == null)
+		{
+			return null;
+		}
+		return itemSets.Find(s => s != null && s.itemsList.Contains(item));
+	}
+
+	public Item GetItem(string itemName)
+	{
+		foreach (ItemSet itemSet in itemSets)
+		{
+			Item item = itemSet.itemsList.Find(i => i != null && i.name == itemName);
+			if (item != null)
+			{
+				return item;
+			}
+		}
+		return null;
+	}
+
+	public Item GetItem(string itemSetName, string itemName)
+	{
+		ItemSet itemSet = GetItemSet(itemSetName);
+		if (itemSet == null)
+		{
+			return null;
+		}
+		return itemSet.itemsList.Find(i => i != null && i.name == itemName);
+	}
+
+	/// <summary>
+	/// The item sold under a store product id, or null.
+	/// </summary>
+	public Item FindProduct(string productId)
+	{
+		if (string.IsNullOrEmpty(productId))
+		{
+			return null;
+		}
+		foreach (ItemSet itemSet in itemSets)
+		{
+			Item item = itemSet.itemsList.Find(i => i != null && i.ProductID == productId);
+			if (item != null)
+			{
+				return item;
+			}
+		}
+		return null;
+	}
+
+	public bool IsItemEquipped(Item item)
+	{
+		ItemSet itemSet = GetItemSet(item);
+		return itemSet != null && itemSet.EquippedItem == item;
+	}
+
+	/// <summary>
+	/// Equips the item in its set, saves and tells the ItemEquipped listeners.
+	/// </summary>
+	public void EquipItem(Item item)
+	{
+		ItemSet itemSet = GetItemSet(item);
+		if (itemSet == null || !itemSet.EquipItem(item.name))
+		{
+			return;
+		}
+		SaveGameManager.Save();
+		if (ItemEquipped != null)
+		{
+			ItemEquipped(item);
+		}
+	}
+
+	/// <summary>
+	/// Equips every unlocked item whose requirement is the given item.
+	/// </summary>
+	public void EquipDependentItems(Item item)
+	{
+		foreach (ItemSet itemSet in itemSets)
+		{
+			if (!itemSet.canEquipItems)
+			{
+				continue;
+			}
+			foreach (Item dependentItem in itemSet.itemsList)
+			{
+				if (dependentItem != null && dependentItem.requirements != null && dependentItem.requirements.item == item && dependentItem.Unlocked)
+				{
+					EquipItem(dependentItem);
+				}
+			}
+		}
+	}
+
+	public void MarkEquippedItemsUsed()
+	{
+		foreach (ItemSet itemSet in itemSets)
+		{
+			Item item = itemSet.EquippedItem;
+			if (item != null)
+			{
+				item.HasBeenUsed = true;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Loads the items' values (once, or again when reload is set) into ShopValueManager, joins
+	/// each item to its values, reads the equipped items from the save and initialises the items.
+	/// </summary>
+	public void Load(bool reload)
+	{
+		if (!m_valuesLoaded || reload)
+		{
+			LoadValues();
+		}
+		foreach (ItemSet itemSet in itemSets)
+		{
+			itemSet.Reload();
+			foreach (Item item in itemSet.itemsList)
+			{
+				if (item != null)
+				{
+					item.valueData = ShopValueManager.instance.GetDataFromItem(item);
+					item.Init();
+				}
+			}
+		}
+	}
+
+	private void LoadValues()
+	{
+		m_valuesLoaded = true;
+		string filePath = Path.Combine(Path.Combine(Application.streamingAssetsPath, "Config"), valuesFileName);
+		if (!File.Exists(filePath))
+		{
+			Debug.LogWarning("ItemManager: no shop values at " + filePath);
+			return;
+		}
+		foreach (string line in File.ReadAllLines(filePath))
+		{
+			string text = line.Trim();
+			if (text.Length == 0 || text.StartsWith("#"))
+			{
+				continue;
+			}
+			ShopValueData data = JsonUtility.FromJson<ShopValueData>(text);
+			if (data != null && ShopValueManager.instance.GetDataFromItemName(data.Name) == null)
+			{
+				ShopValueManager.instance.LoadData(data);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Sets each item's costs, product id and reward from its values.
+	/// </summary>
+	public void RefreshCurrentCosts()
+	{
+		foreach (ItemSet itemSet in itemSets)
+		{
+			foreach (Item item in itemSet.itemsList)
+			{
+				if (item == null)
+				{
+					continue;
+				}
+				ShopValueData data = ShopValueManager.instance.GetDataFromItem(item);
+				item.valueData = data;
+				if (data == null)
+				{
+					continue;
+				}
+				item.CoinCost = data.CoinCost;
+				item.TokenCost = data.TokenCost;
+				item.MoneyCost = data.MoneyCost;
+				item.OrgPrice = data.OrgPrice;
+				if (!string.IsNullOrEmpty(data.ProductID))
+				{
+					item.ProductID = data.ProductID;
+				}
+				item.Reward.coin = ShopValueManager.instance.GetItemRewardCurrency(item, "coin");
+				item.Reward.token = ShopValueManager.instance.GetItemRewardCurrency(item, "token");
+				item.Reward.items = ShopValueManager.instance.GetItemRewardItems(item);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Hands the store the ids of all products.
+	/// </summary>
+	public void LoadProductList()
+	{
+		List<string> productIds = new List<string>();
+		foreach (ItemSet itemSet in itemSets)
+		{
+			foreach (Item item in itemSet.itemsList)
+			{
+				if (item != null && !string.IsNullOrEmpty(item.ProductID) && !productIds.Contains(item.ProductID))
+				{
+					productIds.Add(item.ProductID);
+				}
+			}
+		}
+		if (Singleton<StoreManager>.Instance != null)
+		{
+			Singleton<StoreManager>.Instance.LoadProductList(productIds.ToArray());
+		}
+	}
+}

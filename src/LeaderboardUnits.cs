@@ -1,0 +1,7 @@
+/// <summary>
+/// What a leaderboard's scores count.
+/// </summary>
+public enum LeaderboardUnits
+{
+	Point,
+}

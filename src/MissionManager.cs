@@ -1,0 +1,236 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds the main missions (the templates the map offers), remembers which one is current, and
+/// instantiates the current one as Mission.Instance. When the scene holds no missions it creates the
+/// main missions the game names, in their plainest form.
+/// </summary>
+public class MissionManager : Singleton<MissionManager>
+{
+	const string CurrentMainMissionKey = "current_main_mission";
+
+	static readonly string[] MainMissionNames = new string[]
+	{
+		"Mission_Main_PenguinPeaks",
+		"Mission_Main_JurassicLark",
+		"Mission_Main_TwisterCanyon",
+		"Mission_Main_MonsterMountain",
+		"Mission_Main_NorthPole",
+		"Mission_Main_Moon"
+	};
+
+	public List<Mission> mainMissions = new List<Mission>();
+
+	Mission m_currentMainMission;
+
+	public Mission CurrentMainMission
+	{
+		get
+		{
+			if (!m_currentMainMission)
+			{
+				m_currentMainMission = GetMissionByMissionName(PlayerPrefs.GetString(CurrentMainMissionKey));
+
+				if (!m_currentMainMission && mainMissions.Count > 0)
+					m_currentMainMission = mainMissions[0];
+			}
+
+			return m_currentMainMission;
+		}
+	}
+
+	/// <summary>
+	/// A locked main mission to promote: a discounted one first, otherwise a new one.
+	/// </summary>
+	public Mission NextDiscountedOrNewMission
+	{
+		get
+		{
+			Mission newMission = null;
+
+			foreach (Mission mission in mainMissions)
+			{
+				if (mission.Unlocked)
+					continue;
+
+				if (mission.IsDiscounted)
+					return mission;
+
+				if (!newMission && mission.IsNew)
+					newMission = mission;
+			}
+
+			return newMission;
+		}
+	}
+
+	public Mission GetMissionByMissionName(string missionName)
+	{
+		if (string.IsNullOrEmpty(missionName))
+			return null;
+
+		return mainMissions.Find(m => m && m.name == missionName);
+	}
+
+	/// <summary>
+	/// The first main mission still locked, or null when all are unlocked.
+	/// </summary>
+	public Mission GetDefaultLockMission()
+	{
+		return mainMissions.Find(m => m && !m.Unlocked);
+	}
+
+	/// <summary>
+	/// Number of medals of this name reached over all main missions.
+	/// </summary>
+	public int GetMedalCount(string medalName)
+	{
+		int count = 0;
+
+		foreach (Mission mission in mainMissions)
+		{
+			foreach (MissionMedal medal in mission.medals)
+			{
+				if (medal && medal.name == medalName && medal.IsComplete)
+					count++;
+			}
+		}
+
+		return count;
+	}
+
+	/// <summary>
+	/// Makes the first main mission current again (a trial of a locked map has run out).
+	/// </summary>
+	public void ResetMainMission()
+	{
+		if (mainMissions.Count == 0)
+			return;
+
+		m_currentMainMission = mainMissions[0];
+		PlayerPrefs.SetString(CurrentMainMissionKey, m_currentMainMission.name);
+	}
+
+	/// <summary>
+	/// Makes the mission current and travels to it; with startMission the run begins at once,
+	/// otherwise the title is loaded.
+	/// </summary>
+	public void SelectMainMission(Mission mission, bool startMission)
+	{
+		if (!mission)
+			return;
+
+		m_currentMainMission = mission;
+		PlayerPrefs.SetString(CurrentMainMissionKey, mission.name);
+
+		InstantiateMission(mission);
+
+		if (startMission)
+			Mission.Instance.Begin();
+		else
+			GUIScreenManager.SetScreen<GUIScreen_TitleLoad>();
+	}
+
+	/// <summary>
+	/// Instantiates the current main mission as Mission.Instance.
+	/// </summary>
+	public void Load()
+	{
+		FillBoosters();
+
+		Mission mission = CurrentMainMission;
+
+		if (mission)
+			InstantiateMission(mission);
+	}
+
+	void InstantiateMission(Mission mission)
+	{
+		if (Mission.Instance && !mainMissions.Contains(Mission.Instance))
+		{
+			Mission.Instance.gameObject.SetActive(false);
+			Destroy(Mission.Instance.gameObject);
+		}
+
+		Mission instance = Instantiate(mission);
+		instance.name = mission.name;
+		instance.gameObject.SetActive(true);
+		instance.OnInstantiated();
+	}
+
+	/// <summary>
+	/// Missions without boosters offer the boosters the item sets hold: instant mounts as second
+	/// chances, the others at the start.
+	/// </summary>
+	void FillBoosters()
+	{
+		if (!ItemManager.Instance)
+			return;
+
+		List<Item_Booster> startingBoosters = new List<Item_Booster>();
+		List<Item_Booster> secondChanceBoosters = new List<Item_Booster>();
+
+		foreach (ItemSet itemSet in ItemManager.Instance.itemSets)
+		{
+			foreach (Item item in itemSet.itemsList)
+			{
+				Item_Booster booster = item as Item_Booster;
+
+				if (!booster)
+					continue;
+
+				if (booster is Item_InstantMount)
+					secondChanceBoosters.Add(booster);
+				else
+					startingBoosters.Add(booster);
+			}
+		}
+
+		foreach (Mission mission in mainMissions)
+		{
+			if (mission.startingBoosters.Count == 0)
+				mission.startingBoosters.AddRange(startingBoosters);
+
+			if (mission.secondChanceBoosters.Count == 0)
+				mission.secondChanceBoosters.AddRange(secondChanceBoosters);
+		}
+	}
+
+	Mission CreateMission(string missionName)
+	{
+		GameObject missionObject = new GameObject(missionName);
+		missionObject.transform.parent = transform;
+		missionObject.SetActive(false);
+
+		Mission mission = missionObject.AddComponent<Mission_Escape>();
+		mission.medals = new List<MissionMedal>();
+		mission.startingMounts = new List<MissionStartingMount>();
+		mission.musicTracks = new List<MusicTrack>();
+		mission.startingBoosters = new List<Item_Booster>();
+		mission.secondChanceBoosters = new List<Item_Booster>();
+		mission.collectableChains = new List<CollectableChain>();
+		mission.collectableChainsTrickShots = new List<CollectableChain>();
+		mission.collectableChainsPowerups = new List<CollectableChain>();
+		mission.finishStings = new Sound[0];
+		mission.dummyScores = new Mission.DummyScore[0];
+		return mission;
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+
+		foreach (Mission mission in GetComponentsInChildren<Mission>(true))
+		{
+			if (!mainMissions.Contains(mission))
+				mainMissions.Add(mission);
+		}
+
+		if (mainMissions.Count == 0)
+		{
+			foreach (string missionName in MainMissionNames)
+				mainMissions.Add(CreateMission(missionName));
+		}
+	}
+}

@@ -1,0 +1,5 @@
+public enum SoundGroup
+{
+	UI,
+	World
+}

@@ -1,0 +1,5 @@
+// Stand-in for KTPlay's KTUser: a community account.
+public class KTUser
+{
+	public string userId;
+}

@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIWidgetContainer: the base of the layout containers (UIGrid, UITable).
+using UnityEngine;
+
+public class UIWidgetContainer : MonoBehaviour
+{
+}

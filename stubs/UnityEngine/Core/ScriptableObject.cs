@@ -1,0 +1,47 @@
+// Stand-in for the Unity engine: UnityEngine.ScriptableObject, a data object not attached to a GameObject.
+using System;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+		/// <summary>Creates the object and sends it Awake and OnEnable, as the engine does.</summary>
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
+			{
+				Debug.LogError("CreateInstance: " + type + " is not a ScriptableObject type");
+				return null;
+			}
+			ScriptableObject instance;
+			try
+			{
+				instance = (ScriptableObject)Activator.CreateInstance(type, true);
+			}
+			catch (MissingMethodException)
+			{
+				instance = (ScriptableObject)RuntimeHelpers.GetUninitializedObject(type);
+			}
+			Lifecycle.CallNoArgument(instance, "Awake");
+			Lifecycle.CallNoArgument(instance, "OnEnable");
+			return instance;
+		}
+
+		public static ScriptableObject CreateInstance(string className)
+		{
+			foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				foreach (Type type in assembly.GetTypes())
+				{
+					if ((type.Name == className || type.FullName == className) && typeof(ScriptableObject).IsAssignableFrom(type))
+						return CreateInstance(type);
+				}
+			}
+			Debug.LogError("CreateInstance: no ScriptableObject class named " + className);
+			return null;
+		}
+	}
+}
