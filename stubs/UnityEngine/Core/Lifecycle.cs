@@ -109,11 +109,43 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// What the engine's serialiser gives a new object's unset serialized fields: strings empty, arrays and lists
+		/// empty, serializable classes a new instance (filled the same way).
+		/// </summary>
+		internal static void SetSerializedDefaults(object target, int depth)
+		{
+			for (Type type = target.GetType(); type != null && type != typeof(Component) && type != typeof(object); type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (field.IsInitOnly || field.IsNotSerialized || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) || field.GetValue(target) != null)
+						continue;
+					Type fieldType = field.FieldType;
+					if (fieldType == typeof(string))
+						field.SetValue(target, "");
+					else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
+						field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
+					else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+						field.SetValue(target, Activator.CreateInstance(fieldType));
+					else if (depth < 6 && fieldType.IsClass && !fieldType.IsAbstract && fieldType.IsSerializable && !typeof(Object).IsAssignableFrom(fieldType)
+						&& !typeof(Delegate).IsAssignableFrom(fieldType) && fieldType.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object instance = Activator.CreateInstance(fieldType);
+						SetSerializedDefaults(instance, depth + 1);
+						field.SetValue(target, instance);
+					}
+				}
+			}
+		}
+
 		internal static Component CreateComponent(Type type)
 		{
 			try
 			{
-				return (Component)Activator.CreateInstance(type, true);
+				Component component = (Component)Activator.CreateInstance(type, true);
+				SetSerializedDefaults(component, 0);
+				return component;
 			}
 			catch (TargetInvocationException exception)
 			{

@@ -25,6 +25,7 @@ namespace UnityEngine
 			{
 				instance = (ScriptableObject)RuntimeHelpers.GetUninitializedObject(type);
 			}
+			Lifecycle.SetSerializedDefaults(instance, 0);
 			Lifecycle.CallNoArgument(instance, "Awake");
 			Lifecycle.CallNoArgument(instance, "OnEnable");
 			return instance;
