@@ -66,6 +66,19 @@ public class GUIElement_HubPhotoThumbnail : GUIElement_Base
 		}
 	}
 
+	void Awake()
+	{
+		// A thumbnail made without its prefab is its own button, so it can still be clicked.
+		if (!button)
+		{
+			button = GetComponent<GUIButton>();
+			if (!button)
+			{
+				button = gameObject.AddComponent<GUIButton>();
+			}
+		}
+	}
+
 	void OnEnable()
 	{
 		LoadThumbnail();

@@ -77,7 +77,7 @@ public class GUITouchInteraction : MonoBehaviour
 		}
 	}
 
-	public Value DragX = new Value(0f, -500f, 500f);
+	public Value DragX = new Value(0f, -1000f, 1000f);
 	public Value DragY = new Value(0f, -500f, 500f);
 	public Value zoom = new Value(1f, 0.5f, 3f);
 
