@@ -18,6 +18,7 @@ public class GUIPiece_TitleCenter : GUIPiece
 
 	protected override void Start()
 	{
+		base.Start();
 		this.ClearTarget();
 		this.AddActions();
 		this.InitCenterButton();

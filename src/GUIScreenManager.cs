@@ -671,6 +671,13 @@ public class GUIScreenManager : MonoBehaviour, IGUINavigatable
 		Location.OriginChanged += OnLocationOriginChanged;
 	}
 
+	// The back key arrives as Escape.
+	void Update()
+	{
+		if (Input.GetKeyUp(KeyCode.Escape))
+			OnBack();
+	}
+
 	void Start()
 	{
 		PushScreen(initialScreen);

@@ -90,7 +90,7 @@ public class GUIScreen_HubPhotos : GUIScreen
     public GUITransition savePhotoToAlbumTranisition;
 
     [Header("Share")]
-    public string[] shareTextArray;
+    public string[] shareTextArray = { "SHARE_PHOTO_TEXT", "SHARE_PHOTO_TEXT", "SHARE_PHOTO_TEXT" };
     public GUITransition shareDescribeTransition;
 
     public string shareText = "SHARE_PHOTO_TEXT";

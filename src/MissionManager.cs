@@ -153,6 +153,12 @@ public class MissionManager : Singleton<MissionManager>
 			Destroy(Mission.Instance.gameObject);
 		}
 
+		// Each mission keeps its records (leaderboard, medals, mounts) in the save game.
+		foreach (Mission mainMission in mainMissions)
+			SaveGameManager.CurrentSaveGame.CreateMission(mainMission.MissionId, mainMission.Units, mainMission.Sorting);
+
+		SaveGameManager.CurrentSaveGame.CreateMission(mission.MissionId, mission.Units, mission.Sorting);
+
 		Mission instance = Instantiate(mission);
 		instance.name = mission.name;
 		instance.gameObject.SetActive(true);

@@ -1086,8 +1086,7 @@ public class SaveGame {
             leaderboard.AddEntry(entry);
             ++m_modifications;
 
-            // Submits the leaderboard's top entry after each added entry. SubmitHighScore has an
-            // empty body.
+            // Submits the leaderboard's top entry after each added entry.
             SubmitHighScore(missionId, leaderboard.GetHeightScore());
             return true;
         }
@@ -1110,6 +1109,20 @@ public class SaveGame {
 
     private void SubmitHighScore(String missionId,
                                  SaveGameLeaderboardEntry entry) {
+        OnlineTask_SubmitHighScore task
+                    = OnlineManager.Instance.FindTask<OnlineTask_SubmitHighScore>(t
+                                => t.MissionId == missionId);
+
+        if (task != null) {
+            // A pending task sends the newest best; one already sent waits for its answer.
+            if (task.Status == OnlineTaskStatus.OnlineTaskStatus_Pending) {
+                task.Score = entry.Score;
+                task.Difficulty = entry.Difficulty;
+            }
+        } else {
+            OnlineManager.Instance.AddTask(new OnlineTask_SubmitHighScore(missionId,
+                        entry.Score, entry.Difficulty, entry.ExtraData), null);
+        }
     }
 
     /// <summary>
