@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -66,6 +67,13 @@ public static class GameFixture
 			if (!field.IsLiteral && !field.IsInitOnly)
 				field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
 		}
-		type.TypeInitializer?.Invoke(null, null);
+		if (type.TypeInitializer == null)
+			return;
+		// Reflection runs a type initialiser only once; a call from emitted code runs it again.
+		var rerun = new DynamicMethod("cctor", null, Type.EmptyTypes, type, true);
+		ILGenerator il = rerun.GetILGenerator();
+		il.Emit(OpCodes.Call, type.TypeInitializer);
+		il.Emit(OpCodes.Ret);
+		((Action)rerun.CreateDelegate(typeof(Action)))();
 	}
 }
