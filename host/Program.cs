@@ -1,6 +1,6 @@
 // The start: builds the first scene and runs the frame loop. Reads lines from standard input — a button's name clicks
 // that button, `back` is the back key, `frames N` runs N frames, `quit` ends — and after each line prints the screen
-// stack and the text of the active labels. With no input it runs until the program quits.
+// stack, the text of the labels and the names of the buttons on screen. With no input it runs until the program quits.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,14 +55,28 @@ public static class Program
 		return Describe();
 	}
 
-	/// <summary>The active object of that name, one carrying a button first.</summary>
+	/// <summary>The object of that name on screen, one carrying a button first.</summary>
 	public static GameObject FindButton(string name)
 	{
-		List<GameObject> named = EngineLoop.AllGameObjects.Where(go => go && go.activeInHierarchy && go.name == name).ToList();
+		List<GameObject> named = EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go) && go.name == name).ToList();
 		return named.FirstOrDefault(go => go.GetComponent<GUIButton>() != null) ?? named.FirstOrDefault();
 	}
 
-	/// <summary>The screen stack, top first, the text of the active labels and the names of the active buttons.</summary>
+	/// <summary>Active, and not under a transition that has hidden it (a hidden piece may stay active, moved off screen).</summary>
+	public static bool IsOnScreen(GameObject go)
+	{
+		if (!go.activeInHierarchy)
+			return false;
+		for (Transform node = go.transform; node != null; node = node.parent)
+		{
+			GUITransition transition = node.GetComponent<GUITransition>();
+			if (transition && transition.IsHidden)
+				return false;
+		}
+		return true;
+	}
+
+	/// <summary>The screen stack, top first, the text of the labels and the names of the buttons on screen.</summary>
 	public static string Describe()
 	{
 		var text = new StringBuilder();
@@ -70,7 +84,7 @@ public static class Program
 		for (int i = 0; GUIScreenManager.Instance && i < GUIScreenManager.ScreenCount; ++i)
 			text.Append(' ').Append(GUIScreenManager.GetScreen(i).name);
 		text.AppendLine();
-		foreach (GameObject go in EngineLoop.AllGameObjects.Where(go => go && go.activeInHierarchy))
+		foreach (GameObject go in EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go)))
 		{
 			foreach (UILabel label in go.GetComponents<UILabel>())
 			{
@@ -79,7 +93,7 @@ public static class Program
 			}
 		}
 		text.Append("buttons:");
-		foreach (GameObject go in EngineLoop.AllGameObjects.Where(go => go && go.activeInHierarchy && go.GetComponent<GUIButton>() != null))
+		foreach (GameObject go in EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go) && go.GetComponent<GUIButton>() != null))
 			text.Append(' ').Append(go.name);
 		return text.ToString();
 	}

@@ -7,6 +7,7 @@ using UnityEngine;
 /// gravity while airborne, sliding along the ground while grounded, landing and take-off reported
 /// through LeftGroundCallback and LandedCallback.
 /// </summary>
+[RequireComponent(typeof(CircleCollider2D))]
 public class Actor : MonoBehaviour
 {
 	[Serializable]
@@ -36,10 +37,12 @@ public class Actor : MonoBehaviour
 
 	Vector2 m_velocity;
 	bool m_onGround = true;
+	float m_groundVelocityY;
 	bool m_isBurning;
 	Collider2D m_lastGroundContactCollider;
 	CollisionHandler m_lastGroundContactCollisionHandler;
 	List<Collider2D> m_ignoredColliders = new List<Collider2D>();
+	List<Collider2D> m_touchingColliders = new List<Collider2D>();
 
 	public Vector2 Velocity
 	{
@@ -137,6 +140,15 @@ public class Actor : MonoBehaviour
 		float gravity = Physics2D.gravity.y != 0.0f ? Physics2D.gravity.y : DefaultGravity;
 		Vector3 position = transform.position;
 
+		// A grounded actor pushed upwards since its last step (by a jump pad) takes off.
+		if (m_onGround && m_velocity.y > Mathf.Max(m_groundVelocityY, 0.0f))
+		{
+			m_onGround = false;
+
+			if (LeftGroundCallback != null)
+				LeftGroundCallback(this);
+		}
+
 		if (m_onGround)
 		{
 			m_velocity.x = Mathf.MoveTowards(m_velocity.x, TargetSpeed, basePhysics.acceleration * deltaTime);
@@ -177,5 +189,139 @@ public class Actor : MonoBehaviour
 		}
 
 		transform.position = position;
+		m_groundVelocityY = m_velocity.y;
+		UpdateContacts(position);
+	}
+
+	/// <summary>
+	/// The 2D contacts of this actor's own movement: entering a trigger sends it OnTriggerEnter2D
+	/// (and its CollisionHandler TriggerEnter), leaving it the exits; touching a solid collider with
+	/// a CollisionHandler asks CollisionTest, passing through after CollisionIgnore when it answers
+	/// false, else stopping against it after CollisionEnter.
+	/// </summary>
+	void UpdateContacts(Vector2 position)
+	{
+		CircleCollider2D ownCollider = GetComponent<CircleCollider2D>();
+		float radius = ownCollider ? ownCollider.radius : 0.0f;
+
+		foreach (Collider2D collider in FindObjectsOfType<Collider2D>())
+		{
+			if (!collider.enabled || collider.transform.IsChildOf(transform))
+				continue;
+
+			ContactInfo contactInfo;
+			bool touching = Touches(collider, position, radius, out contactInfo);
+			contactInfo.normalSpeed = -Vector2.Dot(m_velocity, contactInfo.normal);
+			bool wasTouching = m_touchingColliders.Contains(collider);
+			CollisionHandlerTrigger handlerTrigger = collider.isTrigger ? collider.GetComponent<CollisionHandlerTrigger>() : null;
+			CollisionHandler handler = collider.isTrigger ? null : collider.GetComponent<CollisionHandler>();
+
+			if (touching && !wasTouching)
+			{
+				m_touchingColliders.Add(collider);
+
+				if (collider.isTrigger)
+				{
+					if (handlerTrigger && handlerTrigger.handler)
+						handlerTrigger.handler.TriggerEnter(this);
+
+					collider.SendMessage("OnTriggerEnter2D", ownCollider, SendMessageOptions.DontRequireReceiver);
+				}
+				else if (handler && !IsCollisionIgnored(collider))
+				{
+					if (!handler.CollisionTest(this, contactInfo))
+					{
+						handler.CollisionIgnore(this, contactInfo);
+					}
+					else
+					{
+						handler.CollisionEnter(this, contactInfo);
+
+						float speedIntoSurface = Vector2.Dot(m_velocity, contactInfo.normal);
+
+						if (speedIntoSurface < 0.0f)
+							m_velocity -= contactInfo.normal * speedIntoSurface;
+					}
+				}
+			}
+			else if (!touching && wasTouching)
+			{
+				m_touchingColliders.Remove(collider);
+
+				if (collider.isTrigger)
+				{
+					if (handlerTrigger && handlerTrigger.handler)
+						handlerTrigger.handler.TriggerExit(this);
+
+					collider.SendMessage("OnTriggerExit2D", ownCollider, SendMessageOptions.DontRequireReceiver);
+				}
+				else if (handler && !IsCollisionIgnored(collider))
+				{
+					handler.CollisionExit(this, contactInfo);
+				}
+			}
+		}
+
+		m_touchingColliders.RemoveAll(c => !c);
+	}
+
+	/// <summary>
+	/// Whether a circle of the given radius at position touches the collider's shape; the contact
+	/// normal points from the shape's nearest point to the circle (the shape's up when inside it).
+	/// </summary>
+	static bool Touches(Collider2D collider, Vector2 position, float radius, out ContactInfo contactInfo)
+	{
+		Transform colliderTransform = collider.transform;
+		Vector3 scale = colliderTransform.lossyScale;
+		float localRadius = radius / Mathf.Max(Mathf.Abs(scale.x), 0.0001f);
+		Vector2 local = (Vector2)colliderTransform.InverseTransformPoint(position) - collider.offset;
+		Vector2 nearest = local;
+		bool inside = false;
+
+		if (collider is CircleCollider2D)
+		{
+			float circleRadius = ((CircleCollider2D)collider).radius;
+			inside = local.sqrMagnitude <= circleRadius * circleRadius;
+			nearest = local.sqrMagnitude > 0.0f ? local.normalized * circleRadius : Vector2.zero;
+		}
+		else if (collider is BoxCollider2D)
+		{
+			Vector2 half = ((BoxCollider2D)collider).size * 0.5f;
+			nearest = new Vector2(Mathf.Clamp(local.x, -half.x, half.x), Mathf.Clamp(local.y, -half.y, half.y));
+			inside = nearest == local;
+		}
+		else
+		{
+			Vector2[] points = collider is EdgeCollider2D ? ((EdgeCollider2D)collider).points : collider is PolygonCollider2D ? ((PolygonCollider2D)collider).points : new Vector2[0];
+			bool closed = collider is PolygonCollider2D;
+			float bestDistance = float.MaxValue;
+			int count = closed ? points.Length : points.Length - 1;
+
+			for (int i = 0; i < count; i++)
+			{
+				Vector2 a = points[i];
+				Vector2 b = points[(i + 1) % points.Length];
+				Vector2 ab = b - a;
+				float t = ab.sqrMagnitude > 0.0f ? Mathf.Clamp01(Vector2.Dot(local - a, ab) / ab.sqrMagnitude) : 0.0f;
+				Vector2 point = a + ab * t;
+				float distance = (local - point).sqrMagnitude;
+
+				if (distance < bestDistance)
+				{
+					bestDistance = distance;
+					nearest = point;
+				}
+
+				// Crossing count for the point-in-polygon test.
+				if (closed && ((a.y > local.y) != (b.y > local.y)) && local.x < a.x + (local.y - a.y) * ab.x / ab.y)
+					inside = !inside;
+			}
+		}
+
+		Vector2 offset = local - nearest;
+		contactInfo = new ContactInfo();
+		contactInfo.position = colliderTransform.TransformPoint(nearest + collider.offset);
+		contactInfo.normal = !inside && offset.sqrMagnitude > 0.0f ? ((Vector2)colliderTransform.TransformDirection(offset)).normalized : (Vector2)colliderTransform.up;
+		return inside || offset.sqrMagnitude <= localRadius * localRadius;
 	}
 }

@@ -90,6 +90,22 @@ public class AdManager_Test : AdManager
     }
     protected override void DoGetRewards(ref List<Reward> rewards)
     {
+        foreach (TestReward testReward in m_pendingTestRewards)
+        {
+            if (testReward.id == "tokens")
+            {
+                Reward_Tokens reward = gameObject.AddComponent<Reward_Tokens>();
+                reward.tokens = testReward.amount;
+                rewards.Add(reward);
+            }
+            else
+            {
+                Reward_Coins reward = gameObject.AddComponent<Reward_Coins>();
+                reward.coins = testReward.amount;
+                rewards.Add(reward);
+            }
+        }
+        m_pendingTestRewards.Clear();
     }
 
     private IEnumerator RunShowVideo()

@@ -163,11 +163,13 @@ public class CollectableManager : Singleton<CollectableManager>
 	{
 		Location.OriginChanged += OnLocationOriginChanged;
 		Mission.Stopped += OnMissionStopped;
+		Location.Unloaded += DespawnAll;
 	}
 
 	void OnDisable()
 	{
 		Location.OriginChanged -= OnLocationOriginChanged;
 		Mission.Stopped -= OnMissionStopped;
+		Location.Unloaded -= DespawnAll;
 	}
 }

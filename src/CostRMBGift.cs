@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// One gift pack entry of the gift list: its picture, price and buy buttons (money, carrier
-/// message, other channel, tokens, daily claim). A bought gift that can't be bought again shows
-/// as bought.
+/// message, other channel, tokens, daily claim). A bought gift that can't be bought again, or a
+/// repeatable one already taken today, shows as bought.
 /// </summary>
 public class CostRMBGift : MonoBehaviour
 {
@@ -50,7 +50,7 @@ public class CostRMBGift : MonoBehaviour
 			boughtObject.SetActive(false);
 		}
 
-		if (SaveGameManager.GetGiftItemStatus(gift.name) && !gift.BuyMultiTimes)
+		if (SaveGameManager.GetGiftItemStatus(gift.name) && (!gift.BuyMultiTimes || !GiftManager.Instance.DailyGift()))
 		{
 			finishPurchase();
 		}

@@ -99,11 +99,6 @@ public class GUIPiece_GiftList : GUIPiece
 			giftPrefabList.Clear ();
 		}
 		
-		if (FirstCostRMBGift.item.TokenCost > 0) {
-			FirstCostRMBGift.BuyTokenButton.Clicked += OnPictureButtonClick;
-		} else {
-				
-		}
 		giftPrefabList.Add (FirstCostRMBGift);
 		
 		//Instantiate
@@ -472,10 +467,10 @@ public class GUIPiece_GiftList : GUIPiece
 		costRMDGift.transform.localScale = Vector3.one;
 		costRMDGift.init (gift);
 		
-		// Token-priced gifts send their token button to the detail page rather than buying
-		// directly. Money-priced gifts buy through the main button.
+		// Token-priced gifts buy with tokens through their token button. Money-priced gifts buy
+		// through the main button.
 		if (costRMDGift.item.TokenCost > 0) {
-			costRMDGift.BuyTokenButton.Clicked += OnPictureButtonClick;
+			costRMDGift.BuyTokenButton.Clicked += OnBuyTokenButtonClick;
 		} else {
 			costRMDGift.BuyButton.Clicked += OnBuyButtonClick;
 		}

@@ -18,7 +18,6 @@ public class GUIPiece_TitleCenter : GUIPiece
 
 	protected override void Start()
 	{
-		base.Start();
 		this.ClearTarget();
 		this.AddActions();
 		this.InitCenterButton();

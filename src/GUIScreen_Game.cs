@@ -50,11 +50,12 @@ public class GUIScreen_Game : GUIScreen
 	}
 
 	/// <summary>
-	/// Without pieces set on the screen, the run's HUD pieces are used.
+	/// Without pieces set on the screen, the run's HUD pieces are used (looked up once every piece
+	/// of the scene is awake).
 	/// </summary>
-	protected override void Awake()
+	public override void OnStart()
 	{
-		base.Awake();
+		base.OnStart();
 
 		if (pieces == null || pieces.Length == 0)
 		{

@@ -137,6 +137,12 @@ public class GUIScreen_GameDead : GUIScreen
 			}
 		}
 		AndroidOpen();
+		// Both revive boosters bring the player back on the mission's second-chance booster; their
+		// clicks are removed again in OnClosing.
+		tokenBooster.BoosterItem = Mission.Instance.secondChanceBoosters[0];
+		adBooster.BoosterItem = Mission.Instance.secondChanceBoosters[0];
+		tokenBooster.button.Clicked += OnTokenButtonClicked;
+		adBooster.button.Clicked += OnAdvertButtonClicked;
 		bubulaBackGroundTexture.mainTexture = UnityEngine.Resources.Load("Texture/yodo1_gui_bulabula_background") as UnityEngine.Texture;
 		GUIPiece.Get<GUIPiece_VideoReward>().A_close += ResetTime;
 	}

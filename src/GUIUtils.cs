@@ -18,8 +18,8 @@ public static class GUIUtils
 	}
 
 	/// <summary>
-	/// Returns the text for a term, filled with the arguments. With no translation table loaded
-	/// the term itself is the text.
+	/// Returns the text for a term from the language source, filled with the arguments. A term the
+	/// source lacks is its own text.
 	/// </summary>
 	public static string GetTermTranslation(string term, params object[] args)
 	{
@@ -27,7 +27,7 @@ public static class GUIUtils
 		{
 			return string.Empty;
 		}
-		string translation = term;
+		string translation = I2.Loc.LocalizationManager.GetTermTranslation(term) ?? term;
 		if (args != null && args.Length > 0)
 		{
 			translation = string.Format(translation, args);

@@ -1643,6 +1643,7 @@ public abstract class Mission : Item
                     m_startingBooster = null;
                     m_hasUsedSecondChance = false;
                     m_hasUsedAdvertRevice = false;
+                    GUIScreen.Get<GUIScreen_GameDead>().UseResurge = false;
                     MainCamera.Instance.SnapFlipHorizontal(MirrorMode);
                     Screen.sleepTimeout = SleepTimeout.NeverSleep;
                     HasBeenUsed = true;

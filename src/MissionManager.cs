@@ -133,11 +133,15 @@ public class MissionManager : Singleton<MissionManager>
 	}
 
 	/// <summary>
-	/// Instantiates the current main mission as Mission.Instance.
+	/// Gives each main mission its save game entry (its leaderboard and medals), then instantiates
+	/// the current main mission as Mission.Instance.
 	/// </summary>
 	public void Load()
 	{
 		FillBoosters();
+
+		foreach (Mission mainMission in mainMissions)
+			SaveGameManager.CurrentSaveGame.CreateMission(mainMission.MissionId, mainMission.Units, mainMission.Sorting);
 
 		Mission mission = CurrentMainMission;
 
@@ -212,6 +216,7 @@ public class MissionManager : Singleton<MissionManager>
 		Mission mission = missionObject.AddComponent<Mission_Escape>();
 		mission.medals = new List<MissionMedal>();
 		mission.startingMounts = new List<MissionStartingMount>();
+		mission.startingMounts.Add(CreateStartingMount(mission, "Default"));
 		mission.musicTracks = new List<MusicTrack>();
 		mission.startingBoosters = new List<Item_Booster>();
 		mission.secondChanceBoosters = new List<Item_Booster>();
@@ -221,6 +226,20 @@ public class MissionManager : Singleton<MissionManager>
 		mission.finishStings = new Sound[0];
 		mission.dummyScores = new Mission.DummyScore[0];
 		return mission;
+	}
+
+	/// <summary>
+	/// The mount a run starts with when no other is chosen: it needs no stars.
+	/// </summary>
+	MissionStartingMount CreateStartingMount(Mission mission, string startingMountName)
+	{
+		GameObject startingMountObject = new GameObject(mission.name + "_" + startingMountName);
+		startingMountObject.transform.parent = mission.transform;
+
+		MissionStartingMount startingMount = startingMountObject.AddComponent<MissionStartingMount>();
+		startingMount.mission = mission;
+		startingMount.startingMountName = startingMountName;
+		return startingMount;
 	}
 
 	protected override void Awake()

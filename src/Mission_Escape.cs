@@ -155,6 +155,7 @@ public class Mission_Escape : Mission
 		deadPlayerObject.transform.parent = Location.Instance.transform;
 		deadPlayerObject.SetActive(false);
 		deadPlayerObject.AddComponent<Actor_Skier>();
+		deadPlayerObject.AddComponent<CircleCollider2D>();
 		Location.Instance.deadPlayerPrefab = deadPlayerObject.AddComponent<Player_Dead>();
 	}
 

@@ -24,6 +24,8 @@ public class NotificationManager_Android : NotificationManager
         System.Collections.Hashtable data
     )
     {
+        // The id is kept under the key, where DoClearLocalNotification looks for it.
+        PlayerPrefs.SetInt(key, EtceteraAndroid.scheduleNotification(secondsFromNow, title, subtitle, title));
     }
     protected override void DoClearLocalNotification(string key)
     {

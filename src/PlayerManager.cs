@@ -52,6 +52,7 @@ public static class PlayerManager
 			playerObject.transform.position = position;
 			playerObject.transform.rotation = rotation;
 			playerObject.AddComponent<Actor_Skier>();
+			playerObject.AddComponent<CircleCollider2D>();
 			player = playerObject.AddComponent<Player>();
 		}
 

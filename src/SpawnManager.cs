@@ -210,12 +210,14 @@ public class SpawnManager : MonoBehaviour
 	{
 		Location.OriginChanged += OnLocationOriginChanged;
 		Mission.Stopped += OnMissionStopped;
+		Location.Unloaded += Clear;
 	}
 
 	void OnDisable()
 	{
 		Location.OriginChanged -= OnLocationOriginChanged;
 		Mission.Stopped -= OnMissionStopped;
+		Location.Unloaded -= Clear;
 	}
 
 	void Update()

@@ -376,7 +376,7 @@ public class Yodo1SDKManager : MonoBehaviour {
                     if (GiftBag)
                     {
                         Title_Button GiftBtn = GiftBag.GetButton(GUIPiece_GiftBag.GiftType.videoAd);
-                        GiftBtn.ResetAdWatch();
+                        if (GiftBtn != null) GiftBtn.ResetAdWatch();
                     }
                     GUIPiece.Get<GUIPiece_VideoReward>().SetValue(addCount);
                     GUIPiece.Get<GUIPiece_VideoReward>().Show(string.Empty);
@@ -410,7 +410,7 @@ public class Yodo1SDKManager : MonoBehaviour {
                     if (GiftBag)
                     {
                         Title_Button GiftBtn = GiftBag.GetButton(GUIPiece_GiftBag.GiftType.videoAd);
-                        GiftBtn.ResetAdWatch();
+                        if (GiftBtn != null) GiftBtn.ResetAdWatch();
                     }
                     EventWithJson("ADVIEW_REWARD_COUNT", string.Empty);
                     // AdRewardCount is worked out a second time here. It matches the granted

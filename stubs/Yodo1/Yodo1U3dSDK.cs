@@ -9,8 +9,14 @@ public static class Yodo1U3dSDK
 	internal static GameCenterLoginStatusDelegate s_gameCenterLoginStatusDelegate;
 	internal static ActivityVerifyDelegate s_activityVerifyDelegate;
 
+	/// <summary>
+	/// The configuration the SDK was started with; null until InitWithConfig.
+	/// </summary>
+	public static Yodo1U3dInitConfig InitConfig { get; private set; }
+
 	public static void InitWithConfig(Yodo1U3dInitConfig config)
 	{
+		InitConfig = config;
 		Yodo1U3dSDKCallbacks.Log("InitWithConfig appKey=" + config.AppKey + " region=" + config.RegionCode + " gameType=" + config.GameType);
 	}
 

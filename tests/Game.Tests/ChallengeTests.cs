@@ -1,23 +1,228 @@
-using System;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>
+/// Challenges, stunts and the world's objects during a run: a player of the game's own class moving on the
+/// slope through frames, the managers, and the challenge, stunt or world object as a component.
+/// </summary>
 public class ChallengeTests
 {
-	readonly ITestOutputHelper m_out;
-	public ChallengeTests(ITestOutputHelper output) { m_out = output; }
+	/// <summary>A fresh start with the managers a run's player needs and the local player at the origin.</summary>
+	static Player StartRun()
+	{
+		GameFixture.Reload();
+		new GameObject("PhysicsManager").AddComponent<PhysicsManager>();
+		new GameObject("StuntManager").AddComponent<StuntManager>();
+		new GameObject("Yodo1SDKManager").AddComponent<Yodo1SDKManager>();
+		new GameObject("RankManager").AddComponent<RankManager>();
+		new GameObject("ChallengeManager").AddComponent<ChallengeManager>();
+		// The missions' save game records, as the launcher's MissionManager.Load gives them.
+		foreach (Mission mission in new GameObject("MissionManager").AddComponent<MissionManager>().mainMissions)
+			SaveGameManager.CurrentSaveGame.CreateMission(mission.MissionId, mission.Units, mission.Sorting);
+		return PlayerManager.SpawnPlayer(null, PlayerManager.PlayerType.Human_Local, Vector3.zero, Quaternion.identity);
+	}
+
+	/// <summary>A challenge as the mission places one: loaded from the save game, then enabled; an item owns it.</summary>
+	static T AddChallenge<T>(System.Action<T> setup) where T : Challenge
+	{
+		GameObject challengeObject = new GameObject("CHAL_TEST_" + typeof(T).Name);
+		challengeObject.SetActive(false);
+		T challenge = challengeObject.AddComponent<T>();
+		challenge.description = "CHAL_MIS_MAIN_" + typeof(T).Name.ToUpper();
+		setup(challenge);
+		new GameObject("Item_Owner").AddComponent<Item>().challenges.Add(challenge);
+		challenge.Load();
+		challengeObject.SetActive(true);
+		return challenge;
+	}
+
+	/// <summary>A world object on the ground ahead of the player, at distance x.</summary>
+	static T Place<T>(float x) where T : Component
+	{
+		float height;
+		PhysicsManager.Instance.GetGroundHeight(new Vector2(x, 0.0f), out height);
+		GameObject placed = new GameObject(typeof(T).Name);
+		placed.transform.position = new Vector3(x, height, 0.0f);
+		return placed.AddComponent<T>();
+	}
+
+	static void AssertCompletedAndSaved(Challenge challenge, int savedValue)
+	{
+		Assert.True(challenge.IsComplete);
+		Assert.False(challenge.gameObject.activeSelf);
+		Assert.Equal(savedValue, SaveGameManager.GetChallengeValue(challenge.name));
+		Assert.False(challenge.IsNew);
+		Item owner = Object.FindObjectOfType<Item>();
+		Assert.Equal(1, owner.PendingStars);
+		challenge.IsFinalised = true;
+		Assert.Equal(challenge.RewardStars, owner.CurrentStars);
+	}
 
 	[Fact]
-	public void Probe()
+	public void BackflipLandedCompletesTheChallengeAndScores()
+	{
+		Player player = StartRun();
+		Challenge_Backflip challenge = AddChallenge<Challenge_Backflip>(c => c.countRequirements.count = 2);
+
+		for (int jump = 0; jump < 2; jump++)
+		{
+			// Held in the air for a whole turn (540 degrees a second, 30 frames a second), then let go.
+			player.SetPressed(true);
+			EngineLoop.RunFrames(20);
+			player.SetPressed(false);
+			GameFixture.RunUntil(() => player.Actor.OnGround, 600);
+			EngineLoop.RunFrame();
+		}
+
+		AssertCompletedAndSaved(challenge, 2);
+		Assert.Equal(250 + 250 * 2, StuntManager.Instance.Score);
+	}
+
+	[Fact]
+	public void BurningThroughAHazardCompletesTheBurnChallenge()
+	{
+		Player player = StartRun();
+		Challenge_Burn burn = AddChallenge<Challenge_Burn>(c => c.burnRequirements.playerCategories.Add("skier"));
+		Place<Hazard>(4.0f).category = "rock";
+		player.Ignite(FlamePowerup.Level.Red);
+
+		GameFixture.RunUntil(() => burn.IsComplete, 300);
+
+		AssertCompletedAndSaved(burn, 1);
+	}
+
+	[Fact]
+	public void PassingAMountCompletesTheBypassChallengeAndStuntsScore()
+	{
+		Player player = StartRun();
+		Challenge_BypassMount challenge = AddChallenge<Challenge_BypassMount>(c => c.bypassMountRequirements.mountCategory = "yeti");
+		InteractionTrigger yeti = Place<InteractionTrigger>(4.0f);
+		yeti.category = "yeti";
+		yeti.gameObject.AddComponent<PlayerSkierMountTrigger>();
+		Place<InteractionTrigger>(8.0f).category = "snowman";
+
+		GameFixture.RunUntil(() => player.transform.position.x > 8.0f, 300);
+
+		AssertCompletedAndSaved(challenge, 1);
+		// The yeti dodged at combo 1, the snowman passed at combo 2.
+		Assert.Equal(100 + 100 * 2, StuntManager.Instance.Score);
+	}
+
+	[Fact]
+	public void BurningPastABurnOnBypassCompletesItsChallenge()
+	{
+		Player player = StartRun();
+		Challenge_BurnOnBypass challenge = AddChallenge<Challenge_BurnOnBypass>(c => c.burnRequirements.burnCategory = "tent");
+		InteractionTrigger tent = Place<InteractionTrigger>(4.0f);
+		tent.gameObject.AddComponent<BurnOnBypass>().burnCategory = "tent";
+		player.Ignite(FlamePowerup.Level.Blue);
+
+		GameFixture.RunUntil(() => player.transform.position.x > 4.0f, 300);
+
+		AssertCompletedAndSaved(challenge, 1);
+	}
+
+	[Fact]
+	public void SnowballBreakingOnAHazardCompletesTheChallengeAndScores()
+	{
+		StartRun();
+		GameObject prefab = EngineLoop.CreatePrefab("Player_Snowball", typeof(Actor_Skier), typeof(Player_Snowball));
+		prefab.GetComponent<Player_Snowball>().category = "snowball";
+		PlayerManager.SpawnPlayer(prefab.GetComponent<Player_Snowball>(), PlayerManager.PlayerType.Human_Local, Vector3.zero, Quaternion.identity);
+		Challenge_BreakSnowball challenge = AddChallenge<Challenge_BreakSnowball>(c => c.breakRequirements.playerCategory = "snowball");
+		Place<Hazard>(4.0f);
+
+		GameFixture.RunUntil(() => challenge.IsComplete, 300);
+
+		AssertCompletedAndSaved(challenge, 1);
+		Assert.Equal(1000, StuntManager.Instance.Score);
+	}
+
+	[Fact]
+	public void AFollowedLeaderScores()
+	{
+		Player player = StartRun();
+		player.category = "reindeer";
+		Player follower = PlayerManager.SpawnPlayer(null, PlayerManager.PlayerType.NPC, Vector3.zero, Quaternion.identity);
+
+		player.AddFollower(follower);
+		EngineLoop.RunFrame();
+
+		Assert.Equal(500, StuntManager.Instance.Score);
+	}
+
+	[Fact]
+	public void AJumpPadLaunchesTheActor()
+	{
+		Player player = StartRun();
+		JumpPad jumpPad = Place<JumpPad>(4.0f);
+		jumpPad.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+
+		GameFixture.RunUntil(() => !player.Actor.OnGround, 300);
+
+		Assert.True(player.Actor.Velocity.y > 5.0f);
+		EngineLoop.RunFrames(10);
+		float groundHeight;
+		PhysicsManager.Instance.GetGroundHeight(player.transform.position, out groundHeight);
+		Assert.True(player.transform.position.y > groundHeight + 1.0f);
+	}
+
+	/// <summary>A breakable box standing on the ground at x, with its rules set by setup.</summary>
+	static BreakableCollisionHandler PlaceBreakable(float x, System.Action<BreakableCollisionHandler> setup)
+	{
+		Collider2D collider = Place<BoxCollider2D>(x);
+		collider.gameObject.SetActive(false);
+		BreakableCollisionHandler breakable = collider.gameObject.AddComponent<BreakableCollisionHandler>();
+		setup(breakable);
+		collider.gameObject.SetActive(true);
+		return breakable;
+	}
+
+	[Fact]
+	public void ABreakableBreaksByItsRules()
+	{
+		Player player = StartRun();
+		// Only an airborne hit breaks the first: the skier on the ground is stopped against it.
+		BreakableCollisionHandler solid = PlaceBreakable(4.0f, b => b.airCollisionOnly = true);
+		// A side hit is steeper than maxNormalAngle: the second breaks, hurting the skier through its hazard.
+		GameObject hazardObject = new GameObject("Hazard");
+		hazardObject.SetActive(false);
+		Hazard hazard = hazardObject.AddComponent<Hazard>();
+		Hazard hitHazard = null;
+		Player.HitHazard += (p, h, info) => hitHazard = h;
+		BreakableCollisionHandler broken = PlaceBreakable(8.0f, b =>
+		{
+			b.hazard = hazard;
+			b.alwaysDestroy = true;
+			b.destroyableOwner = b.gameObject.AddComponent<AvalancheDestroyable>();
+		});
+
+		float slowest = float.MaxValue;
+		GameFixture.RunUntil(() =>
+		{
+			if (player.transform.position.x > 3.0f && player.transform.position.x < 5.0f)
+				slowest = Mathf.Min(slowest, player.Actor.Velocity.x);
+			return player.transform.position.x > 9.0f;
+		}, 600);
+
+		Assert.True(slowest < 0.5f);
+		Assert.False(player.Actor.IsCollisionIgnored(solid.Collider));
+		Assert.True(solid);
+		Assert.True(player.Actor.IsCollisionIgnored(broken.Collider));
+		Assert.Same(hazard, hitHazard);
+		Assert.False(broken);
+	}
+}
+
+public class ChallengeProbe
+{
+	[Fact]
+	public void P()
 	{
 		GameFixture.Start();
-		m_out.WriteLine("mm " + (bool)MissionManager.Instance + " n " + (MissionManager.Instance ? MissionManager.Instance.mainMissions.Count : -1));
-		MissionManager.Instance.Load();
-		m_out.WriteLine("mission " + (Mission.Instance ? Mission.Instance.name : "none") + " player " + (bool)Player.Instance + " stunt " + (bool)StuntManager.Instance + " phys " + (bool)PhysicsManager.Instance);
-		m_out.WriteLine("screens " + GUIScreenManager.CurrentScreen);
-		if (Mission.Instance) Mission.Instance.Begin();
-		EngineLoop.RunFrames(200);
-		m_out.WriteLine("running " + (Mission.Instance && Mission.Instance.IsRunning) + " player " + (bool)Player.Instance + " dist " + (Mission.Instance ? Mission.Instance.CurrentDistance : -1));
+		for (int i = 0; i < 1500 && !(Mission.Instance && Mission.Instance.IsRunning && Player.Instance); i++) EngineLoop.RunFrame();
+		System.Console.WriteLine("PROBE f " + Time.frameCount + " running " + (Mission.Instance && Mission.Instance.IsRunning) + " player " + (bool)Player.Instance + " dist " + (Mission.Instance ? Mission.Instance.CurrentDistance : -1) + " loc " + (bool)Location.Instance + " screen " + GUIScreenManager.CurrentScreen);
+		EngineLoop.RunFrames(300);
+		System.Console.WriteLine("PROBE f " + Time.frameCount + " running " + (Mission.Instance && Mission.Instance.IsRunning) + " player " + (bool)Player.Instance + " dist " + (Mission.Instance ? Mission.Instance.CurrentDistance : -1) + " loc " + (bool)Location.Instance + " screen " + GUIScreenManager.CurrentScreen + " g " + Physics2D.gravity);
 	}
 }

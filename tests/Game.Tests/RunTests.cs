@@ -3,70 +3,295 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>
+/// The run: the map starts a main mission, GameLoad offers boosters, the player runs until the threat catches them,
+/// the dead screen offers revives, then GameOver and Rank, restart or home.
+/// </summary>
 public class RunTests
 {
-	readonly ITestOutputHelper m_output;
-	public RunTests(ITestOutputHelper output) { m_output = output; }
-
-	string Stack()
+	// The run's screens and pieces, from the start's scene, with the element prefabs the lists lay out.
+	static void StartAtTitle()
 	{
-		var names = new List<string>();
-		for (int i = 0; GUIScreenManager.Instance && i < GUIScreenManager.ScreenCount; ++i)
-			names.Add(GUIScreenManager.GetScreen(i).name);
-		return string.Join(" ", names);
+		GameFixture.Start();
+		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
+		ElementPrefab(GUIPiece.Get<GUIPiece_GameProp>().boosterList, typeof(GUIElement_GameBooster));
+		ElementPrefab(GUIScreen.Get<GUIScreen_GameLoad>().boosterList, typeof(GUIElement_GameBooster));
+		ElementPrefab(GUIScreen.Get<GUIScreen_Rank>().objectiveList, typeof(GUIElement_RankUpObjective));
+		ElementPrefab(GUIScreen.Get<GUIScreen_Rank>().currentStarsList, typeof(GUIElement_CommonStar));
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen && !GUIScreenManager.IsBlocked);
 	}
 
-	static void SetElementPrefab(GUIElementList list, Type type)
+	// A list's element prefab carrying the element the code adds, its widgets in place.
+	static void ElementPrefab(GUIElementList list, Type type)
 	{
+		if (list.elementPrefab && list.elementPrefab.GetComponent(type))
+			return;
 		GameObject prefab = EngineLoop.CreatePrefab(type.Name, type);
-		Fill(prefab.GetComponent(type), 0);
+		Widgets(prefab.GetComponent(type), 0);
 		list.elementPrefab = (GUIElement_Base)prefab.GetComponent(type);
 	}
 
-	static void Fill(Component target, int depth)
+	static void Widgets(Component target, int depth)
 	{
-		for (Type t = target.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+		for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+			foreach (var field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
 			{
-				if ((typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject)) && !(UnityEngine.Object)f.GetValue(target) && !f.FieldType.IsAbstract && depth < 3)
+				if (depth > 2 || field.FieldType.IsAbstract || !(typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType == typeof(GameObject))
+					|| (UnityEngine.Object)field.GetValue(target))
+					continue;
+				var child = new GameObject(field.Name);
+				child.transform.SetParent(target.transform, false);
+				if (field.FieldType == typeof(GameObject))
+					field.SetValue(target, child);
+				else if (field.FieldType == typeof(Transform))
+					field.SetValue(target, child.transform);
+				else
 				{
-					var child = new GameObject(f.Name);
-					child.transform.SetParent(target.transform, false);
-					if (f.FieldType == typeof(GameObject)) { f.SetValue(target, child); continue; }
-					if (f.FieldType == typeof(Transform)) { f.SetValue(target, child.transform); continue; }
-					var c = child.AddComponent(f.FieldType);
-					Fill(c, depth + 1);
-					f.SetValue(target, c);
+					Component component = child.AddComponent(field.FieldType);
+					Widgets(component, depth + 1);
+					field.SetValue(target, component);
 				}
 			}
 	}
 
-	[Fact]
-	public void Probe()
+	// From the title: the map, its start button, the load screen, the run.
+	static void StartRunFromMap()
 	{
-		string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		System.IO.Directory.CreateDirectory(dataPath);
-		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dataPath);
-		Location loc = Resources.Load<Location>("Locations/location_penguin_peaks");
-		loc.environmentSettings.skyDomePrefab = EngineLoop.CreatePrefab("SkyDome", typeof(SkyDome)).GetComponent<SkyDome>();
-		var scene = Scene.Build();
-		SetElementPrefab(((GUIPiece_GameProp)scene[typeof(GUIPiece_GameProp)]).boosterList, typeof(GUIElement_GameBooster));
-		SetElementPrefab(((GUIScreen_GameLoad)scene[typeof(GUIScreen_GameLoad)]).boosterList, typeof(GUIElement_GameBooster));
-		SetElementPrefab(((GUIScreen_Rank)scene[typeof(GUIScreen_Rank)]).objectiveList, typeof(GUIElement_RankUpObjective));
-		SetElementPrefab(((GUIScreen_Rank)scene[typeof(GUIScreen_Rank)]).currentStarsList, typeof(GUIElement_CommonStar));
-		SetElementPrefab(((GUIPiece_GameChallengeList)scene[typeof(GUIPiece_GameChallengeList)]).list, typeof(GUIElement_GameChallenge));
+		var map = GUIScreen.Get<GUIScreen_HubMainMissions>();
+		GUIScreen.Get<GUIScreen_HubScreenTransition>().TransitionTo(map, "map");
+		GameFixture.RunUntil(() => map.IsOpen && !GUIScreenManager.IsBlocked);
+		UICamera.Click(map.startButton.gameObject);
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameLoad>().IsOpen);
+	}
+
+	static void RunUntilPlaying()
+	{
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Game>().IsOpen && Player.Instance && !GUIScreenManager.IsBlocked);
+	}
+
+	static GUIScreen_GameDead RunUntilDead()
+	{
+		var dead = GUIScreen.Get<GUIScreen_GameDead>();
+		GameFixture.RunUntil(() => dead.IsOpen && !GUIScreenManager.IsBlocked, 4000);
+		return dead;
+	}
+
+	static void AssertRevived()
+	{
+		EngineLoop.RunFrames(60);
+		Assert.False(GUIScreen.Get<GUIScreen_GameDead>().IsOpen);
+		Assert.True(Mission.Instance.IsRunning);
+		Assert.True(Player.Instance.transform.position.x - Threat.Instance.transform.position.x >= 20f);
+		int distance = Mission.Instance.CurrentDistance;
+		EngineLoop.RunFrames(60);
+		Assert.True(Mission.Instance.CurrentDistance > distance);
+	}
+
+	[Fact]
+	public void TheMapStartsAMainMissionAndTheLoadScreenOffersTheOwnedBoosters()
+	{
+		StartAtTitle();
+		SaveGameManager.AddRewardItem("Item_Booster_SuperBlueBoost", 1, string.Empty);
+		SaveGameManager.AddRewardItem("Item_Booster_CoinMagnet", 1, string.Empty);
+		int runs = SaveGameManager.PlayGameCount;
+
+		StartRunFromMap();
+
+		Assert.True(Mission.Instance.IsRunning);
+		Assert.Equal(runs + 1, SaveGameManager.PlayGameCount);
+		GUIElementList offered = GUIScreen.Get<GUIScreen_GameLoad>().boosterList;
+		Assert.Equal(1, offered.ElementCount);
+		var element = offered.GetElementAt<GUIElement_GameBooster>(0);
+		Assert.Equal("Item_Booster_SuperBlueBoost", element.BoosterItem.name);
+		UICamera.Click(element.button.gameObject);
+		RunUntilPlaying();
+		EngineLoop.RunFrames(2);
+		Assert.Equal(FlamePowerup.Level.SuperBlue, Player.Instance.IgnitionLevel);
+		Assert.Equal(0, ((Item_Booster)ItemManager.Instance.GetItem("Item_Booster_SuperBlueBoost")).CurrentCount);
+	}
+
+	[Fact]
+	public void TheRunCountsCoinsTokensAndDistanceOnTheHudAndCommitsThemAtTheEnd()
+	{
+		StartAtTitle();
+		StartRunFromMap();
+		RunUntilPlaying();
+		GameFixture.RunUntil(() => SaveGameManager.CurrentMissionTotalTokens > 0 && Mission.Instance.CurrentDistance > 100, 4000);
+
+		Mission mission = Mission.Instance;
+		Assert.Equal(mission.CurrentDistance.ToString("N0"), GUIPiece.Get<GUIPiece_GameDistance>().distanceText.text);
+		Assert.True(mission.PendingCoinCount > 0);
+		Assert.Equal(0, SaveGameManager.Coins);
+		Assert.Equal(0, SaveGameManager.Tokens);
+		var counter = GUIPiece.Get<GUIPiece_GameCoinCount>();
+		Assert.Equal(mission.PendingCoinCount.ToString("N0"), counter.coinCountText.text);
+		Assert.Equal(mission.PendingTokenCount.ToString("N0"), counter.tokenCountText.text);
+
+		UICamera.Click(RunUntilDead().CloseButton.gameObject);
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameOver>().IsOpen);
+		Assert.True(SaveGameManager.Coins >= SaveGameManager.CurrentMissionTotalCoins && SaveGameManager.Coins > 0);
+		Assert.Equal(SaveGameManager.CurrentMissionTotalTokens, SaveGameManager.Tokens);
+		Assert.Equal(0, mission.PendingCoinCount);
+	}
+
+	[Fact]
+	public void ThePlayerDiesWhenTheThreatReachesIt()
+	{
+		StartAtTitle();
+		StartRunFromMap();
+		RunUntilPlaying();
+		Assert.False(Threat.Instance.Contains(Player.Instance.transform.position));
+
+		RunUntilDead();
+
+		Assert.True(Threat.Instance.transform.position.x >= Player.Instance.transform.position.x - 1f);
+		Assert.Same(Location.Instance.GetDeadPlayerPrefab().name, Player.Instance.name);
+		Assert.True(Mission.Instance.IsRunning);
+	}
+
+	[Fact]
+	public void TheDeadScreenRevivesForFreeOnce()
+	{
+		StartAtTitle();
+		StartRunFromMap();
+		GUIScreen_GameDead dead = RunUntilDead();
+
+		UICamera.Click(dead.buyButton.gameObject);
+
+		Assert.Equal(1, SaveGameManager.FreeResurge);
+		AssertRevived();
+		// One revive a run: the next catch ends the run.
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameOver>().IsOpen, 5000);
+	}
+
+	[Fact]
+	public void TheDeadScreenRevivesForTokensSpentThroughTheLedger()
+	{
+		StartAtTitle();
+		SaveGameManager.FreeResurge = 1;
+		SaveGameManager.AddTokensToCurrentDevice(100);
+		int cost = ItemManager.Instance.GetItem("Item_Product_Func_relive_2").TokenCost;
+		StartRunFromMap();
+		GUIScreen_GameDead dead = RunUntilDead();
+
+		UICamera.Click(dead.buyButton.gameObject);
+
+		Assert.Equal(100 - cost, SaveGameManager.Tokens);
+		Assert.Equal(1, SaveGameManager.ReliveTokenCount);
+		AssertRevived();
+	}
+
+	[Fact]
+	public void TheDeadScreenRevivesAfterAVideo()
+	{
+		StartAtTitle();
+		StartRunFromMap();
+		GUIScreen_GameDead dead = RunUntilDead();
+
+		UICamera.Click(dead.adBooster.button.gameObject);
+
+		Assert.True(Mission.Instance.HasUsedAdvertRevice);
+		AssertRevived();
+	}
+
+	[Fact]
+	public void APaidReliveStaysUnpaid()
+	{
+		StartAtTitle();
+		SaveGameManager.FreeResurge = 1;
+		StartRunFromMap();
+		GUIScreen_GameDead dead = RunUntilDead();
+		dead.LimitScore = 0;
+
+		UICamera.Click(dead.buyButton.gameObject);
 		EngineLoop.RunFrames(30);
-		m_output.WriteLine("after start: " + Stack() + " mission=" + (Mission.Instance ? Mission.Instance.name : "none") + " loc=" + (bool)Location.Instance);
-		GUIScreenManager.SetScreen<GUIScreen_TitleLoad>();
-		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_TitleLoad>().IsOpen, 300);
-		m_output.WriteLine("titleload: " + Stack());
-		Mission.Instance.Begin();
-		for (int i = 0; i < 40; i++)
-		{
-			EngineLoop.RunFrames(15);
-			m_output.WriteLine(i + ": " + Stack() + " running=" + Mission.Instance.IsRunning + " player=" + (Player.Instance ? Player.Instance.transform.position.ToString() : "-") + " threat=" + (Threat.Instance ? Threat.Instance.transform.position.ToString() : "-") + " dist=" + Mission.Instance.CurrentDistance + " coins=" + SaveGameManager.CurrentMissionTotalCoins);
-		}
+
+		Assert.Equal(0, SaveGameManager.ReliveIAPCount);
+		Assert.Equal(0, ((Item_Booster)ItemManager.Instance.GetItem("Item_Booster_SuperBlueBoost")).CurrentCount);
+		Assert.True(dead.IsOpen);
+		Assert.False(Player.Instance.CanDieByAvalanche() && Player.Instance.name != Location.Instance.GetDeadPlayerPrefab().name);
+	}
+
+	[Fact]
+	public void GivingUpShowsGameOverThenRankAndHomeReturnsToTheTitle()
+	{
+		StartAtTitle();
+		StartRunFromMap();
+		UICamera.Click(RunUntilDead().CloseButton.gameObject);
+		var over = GUIScreen.Get<GUIScreen_GameOver>();
+		GameFixture.RunUntil(() => over.IsOpen && !GUIScreenManager.IsBlocked);
+
+		int score = Mission.Instance.Score;
+		Assert.True(score > 0);
+		Assert.Equal(score.ToString("N0"), over.scoreLabel.text);
+		Assert.Contains(score.ToString("N0"), over.new_BestHighScoreLabel.text);
+		Assert.Equal(SaveGameManager.CurrentMissionTotalCoins.ToString(), over.new_RewardCoin.text);
+
+		UICamera.Click(over.submitButton.gameObject);
+		Assert.Equal(score, SaveGameManager.GetLeaderboard(Mission.Instance.MissionId).GetEntry(0).Score);
+		EngineLoop.RunFrames(30);
+		UICamera.Click(over.nextButton.gameObject);
+		var rank = GUIScreen.Get<GUIScreen_Rank>();
+		GameFixture.RunUntil(() => rank.IsOpen && rank.homeButtonTransition.IsShowing);
+		Assert.Equal("1", rank.rankNumberLabel.text);
+		Assert.Equal(RankManager.Instance.CurrentRankDescriptor.starsToComplete, rank.currentStarsList.ElementCount);
+		Assert.True(rank.objectivesWindowTransition.IsShowing);
+
+		UICamera.Click(rank.homeButton.gameObject);
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen);
+		Assert.False(Mission.Instance.IsRunningOrStopped);
+		Assert.False(Player.Instance);
+	}
+
+	[Fact]
+	public void PauseResumesRestartsAndGoesHome()
+	{
+		StartAtTitle();
+		StartRunFromMap();
+		RunUntilPlaying();
+		var pause = GUIScreen.Get<GUIScreen_GamePause>();
+
+		Input.SimulateKeyDown(KeyCode.Escape);
+		GameFixture.RunUntil(() => pause.IsOpen && !GUIScreenManager.IsBlocked);
+		int distance = Mission.Instance.CurrentDistance;
+		EngineLoop.RunFrames(60);
+		Assert.Equal(distance, Mission.Instance.CurrentDistance);
+		UICamera.Click(pause.resumeButton.gameObject);
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Game>().IsOpen && !GUIScreenManager.IsBlocked);
+		EngineLoop.RunFrames(60);
+		Assert.True(Mission.Instance.CurrentDistance > distance);
+
+		Mission.Instance.Pause();
+		GameFixture.RunUntil(() => pause.IsOpen && !GUIScreenManager.IsBlocked);
+		UICamera.Click(pause.restartButton.gameObject);
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Game>().IsOpen && Player.Instance && Mission.Instance.CurrentDistance < 5);
+		Assert.True(Mission.Instance.IsRunning);
+
+		Mission.Instance.Pause();
+		GameFixture.RunUntil(() => pause.IsOpen && !GUIScreenManager.IsBlocked);
+		UICamera.Click(pause.homeButton.gameObject);
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen);
+		Assert.False(Mission.Instance.IsRunningOrStopped);
+	}
+
+	[Fact]
+	public void RunCountsAndMapTrialPlaysAreKeptInTheSave()
+	{
+		StartAtTitle();
+		Mission locked = MissionManager.Instance.mainMissions.First(m => !m.Unlocked);
+		SaveGameManager.SetTryMapCount(locked.name, 2);
+		GUIScreen.Get<GUIScreen_HubMainMissions>().SelectMission(locked);
+		StartRunFromMap();
+		Assert.Equal(locked.name, Mission.Instance.name);
+		UICamera.Click(RunUntilDead().CloseButton.gameObject);
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameOver>().IsOpen);
+		SaveGameManager.Save();
+
+		GameFixture.Start(GameFixture.DataPath);
+
+		Assert.Equal(1, SaveGameManager.PlayGameCount);
+		Assert.Equal(1, Mission.OverallRunCount);
+		Assert.Equal(1, SaveGameManager.GetTryMapCount(locked.name));
 	}
 }

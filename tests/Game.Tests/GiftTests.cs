@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class GiftTests
+{
+	// Until the fixture's reload reruns static initialisers (reflection's Invoke runs a type initialiser only once).
+	static void Start()
+	{
+		GameFixture.Reload();
+		foreach (System.Reflection.Assembly assembly in new[] { typeof(GUIScreenManager).Assembly, typeof(UnityEngine.Object).Assembly })
+			foreach (Type type in assembly.GetTypes())
+				if (type.TypeInitializer != null && !type.ContainsGenericParameters)
+				{
+					var method = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, type, true);
+					var il = method.GetILGenerator();
+					il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+					il.Emit(System.Reflection.Emit.OpCodes.Ret);
+					((Action)method.CreateDelegate(typeof(Action)))();
+				}
+		Scene.Build();
+		EngineLoop.RunFrames(30);
+	}
+
+	static Item_Product_Gift Gift(string name)
+	{
+		return (Item_Product_Gift)ItemManager.Instance.GetItem(name);
+	}
+
+	static GUIPiece_GiftList OpenGiftList()
+	{
+		GUIPiece_GiftList list = GUIPiece.Get<GUIPiece_GiftList>();
+		list.Show("test");
+		EngineLoop.RunFrames(10);
+		return list;
+	}
+
+	[Fact]
+	public void GiftListOpensAndTokenGiftGrantsOnceWithReveal()
+	{
+		Start();
+		Item_Product_Gift gift = Gift("Item_Gift_Nobility");
+		gift.TokenCost = 50;
+		SaveGameManager.AddTokens(80);
+		int coins = SaveGameManager.Coins;
+
+		GUIPiece_GiftList list = OpenGiftList();
+		Assert.True(list.IsShowing);
+		CostRMBGift entry = list.FindGiftName(gift.name);
+		Assert.NotNull(entry);
+		Assert.True(entry.BuyTokenButton.gameObject.activeSelf);
+
+		UICamera.Click(entry.BuyTokenButton.gameObject);
+		EngineLoop.RunFrames(5);
+		Assert.Equal(80 - 50 + 300, SaveGameManager.Tokens);
+		Assert.Equal(coins + 5000, SaveGameManager.Coins);
+		Assert.True(SaveGameManager.GetGiftItemStatus(gift.name));
+		GUIPiece_BuySucessTip tip = GUIPiece.Get<GUIPiece_BuySucessTip>();
+		Assert.Contains("5000", tip.countLabel.text);
+		Assert.Contains("300", tip.countLabel.text);
+
+		// Bought once: the entry no longer offers it, and reopening the list keeps it bought.
+		list.Hide();
+		EngineLoop.RunFrames(10);
+		list = OpenGiftList();
+		Assert.False(list.FindGiftName(gift.name).BuyTokenButton.gameObject.activeSelf);
+		Assert.Equal(80 - 50 + 300, SaveGameManager.Tokens);
+	}
+
+	[Fact]
+	public void MoneyGiftGoesToStoreAndUnpaidGrantsNothing()
+	{
+		Start();
+		Item_Product_Gift gift = Gift("Item_Gift_Nobility");
+		int tokens = SaveGameManager.Tokens;
+		int coins = SaveGameManager.Coins;
+
+		CostRMBGift entry = OpenGiftList().FindGiftName(gift.name);
+		UICamera.Click(entry.BuyButton.gameObject);
+		EngineLoop.RunFrames(60);
+
+		Assert.Equal(tokens, SaveGameManager.Tokens);
+		Assert.Equal(coins, SaveGameManager.Coins);
+		Assert.False(SaveGameManager.GetGiftItemStatus(gift.name));
+		Assert.True(entry.BuyButton.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void FreeDailyGiftIsClaimedOnceADay()
+	{
+		Start();
+		Item_Product_Gift gift = Gift("Item_Gift_Welfare");
+		gift.IsReceiveFree = true;
+		gift.BuyMultiTimes = true;
+		int tokens = SaveGameManager.Tokens;
+
+		CostRMBGift entry = OpenGiftList().FindGiftName(gift.name);
+		Assert.True(entry.DailyButton.gameObject.activeSelf);
+		UICamera.Click(entry.DailyButton.gameObject);
+		EngineLoop.RunFrames(5);
+		Assert.Equal(tokens + 5, SaveGameManager.Tokens);
+		Assert.False(GiftManager.Instance.DailyGift());
+
+		GUIPiece.Get<GUIPiece_GiftList>().Hide();
+		EngineLoop.RunFrames(10);
+		entry = OpenGiftList().FindGiftName(gift.name);
+		Assert.False(entry.DailyButton.gameObject.activeSelf);
+
+		// The next day it is offered again.
+		SaveGameManager.GiftTime = DateTime.Now.AddDays(-1).ToString();
+		Assert.True(GiftManager.Instance.DailyGift());
+	}
+
+	[Fact]
+	public void SpecialProductAppliesItsEffectWhenPaid()
+	{
+		Start();
+		Singleton<StoreManager>.Instance.PurchaseProduct(Item_Product_Func.PRODUCT_FUNC_UNLOCKALLMAP);
+		EngineLoop.RunFrames(60);
+		Assert.False(SaveGameManager.UnlockAllMission);
+
+		Yodo1U3dPayment.SetTestPurchaseResult(true);
+		Singleton<StoreManager>.Instance.PurchaseProduct(Item_Product_Func.PRODUCT_FUNC_UNLOCKALLMAP);
+		GameFixture.RunUntil(() => SaveGameManager.UnlockAllMission, 600);
+
+		Singleton<StoreManager>.Instance.PurchaseProduct(Item_Product_Func.PRODUCT_FUNC_COMPLETECHALLENGES);
+		GameFixture.RunUntil(() => SaveGameManager.CompleteChallenges, 600);
+	}
+
+	[Fact]
+	public void LockedMapBoughtWithTokensUnlocks()
+	{
+		Start();
+		Mission mission = MissionManager.Instance.mainMissions[MissionManager.Instance.mainMissions.Count - 1];
+		mission.TokenCost = 40;
+		Assert.False(mission.Unlocked);
+		SaveGameManager.AddTokens(100);
+		GUIScreen.Get<GUIScreen_HubMainMissions>().SelectMission(mission);
+		GUIPiece_HubMissionButtons buttons = GUIPiece.Get<GUIPiece_HubMissionButtons>();
+		buttons.Show();
+		EngineLoop.RunFrames(5);
+
+		UICamera.Click(buttons.BuyButtonLeft.gameObject);
+		EngineLoop.RunFrames(5);
+		Assert.True(mission.Unlocked);
+		Assert.Equal(60, SaveGameManager.Tokens);
+	}
+
+	[Fact]
+	public void MapTrialGivesItsPlaysAndARunUsesOne()
+	{
+		Start();
+		Mission mission = MissionManager.Instance.mainMissions[MissionManager.Instance.mainMissions.Count - 1];
+		mission.TokenCost = 40;
+		GUIScreen.Get<GUIScreen_HubMainMissions>().SelectMission(mission);
+		Yodo1U3dPayment.SetTestPurchaseResult(true);
+		Singleton<StoreManager>.Instance.PurchaseProduct(Item_Product_Func.PRODUCT_FUNC_MAPTRY);
+		GameFixture.RunUntil(() => SaveGameManager.GetTryMapCount(mission.name) > 0, 600);
+		Assert.Equal(GUIPiece_HubMissionAndroidButtons.maxCount, SaveGameManager.GetTryMapCount(mission.name));
+
+		var hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+		typeof(MissionManager).GetField("m_currentMainMission", hidden).SetValue(MissionManager.Instance, mission);
+		typeof(Mission).GetMethod("UpdatetryMapCount", hidden).Invoke(mission, null);
+		Assert.Equal(GUIPiece_HubMissionAndroidButtons.maxCount - 1, SaveGameManager.GetTryMapCount(mission.name));
+	}
+
+	[Fact]
+	public void NoviceAwardTileAndThirtyDayRewardGrantTheirEntry()
+	{
+		Start();
+		int coins = SaveGameManager.Coins;
+		var data = new NoviceAwardData(1, "Item_Product_CoinPack1", 300);
+		// The item's reveal model (art the scene does not carry).
+		data.noviceReward.item.model = new GameObject("model").AddComponent<GUIModel>();
+		var tile = new GameObject("tile").AddComponent<GUIElement_NoviceAwardItem>();
+		foreach (string field in new[] { "bg", "icon", "recive", "get" })
+			typeof(GUIElement_NoviceAwardItem).GetField(field).SetValue(tile, new GameObject(field).AddComponent<UISprite>());
+		tile.name = new GameObject("name").AddComponent<UILabel>();
+		tile.num = new GameObject("num").AddComponent<UILabel>();
+		tile.Init(data);
+		tile.Selet(true);
+		tile.OnClick();
+		EngineLoop.RunFrames(30);
+		UICamera.Click(GUIPiece.Get<GUIPiece_Gift>().giftButton.gameObject);
+		GameFixture.RunUntil(() => data.Received, 600);
+		Assert.Equal(coins + 300, SaveGameManager.Coins);
+
+		int tokens = SaveGameManager.Tokens;
+		ThirtyReward day = new GameObject("day").AddComponent<ThirtyReward>();
+		day.rewardId = "token";
+		day.rewardCount = 25;
+		day.OnReward();
+		Assert.Equal(tokens + 25, SaveGameManager.Tokens);
+	}
+}

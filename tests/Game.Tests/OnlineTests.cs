@@ -1,0 +1,352 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The online services against the server stand-in on the loopback address: the start's login,
+/// the tasks the game queues and their answers, the leaderboard panel and the player's name.
+/// </summary>
+public class OnlineTests
+{
+	// TEMP until GameFixture re-runs static constructors (TypeInitializer.Invoke is a no-op on .NET 10).
+	static Dictionary<Type, Component> StartGame()
+	{
+		GameFixture.Reload();
+		foreach (Assembly assembly in new[] { typeof(GUIScreenManager).Assembly, typeof(UnityEngine.Object).Assembly })
+			foreach (Type type in assembly.GetTypes())
+				if (!type.ContainsGenericParameters && !type.IsEnum && !type.IsInterface && type.TypeInitializer != null)
+				{
+					var dm = new DynamicMethod("cctor", typeof(void), Type.EmptyTypes, typeof(OnlineTests).Module, true);
+					var il = dm.GetILGenerator();
+					il.Emit(OpCodes.Ldc_I8, (long)type.TypeInitializer.MethodHandle.GetFunctionPointer());
+					il.Emit(OpCodes.Conv_I);
+					il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, typeof(void), Type.EmptyTypes, null);
+					il.Emit(OpCodes.Ret);
+					((Action)dm.CreateDelegate(typeof(Action)))();
+				}
+		var scene = Scene.Build();
+		EngineLoop.RunFrames(30);
+		return scene;
+	}
+
+	/// <summary>Runs frames while the server answers in real time, until the condition holds.</summary>
+	static void Wait(Func<bool> condition)
+	{
+		for (int i = 0; i < 5000 && !condition(); ++i)
+		{
+			Thread.Sleep(1);
+			EngineLoop.RunFrame();
+		}
+		Assert.True(condition(), "condition not reached");
+	}
+
+	/// <summary>A fresh start of the game pointed at the server.</summary>
+	static void StartAgainst(GameServer.Server server, bool waitForLogin = true)
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
+		StartGame();
+		if (waitForLogin)
+		{
+			Wait(() => OnlineManager.Instance.IsLoggedIn && OnlineManager.Instance.CurrentTask == null);
+		}
+	}
+
+	static T Run<T>(T task) where T : OnlineTask
+	{
+		OnlineManager.Instance.AddTask(task, null);
+		Wait(() => task.IsDone);
+		return task;
+	}
+
+	static string FirstMissionId { get { return MissionManager.Instance.mainMissions[0].MissionId; } }
+
+	static void Stop(GameServer.Server server)
+	{
+		server.Stop();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+	}
+
+	[Fact]
+	public void TheStartLogsInAndSendsTheProfileDeviceAndSaveGame()
+	{
+		GameServer.Server server = GameServer.Server.Start(0);
+		try
+		{
+			server.SetConfigFlag("news_enabled", true);
+			StartAgainst(server);
+
+			// Server status: its configuration is taken.
+			Assert.True(OnlineManager.Instance.GetConfigFlag("news_enabled"));
+			// Profile update: the id the server gave is the player's, and is sent from then on.
+			GameServer.Server.Player player = Assert.Single(server.GetPlayers());
+			Assert.Equal(player.Id, OnlineManager.Instance.LastPlayerId);
+			Assert.Equal(player.Id, OnlineClient.Instance.PlayerId);
+			// Device update.
+			Assert.Equal(I2.Loc.LocalizationManager.CurrentLanguageCode, player.Device["language"]);
+			// Save upload: the token comes back in the answer's header and names the stored save.
+			SaveGameManager.Save();
+			OnlineTask_UploadSaveGame upload = Run(new OnlineTask_UploadSaveGame(string.Empty));
+			Assert.Equal(OnlineTaskStatus.OnlineTaskStatus_Finished, upload.Status);
+			Assert.Equal(SaveGameManager.CurrentSaveGame.CompressedBytes, server.GetSaveGame(upload.Token));
+
+			// A later name change sends the profile again.
+			OnlineManager.Instance.PlayerName = "Skier";
+			Wait(() => "Skier".Equals(server.GetPlayer(player.Id).Profile.GetValueOrDefault("name")));
+			Assert.Single(server.GetPlayers());
+		}
+		finally
+		{
+			Stop(server);
+		}
+	}
+
+	[Fact]
+	public void ABestScoreReachesTheServerAndIsMarkedSubmitted()
+	{
+		GameServer.Server server = GameServer.Server.Start(0);
+		try
+		{
+			StartAgainst(server);
+			string missionId = FirstMissionId;
+			SaveGameLeaderboardEntry entry = SaveGameManager.GenerateLeaderboardEntry("icon", "Skier", 500, Difficulty.Hard, "{\"run\":1}");
+			SaveGameManager.AddLeaderboardEntry(missionId, entry);
+			Wait(() => entry.IsSubmitted);
+
+			GameServer.Server.Score score = Assert.Single(server.GetScores(missionId));
+			Assert.Equal(OnlineManager.Instance.LastPlayerId, score.PlayerId);
+			Assert.Equal(500, score.Value);
+			Assert.Equal((int)Difficulty.Hard, score.Difficulty);
+			Assert.Equal("{\"run\":1}", score.ExtraData);
+
+			// A closed board refuses the score, which is still marked so it is not sent again.
+			string otherMissionId = MissionManager.Instance.mainMissions[1].MissionId;
+			server.CloseLeaderboard(otherMissionId);
+			SaveGameLeaderboardEntry closedEntry = SaveGameManager.GenerateLeaderboardEntry("icon", "Skier", 300, Difficulty.Easy, string.Empty);
+			SaveGameManager.AddLeaderboardEntry(otherMissionId, closedEntry);
+			Wait(() => closedEntry.IsSubmitted);
+			Assert.Empty(server.GetScores(otherMissionId));
+		}
+		finally
+		{
+			Stop(server);
+		}
+	}
+
+	[Fact]
+	public void ASecondPlayerFindsTheFirstAndGetsARankBelowIt()
+	{
+		GameServer.Server server = GameServer.Server.Start(0);
+		try
+		{
+			StartAgainst(server);
+			OnlineManager.Instance.PlayerName = "First";
+			string firstId = OnlineManager.Instance.LastPlayerId;
+			string missionId = FirstMissionId;
+			SaveGameLeaderboardEntry best = SaveGameManager.GenerateLeaderboardEntry("icon", "First", 900, Difficulty.Easy, string.Empty);
+			SaveGameManager.AddLeaderboardEntry(missionId, best);
+			Wait(() => best.IsSubmitted && "First".Equals(server.GetPlayer(firstId).Profile.GetValueOrDefault("name")));
+
+			// Another device: a new player.
+			StartAgainst(server);
+			Assert.NotEqual(firstId, OnlineManager.Instance.LastPlayerId);
+
+			// Friends by id: the known id gives the player, the unknown one is left out.
+			OnlineTask_LookupFriendsById byId = Run(new OnlineTask_LookupFriendsById(new List<string> { firstId, "P999999" }));
+			Assert.Equal(OnlineTaskStatus.OnlineTaskStatus_Finished, byId.Status);
+			OnlinePlayer friend = Assert.Single(byId.FriendPlayers);
+			Assert.Equal(firstId, friend.id);
+			Assert.Equal("First", friend.name);
+
+			// Friends by account: no account is linked, so none is asked for and none comes back.
+			new OnlineAccount("ktplay", "icon_ktplay");
+			OnlineTask_LookupAccountFriends byAccount = Run(new OnlineTask_LookupAccountFriends());
+			Assert.Equal(OnlineTaskStatus.OnlineTaskStatus_Finished, byAccount.Status);
+			Assert.Empty(byAccount.FriendPlayers);
+
+			// Rank prediction: the global board shows the own best with the rank the server predicts.
+			SaveGameManager.AddLeaderboardEntry(missionId, SaveGameManager.GenerateLeaderboardEntry("icon", "Second", 400, Difficulty.Easy, string.Empty));
+			LeaderboardGroup group = LeaderboardManager.Instance.GetLeaderboardGroup(missionId);
+			int predictedRank = -1;
+			OnlineLeaderboard global = null;
+			group.GlobalLeaderboardLoaded += (board, personalBest, rank, result) => { global = board; predictedRank = rank; };
+			group.LoadLeaderboard(LeaderboardScope.Global);
+			Wait(() => global != null);
+			Assert.Equal(2, predictedRank);
+			Assert.Equal(400, global.GetEntry(0).Score);
+		}
+		finally
+		{
+			Stop(server);
+		}
+	}
+
+	[Fact]
+	public void RatingTicketAndNetworkTimeAreSent()
+	{
+		GameServer.Server server = GameServer.Server.Start(0);
+		try
+		{
+			StartAgainst(server);
+			string missionId = FirstMissionId;
+
+			// Mission rating: sent, then no longer waiting to be sent.
+			SaveGameManager.CurrentSaveGame.SetMissionRating(missionId, 4);
+			SaveGameMission mission = SaveGameManager.GetMisson(missionId);
+			Wait(() => !mission.RatingRequiresSubmit);
+			Assert.Equal(4, server.GetPlayer(OnlineManager.Instance.LastPlayerId).Ratings[missionId]);
+
+			// Support ticket.
+			OnlineTask_SubmitSupportTicket ticket = Run(new OnlineTask_SubmitSupportTicket("T1", "billing", "coins missing"));
+			Assert.Equal(OnlineTaskStatus.OnlineTaskStatus_Finished, ticket.Status);
+			GameServer.Server.SupportTicket stored = Assert.Single(server.GetSupportTickets());
+			Assert.Equal(OnlineManager.Instance.LastPlayerId, stored.PlayerId);
+			Assert.Equal("coins missing", stored.Body);
+
+			// Network time: the server's clock.
+			OnlineTask_NetworkTime time = Run(new OnlineTask_NetworkTime());
+			Assert.Equal(OnlineTaskStatus.OnlineTaskStatus_Finished, time.Status);
+			Assert.InRange(time.networkTime, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
+		}
+		finally
+		{
+			Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AServerDownKeepsTheGameLoggedOutAndFailedRequestsReportTheirError()
+	{
+		GameServer.Server server = GameServer.Server.Start(0);
+		try
+		{
+			server.SetStatus("maintenance");
+			StartAgainst(server, false);
+			Wait(() => OnlineManager.Instance.CurrentTask == null && Time.frameCount > 60);
+			Assert.False(OnlineManager.Instance.IsLoggedIn);
+			Assert.Empty(server.GetPlayers());
+
+			// The server refuses a rating from an unknown player: the task aborts with that error
+			// and the rating stays waiting to be sent.
+			string missionId = FirstMissionId;
+			SaveGameManager.CurrentSaveGame.SetMissionRating(missionId, 3);
+			OnlineTask_SubmitMissionRating rating = OnlineManager.Instance.FindTask<OnlineTask_SubmitMissionRating>(t => t.MissionId == missionId);
+			Wait(() => rating.IsDone);
+			Assert.Equal(OnlineTaskStatus.OnlineTaskStatus_Aborted, rating.Status);
+			Assert.Equal(OnlineClient.Result.NotLoggedIn, rating.LastResult);
+			Assert.True(SaveGameManager.GetMisson(missionId).RatingRequiresSubmit);
+
+			// No server at all: a network error.
+			server.Stop();
+			OnlineTask_SubmitSupportTicket ticket = Run(new OnlineTask_SubmitSupportTicket("T2", "other", "hello"));
+			Assert.Equal(OnlineTaskStatus.OnlineTaskStatus_Aborted, ticket.Status);
+			Assert.Equal(OnlineClient.Result.NetworkError, ticket.LastResult);
+		}
+		finally
+		{
+			Stop(server);
+		}
+	}
+
+	/// <summary>The inspector's part for a panel made in a test: every reference a blank child carrying it.</summary>
+	static void Fill(Component target, int depth)
+	{
+		for (Type type = target.GetType(); type != typeof(MonoBehaviour) && type != typeof(Component); type = type.BaseType)
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			{
+				bool isReference = typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType == typeof(GameObject);
+				if (!isReference || field.FieldType.IsAbstract || (UnityEngine.Object)field.GetValue(target) || depth > 2)
+					continue;
+				var child = new GameObject(field.Name);
+				child.transform.SetParent(target.transform, false);
+				if (field.FieldType == typeof(GameObject))
+				{
+					field.SetValue(target, child);
+					continue;
+				}
+				Component component = child.AddComponent(field.FieldType);
+				Fill(component, depth + 1);
+				field.SetValue(target, component);
+			}
+	}
+
+	[Fact]
+	public void TheLeaderboardPanelListsTheLocalBoardWithThePlayersRow()
+	{
+		GameServer.Server server = GameServer.Server.Start(0);
+		try
+		{
+			StartAgainst(server, false);
+			string missionId = FirstMissionId;
+			SaveGameLeaderboardEntry mine = SaveGameManager.GenerateLeaderboardEntry("icon", "Skier", 500, Difficulty.Easy, string.Empty);
+			SaveGameManager.AddLeaderboardEntry(missionId, SaveGameManager.GenerateLeaderboardEntry("icon", "Ann", 800, Difficulty.Easy, string.Empty));
+			SaveGameManager.AddLeaderboardEntry(missionId, mine);
+			SaveGameManager.AddLeaderboardEntry(missionId, SaveGameManager.GenerateLeaderboardEntry("icon", "Cid", 100, Difficulty.Easy, string.Empty));
+
+			GameObject rowPrefab = EngineLoop.CreatePrefab("GUIElement_CommonLeaderboardEntry", typeof(GUIElement_CommonLeaderboardEntry));
+			Fill(rowPrefab.GetComponent<GUIElement_CommonLeaderboardEntry>(), 0);
+			GameObject panelObject = new GameObject("GUILeaderboard");
+			panelObject.SetActive(false);
+			GUILeaderboard panel = panelObject.AddComponent<GUILeaderboard>();
+			Fill(panel, 0);
+			panel.entryList.elementPrefab = rowPrefab.GetComponent<GUIElement_CommonLeaderboardEntry>();
+			panelObject.SetActive(true);
+
+			panel.Setup(LeaderboardManager.Instance.GetLeaderboardGroup(missionId), LeaderboardScope.Local, mine);
+
+			Assert.Equal(3, panel.entryList.ElementCount);
+			var rows = new List<GUIElement_CommonLeaderboardEntry>();
+			for (int i = 0; i < 3; ++i)
+				rows.Add(panel.entryList.GetElementAt<GUIElement_CommonLeaderboardEntry>(i));
+			Assert.Equal(new[] { "1.", "2.", "3." }, rows.ConvertAll(r => r.rankLabel.text));
+			Assert.Equal(new[] { "Ann", "Skier", "Cid" }, rows.ConvertAll(r => r.playerNameLabel.text));
+			Assert.Equal(new[] { false, true, false }, rows.ConvertAll(r => r.highlightSprite.enabled));
+			Assert.False(panel.myScoreRoot.activeSelf);
+		}
+		finally
+		{
+			Stop(server);
+		}
+	}
+
+	[Fact]
+	public void TheEditedNameIsCheckedAgainstTheBadWordList()
+	{
+		GameServer.Server server = GameServer.Server.Start(0);
+		try
+		{
+			StartAgainst(server);
+			GUIPlayerName playerName = GUIScreen.Get<GUIScreen_GameOver>().playerName;
+			playerName.online = true;
+			UIInput input = playerName.nameInput;
+			input.gameObject.AddComponent<GUINameInputValidator>();
+			input.onChange.Add(new EventDelegate(playerName.OnNameInputModified));
+			input.onSubmit.Add(new EventDelegate(playerName.OnNameInputSubmitted));
+			EngineLoop.RunFrame();
+			Console.WriteLine("ACTIVE " + input.gameObject.activeInHierarchy + " " + playerName.gameObject.activeInHierarchy + " " + GUIScreen.Get<GUIScreen_GameOver>().gameObject.activeSelf);
+
+			// An edit closed without typing leaves nothing behind for the next one.
+			playerName.OnNameInputSelected();
+			playerName.StopEditing();
+
+			playerName.OnNameInputSelected();
+			input.Insert("Bob\nshit");
+			input.Submit();
+			Assert.False(playerName.IsEditing);
+			Assert.Equal("Bob*", OnlineManager.Instance.PlayerName);
+			Wait(() => "Bob*".Equals(server.GetPlayer(OnlineManager.Instance.LastPlayerId).Profile.GetValueOrDefault("name")));
+
+			string words = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, ResourceConfig.ReferCsvDic["Mod"]));
+			Assert.True(GameTools.RegixName("what the shit", words.Replace("\r", string.Empty)));
+			Assert.False(GameTools.RegixName("Skier", words.Replace("\r", string.Empty)));
+		}
+		finally
+		{
+			Stop(server);
+		}
+	}
+}
