@@ -43,6 +43,11 @@ public class FlamePowerup : MonoBehaviour
 	{
 		m_ignitionLevel = Level.None;
 		m_timeLeft = 0.0f;
+
+		Actor actor = GetComponent<Actor>();
+
+		if (actor)
+			actor.IsBurning = false;
 	}
 
 	void Update()

@@ -120,6 +120,10 @@ public class ItemManager : MonoBehaviour
 			itemObject.transform.SetParent(itemSet.transform, false);
 			Item item = (Item)itemObject.AddComponent(namedItem.type);
 			item.ProductID = namedItem.productId;
+			// The shop's pedestal shows every item it lists through its model: a blank one.
+			GameObject modelObject = new GameObject(namedItem.itemName + "_Model");
+			modelObject.transform.SetParent(itemObject.transform, false);
+			item.model = modelObject.AddComponent<GUIModel>();
 			itemSet.itemsList.Add(item);
 		}
 	}

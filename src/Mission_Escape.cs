@@ -190,7 +190,7 @@ public class Mission_Escape : Mission
 	}
 
 	/// <summary>
-	/// A revive puts the threat back behind the revived player.
+	/// A revive puts the threat back behind the revived player, at its starting pace.
 	/// </summary>
 	void OnBoosterUsed(Item_Booster booster)
 	{
@@ -200,6 +200,7 @@ public class Mission_Escape : Mission
 		Vector3 position = Threat.Instance.transform.position;
 		position.x = Mathf.Min(position.x, Player.Instance.transform.position.x - reviveThreatDistance);
 		Threat.Instance.transform.position = position;
+		Threat.Instance.ResetSpeed();
 	}
 
 	protected override void Awake()

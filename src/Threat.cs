@@ -21,6 +21,14 @@ public class Threat : MonoBehaviour
 		get { return m_speed; }
 	}
 
+	/// <summary>
+	/// Back to its starting pace (the player has been revived).
+	/// </summary>
+	public void ResetSpeed()
+	{
+		m_speed = startSpeed;
+	}
+
 	public virtual bool Contains(Vector3 position)
 	{
 		return position.x <= transform.position.x;

@@ -212,17 +212,155 @@ public class ChallengeTests
 		Assert.Same(hazard, hitHazard);
 		Assert.False(broken);
 	}
-}
 
-public class ChallengeProbe
-{
-	[Fact]
-	public void P()
+	/// <summary>The start's scene up to its mission and location loaded, the local player spawned at the start.</summary>
+	static Player StartScene()
 	{
 		GameFixture.Start();
-		for (int i = 0; i < 1500 && !(Mission.Instance && Mission.Instance.IsRunning && Player.Instance); i++) EngineLoop.RunFrame();
-		System.Console.WriteLine("PROBE f " + Time.frameCount + " running " + (Mission.Instance && Mission.Instance.IsRunning) + " player " + (bool)Player.Instance + " dist " + (Mission.Instance ? Mission.Instance.CurrentDistance : -1) + " loc " + (bool)Location.Instance + " screen " + GUIScreenManager.CurrentScreen);
-		EngineLoop.RunFrames(300);
-		System.Console.WriteLine("PROBE f " + Time.frameCount + " running " + (Mission.Instance && Mission.Instance.IsRunning) + " player " + (bool)Player.Instance + " dist " + (Mission.Instance ? Mission.Instance.CurrentDistance : -1) + " loc " + (bool)Location.Instance + " screen " + GUIScreenManager.CurrentScreen + " g " + Physics2D.gravity);
+		GameFixture.RunUntil(() => Mission.Instance && Location.Instance, 1500);
+		return PlayerManager.SpawnPlayer(null, PlayerManager.PlayerType.Human_Local, Mission.Instance.StartPos, Quaternion.identity);
+	}
+
+	[Fact]
+	public void LowGravityCapsGravityForItsTime()
+	{
+		Player player = StartScene();
+		GameObject lowGravityObject = new GameObject("LowGravity");
+		lowGravityObject.SetActive(false);
+		LowGravity lowGravity = lowGravityObject.AddComponent<LowGravity>();
+		lowGravity.effectsNode = new GameObject("Effects").transform;
+		lowGravity.effectsNode.parent = lowGravityObject.transform;
+		lowGravity.particleSystem = lowGravity.effectsNode.gameObject.AddComponent<ParticleSystem>();
+		lowGravityObject.SetActive(true);
+		Place<MultiEffectTrigger>(player.transform.position.x + 4.0f).category = lowGravity.multiEffectTriggerCategory;
+
+		GameFixture.RunUntil(() => lowGravity.IsActive, 300);
+		EngineLoop.RunFrame();
+		Assert.Equal(lowGravity.gravity, Physics2D.gravity.y);
+
+		GameFixture.RunUntil(() => !lowGravity.IsActive, Mathf.CeilToInt(lowGravity.duration * 30.0f) + 10);
+		EngineLoop.RunFrame();
+		Assert.Equal(-50.0f, Physics2D.gravity.y);
+	}
+
+	[Fact]
+	public void ThePoliceFollowAndCatchThePlayer()
+	{
+		Player player = StartScene();
+		// A skier slower than the police: it closes in, and its policeman jumps at the skier.
+		player.Actor.basePhysics.maxSpeed = 5.0f;
+		GameObject police = new GameObject("Police");
+		police.SetActive(false);
+		Police threat = police.AddComponent<Police>();
+		threat.policemanPrefab = EngineLoop.CreatePrefab("Policeman", typeof(Policeman)).GetComponent<Policeman>();
+		threat.vehicles = new[] { new Police.VehicleStage { prefab = EngineLoop.CreatePrefab("Car") } };
+		threat.distanceModifiers = new[] { new Police.DistanceModifier() };
+		police.transform.position = player.transform.position - new Vector3(20.0f, 0.0f, 0.0f);
+		police.SetActive(true);
+		EngineLoop.RunFrame();
+		Assert.False(threat.Contains(player.transform.position));
+
+		GameFixture.RunUntil(() => threat.Contains(player.transform.position), 900);
+
+		Assert.Same(threat, Threat.Instance);
+		Assert.True(Object.FindObjectOfType<Policeman>().IsAttacking);
+		Assert.True(player.transform.position.x - police.transform.position.x < threat.attackPlayerDistance);
+	}
+
+	[Fact]
+	public void TheInRunBoostersAct()
+	{
+		Player player = StartScene();
+		SaveGameManager.AddRewardItem("Item_Booster_SuperBlueBoost", 1);
+		Item_Booster superBlue = (Item_Booster)ItemManager.Instance.GetItem("Item_Booster_SuperBlueBoost");
+		superBlue.Use();
+		EngineLoop.RunFrame();
+		Assert.Equal(FlamePowerup.Level.SuperBlue, player.IgnitionLevel);
+		Assert.Equal(0, superBlue.CurrentCount);
+
+		// The magnet pulls a coin within its radius towards the player.
+		Item_CoinMagnet magnet = (Item_CoinMagnet)ItemManager.Instance.GetItem("Item_Booster_CoinMagnet");
+		magnet.magnetBackpackPrefab = EngineLoop.CreatePrefab("MagnetBackpack", typeof(MagnetBackpack)).GetComponent<MagnetBackpack>();
+		Collectable_Coin coin = Place<Collectable_Coin>(player.transform.position.x - 6.0f);
+		float startDistance = (coin.transform.position - player.transform.position).magnitude;
+		SaveGameManager.AddRewardItem(magnet.name, 1);
+		magnet.Use();
+		EngineLoop.RunFrames(3);
+		Assert.True((coin.transform.position - player.transform.position).magnitude < startDistance);
+
+		// The instant mount puts the player on a mount moving at least its minimum speed.
+		Item_InstantMount instantMount = (Item_InstantMount)ItemManager.Instance.GetItem("Item_Booster_PocketRocket");
+		Player mounted = null;
+		Player.Mounted += (from, to, source, wasDamageDone) => mounted = to;
+		SaveGameManager.AddRewardItem(instantMount.name, 1);
+		instantMount.Use();
+		Assert.NotNull(mounted);
+		Assert.Same(mounted, Player.Instance);
+		Assert.True(Vector2.Dot(mounted.Actor.Velocity, Vector2.right) >= instantMount.minSpeed);
+	}
+
+	/// <summary>
+	/// The start's scene with its mission's run begun: the mission places the given challenge (a prefab in its list)
+	/// as it places its own.
+	/// </summary>
+	static Player StartMissionRun(Challenge challengePrefab)
+	{
+		GameFixture.Start();
+		GameFixture.RunUntil(() => Mission.Instance && Location.Instance, 1500);
+		Mission.Instance.challenges.Insert(0, challengePrefab);
+		Mission.Instance.Begin();
+		GameFixture.RunUntil(() => Mission.Instance.IsRunning && Player.Instance, 900);
+		return Player.Instance;
+	}
+
+	static T ChallengePrefab<T>(System.Action<T> setup) where T : Challenge
+	{
+		T challenge = EngineLoop.CreatePrefab("CHAL_TEST_" + typeof(T).Name, typeof(T)).GetComponent<T>();
+		challenge.description = "CHAL_MIS_MAIN_" + typeof(T).Name.ToUpper();
+		setup(challenge);
+		return challenge;
+	}
+
+	[Fact]
+	public void TimeWithoutAHitCompletesTheAvoidHazardsChallenge()
+	{
+		Challenge_AvoidHazards prefab = ChallengePrefab<Challenge_AvoidHazards>(c =>
+		{
+			c.timeRequirement = 3.0f;
+			c.hazardCategories.Add("rock");
+		});
+		Player player = StartMissionRun(prefab);
+		Place<Hazard>(player.transform.position.x + 6.0f).category = "rock";
+		float hitTime = 0.0f;
+		Player.HitHazard += (p, h, info) => hitTime = Time.time;
+
+		GameFixture.RunUntil(() => prefab.IsComplete, 600);
+
+		// The hit restarted the stretch: three seconds from the hit, not from the start.
+		Assert.True(hitTime > 0.0f);
+		Assert.True(Time.time - hitTime >= 3.0f - 0.05f);
+		Assert.Equal(3, SaveGameManager.GetChallengeValue(prefab.name));
+		Assert.Equal(1, Mission.Instance.PendingStars);
+	}
+
+	[Fact]
+	public void DistanceWithoutCollectingCompletesTheAvoidCollectChallenge()
+	{
+		Challenge_AvoidCollect prefab = ChallengePrefab<Challenge_AvoidCollect>(c =>
+		{
+			c.distanceRequirement = 30;
+			c.collectableCategories = new[] { "coin" };
+		});
+		Player player = StartMissionRun(prefab);
+		Place<Collectable_Coin>(player.transform.position.x + 10.0f).category = "coin";
+		int collectedAt = -1;
+		Collectable.OnPlayerCollect += (p, c) => collectedAt = Mission.Instance.CurrentDistance;
+
+		GameFixture.RunUntil(() => prefab.IsComplete, 900);
+
+		// The coin restarted the count: thirty metres from the coin.
+		Assert.True(collectedAt >= 0);
+		Assert.True(Mission.Instance.CurrentDistance - collectedAt >= 30);
+		Assert.Equal(30, SaveGameManager.GetChallengeValue(prefab.name));
 	}
 }

@@ -1,18 +1,20 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class GuiTests
 {
-	readonly ITestOutputHelper m_output;
-	public GuiTests(ITestOutputHelper output) { m_output = output; }
-
 	static void Click(Component button)
 	{
 		UICamera.Click(button.gameObject);
 		EngineLoop.RunFrames(60);
+	}
+
+	/// <summary>Pushes the screen once the screen manager takes it and waits for it to open.</summary>
+	static void Open(GUIScreen screen)
+	{
+		GameFixture.RunUntil(() => GUIScreenManager.PushScreen(screen));
+		GameFixture.RunUntil(() => screen.IsOpen && !GUIScreenManager.IsBlocked, 120);
 	}
 
 	[Fact]
@@ -99,5 +101,87 @@ public class GuiTests
 
 		Click(tutorials.pageButton);
 		GameFixture.RunUntil(() => GUIScreenManager.CurrentScreen != null && GUIScreenManager.CurrentScreen.GetType() == screenType, 300);
+	}
+
+	[Fact]
+	public void TheWorldHubShowsRankCoinsAndTheNewestPhotoOnTheHub()
+	{
+		GameFixture.Start();
+		// The start's scene gives the hub no photo frame: one frame, for the photo taken below.
+		GUIWorldHub.PhotoThumbnail frame = new GUIWorldHub.PhotoThumbnail { material = new Material((Shader)null) };
+		GUIWorldHub.Instance.photos = new[] { frame };
+		TrickShotManager.Instance.TakeTrickShot(false);
+		GameFixture.RunUntil(() => ScreenshotManager.Instance.ScreenshotCount == 1, 30);
+		SaveGameManager.AddCoins(250, "coins");
+
+		Open(GUIScreen.Get<GUIScreen_Hub>());
+		GameFixture.RunUntil(() => frame.material.mainTexture != null, 60);
+
+		Assert.Equal(ScreenshotManager.Instance.RecentScreenshotId, frame.ScreenshotId);
+		Assert.Equal(256, frame.material.mainTexture.width);
+		Assert.Equal("250", GUIWorldHub.Instance.coinCountLabel.text);
+		Assert.Equal(RankManager.Instance.CurrentRank.ToString(), GUIWorldHub.Instance.rankLabel.text);
+	}
+
+	[Fact]
+	public void TheRatingPromptsButtonsRecordTheChoice()
+	{
+		GameFixture.Start();
+		GUIScreen_Rating rating = GUIScreen.Get<GUIScreen_Rating>();
+		SaveGameManager.SetProperty("runs_until_next_rating", 2);
+
+		Open(rating);
+		Click(rating.notNowButton);
+		Assert.False(rating.IsOpen);
+		Assert.Equal(0, SaveGameManager.GetProperty("runs_until_next_rating"));
+		Assert.Equal(0, SaveGameManager.GetProperty("last_rated_version"));
+
+		Open(rating);
+		Click(rating.noThanksButton);
+		Assert.Equal(GUIScreen_Rating.currentVersion, SaveGameManager.GetProperty("last_rated_version"));
+
+		SaveGameManager.SetProperty("last_rated_version", 0);
+		SaveGameManager.SetProperty("runs_until_next_rating", 2);
+		Open(rating);
+		Click(rating.okayButton);
+		// A rating is saved at once.
+		GameFixture.Reload(GameFixture.DataPath);
+		Assert.Equal(GUIScreen_Rating.currentVersion, SaveGameManager.GetProperty("last_rated_version"));
+		Assert.Equal(0, SaveGameManager.GetProperty("runs_until_next_rating"));
+	}
+
+	[Fact]
+	public void TheDebugFpsReadoutShowsTheFrameRate()
+	{
+		GameFixture.Start();
+		GUIPiece_DebugProfiling profiling = GUIPiece.Get<GUIPiece_DebugProfiling>();
+		profiling.Show();
+		EngineLoop.RunFrames(30);
+
+		string frameRate = (1f / EngineLoop.FrameLength).ToString("F2");
+		Assert.Equal(frameRate, profiling.instantLabel.text);
+		Assert.Equal(frameRate, profiling.accumulationLabel.text);
+		Assert.NotEqual("", profiling.lowpassLabel.text);
+	}
+
+	[Fact]
+	public void ANewStickerShownTwiceStaysShownAndHidesWhenCleared()
+	{
+		GameFixture.Reload();
+		GUINewSticker sticker = new GameObject("sticker").AddComponent<GUINewSticker>();
+		sticker.pivot = new GameObject("pivot").transform;
+		sticker.pivot.parent = sticker.transform;
+
+		sticker.IsShowing = true;
+		sticker.IsShowing = true;
+		EngineLoop.RunFrames(30);
+		Assert.True(sticker.IsShowing);
+		Assert.True(sticker.pivot.gameObject.activeSelf);
+		Assert.Equal(Vector3.one, sticker.pivot.localScale);
+
+		sticker.IsShowing = false;
+		EngineLoop.RunFrames(30);
+		Assert.False(sticker.IsShowing);
+		Assert.False(sticker.pivot.gameObject.activeSelf);
 	}
 }

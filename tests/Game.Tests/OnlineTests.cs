@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -13,27 +12,6 @@ using Xunit;
 /// </summary>
 public class OnlineTests
 {
-	// TEMP until GameFixture re-runs static constructors (TypeInitializer.Invoke is a no-op on .NET 10).
-	static Dictionary<Type, Component> StartGame()
-	{
-		GameFixture.Reload();
-		foreach (Assembly assembly in new[] { typeof(GUIScreenManager).Assembly, typeof(UnityEngine.Object).Assembly })
-			foreach (Type type in assembly.GetTypes())
-				if (!type.ContainsGenericParameters && !type.IsEnum && !type.IsInterface && type.TypeInitializer != null)
-				{
-					var dm = new DynamicMethod("cctor", typeof(void), Type.EmptyTypes, typeof(OnlineTests).Module, true);
-					var il = dm.GetILGenerator();
-					il.Emit(OpCodes.Ldc_I8, (long)type.TypeInitializer.MethodHandle.GetFunctionPointer());
-					il.Emit(OpCodes.Conv_I);
-					il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, typeof(void), Type.EmptyTypes, null);
-					il.Emit(OpCodes.Ret);
-					((Action)dm.CreateDelegate(typeof(Action)))();
-				}
-		var scene = Scene.Build();
-		EngineLoop.RunFrames(30);
-		return scene;
-	}
-
 	/// <summary>Runs frames while the server answers in real time, until the condition holds.</summary>
 	static void Wait(Func<bool> condition)
 	{
@@ -49,7 +27,7 @@ public class OnlineTests
 	static void StartAgainst(GameServer.Server server, bool waitForLogin = true)
 	{
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
-		StartGame();
+		GameFixture.Start();
 		if (waitForLogin)
 		{
 			Wait(() => OnlineManager.Instance.IsLoggedIn && OnlineManager.Instance.CurrentTask == null);
@@ -226,16 +204,15 @@ public class OnlineTests
 		{
 			server.SetStatus("maintenance");
 			StartAgainst(server, false);
-			Wait(() => OnlineManager.Instance.CurrentTask == null && Time.frameCount > 60);
-			Assert.False(OnlineManager.Instance.IsLoggedIn);
-			Assert.Empty(server.GetPlayers());
 
-			// The server refuses a rating from an unknown player: the task aborts with that error
-			// and the rating stays waiting to be sent.
+			// The rating waits behind the status check; the server refuses it from a player it
+			// never gave an id: the task aborts with that error and the rating stays unsent.
 			string missionId = FirstMissionId;
 			SaveGameManager.CurrentSaveGame.SetMissionRating(missionId, 3);
 			OnlineTask_SubmitMissionRating rating = OnlineManager.Instance.FindTask<OnlineTask_SubmitMissionRating>(t => t.MissionId == missionId);
 			Wait(() => rating.IsDone);
+			Assert.False(OnlineManager.Instance.IsLoggedIn);
+			Assert.Empty(server.GetPlayers());
 			Assert.Equal(OnlineTaskStatus.OnlineTaskStatus_Aborted, rating.Status);
 			Assert.Equal(OnlineClient.Result.NotLoggedIn, rating.LastResult);
 			Assert.True(SaveGameManager.GetMisson(missionId).RatingRequiresSubmit);
@@ -255,7 +232,7 @@ public class OnlineTests
 	/// <summary>The inspector's part for a panel made in a test: every reference a blank child carrying it.</summary>
 	static void Fill(Component target, int depth)
 	{
-		for (Type type = target.GetType(); type != typeof(MonoBehaviour) && type != typeof(Component); type = type.BaseType)
+		for (Type type = target.GetType(); type.Namespace != "UnityEngine"; type = type.BaseType)
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 			{
 				bool isReference = typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType == typeof(GameObject);
@@ -263,14 +240,10 @@ public class OnlineTests
 					continue;
 				var child = new GameObject(field.Name);
 				child.transform.SetParent(target.transform, false);
-				if (field.FieldType == typeof(GameObject))
-				{
-					field.SetValue(target, child);
-					continue;
-				}
-				Component component = child.AddComponent(field.FieldType);
-				Fill(component, depth + 1);
-				field.SetValue(target, component);
+				Component component = field.FieldType == typeof(GameObject) ? null : child.GetComponent(field.FieldType) ?? child.AddComponent(field.FieldType);
+				if (component)
+					Fill(component, depth + 1);
+				field.SetValue(target, component ? component : (object)child);
 			}
 	}
 
@@ -288,7 +261,9 @@ public class OnlineTests
 			SaveGameManager.AddLeaderboardEntry(missionId, SaveGameManager.GenerateLeaderboardEntry("icon", "Cid", 100, Difficulty.Easy, string.Empty));
 
 			GameObject rowPrefab = EngineLoop.CreatePrefab("GUIElement_CommonLeaderboardEntry", typeof(GUIElement_CommonLeaderboardEntry));
-			Fill(rowPrefab.GetComponent<GUIElement_CommonLeaderboardEntry>(), 0);
+			GUIElement_CommonLeaderboardEntry row = rowPrefab.GetComponent<GUIElement_CommonLeaderboardEntry>();
+			Fill(row, 0);
+			row.normalPlayerNameTheme = ScriptableObject.CreateInstance<GUILabelTheme>();
 			GameObject panelObject = new GameObject("GUILeaderboard");
 			panelObject.SetActive(false);
 			GUILeaderboard panel = panelObject.AddComponent<GUILeaderboard>();
@@ -320,14 +295,17 @@ public class OnlineTests
 		try
 		{
 			StartAgainst(server);
-			GUIPlayerName playerName = GUIScreen.Get<GUIScreen_GameOver>().playerName;
+			GameObject nameObject = new GameObject("GUIPlayerName");
+			nameObject.SetActive(false);
+			GUIPlayerName playerName = nameObject.AddComponent<GUIPlayerName>();
+			Fill(playerName, 0);
 			playerName.online = true;
 			UIInput input = playerName.nameInput;
 			input.gameObject.AddComponent<GUINameInputValidator>();
 			input.onChange.Add(new EventDelegate(playerName.OnNameInputModified));
 			input.onSubmit.Add(new EventDelegate(playerName.OnNameInputSubmitted));
+			nameObject.SetActive(true);
 			EngineLoop.RunFrame();
-			Console.WriteLine("ACTIVE " + input.gameObject.activeInHierarchy + " " + playerName.gameObject.activeInHierarchy + " " + GUIScreen.Get<GUIScreen_GameOver>().gameObject.activeSelf);
 
 			// An edit closed without typing leaves nothing behind for the next one.
 			playerName.OnNameInputSelected();

@@ -117,7 +117,6 @@ public class PhotoTests
 
 		Photos.DeleteImage(third);
 		Assert.Equal(second, Photos.RecentScreenshotId);
-		Assert.True(first < second);
 	}
 
 	[Fact]

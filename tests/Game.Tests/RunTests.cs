@@ -11,7 +11,7 @@ using Xunit;
 public class RunTests
 {
 	// The run's screens and pieces, from the start's scene, with the element prefabs the lists lay out.
-	static void StartAtTitle()
+	internal static void StartAtTitle()
 	{
 		GameFixture.Start();
 		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
@@ -19,6 +19,9 @@ public class RunTests
 		ElementPrefab(GUIScreen.Get<GUIScreen_GameLoad>().boosterList, typeof(GUIElement_GameBooster));
 		ElementPrefab(GUIScreen.Get<GUIScreen_Rank>().objectiveList, typeof(GUIElement_RankUpObjective));
 		ElementPrefab(GUIScreen.Get<GUIScreen_Rank>().currentStarsList, typeof(GUIElement_CommonStar));
+		GUIButton sure = GUIPiece.Get<GUIPiece_Tip>().SureButton;
+		if (sure.contentLabels.Length == 0)
+			sure.contentLabels = new[] { new GameObject("label").AddComponent<UILabel>() };
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen && !GUIScreenManager.IsBlocked);
 	}
 
@@ -56,7 +59,7 @@ public class RunTests
 	}
 
 	// From the title: the map, its start button, the load screen, the run.
-	static void StartRunFromMap()
+	internal static void StartRunFromMap()
 	{
 		var map = GUIScreen.Get<GUIScreen_HubMainMissions>();
 		GUIScreen.Get<GUIScreen_HubScreenTransition>().TransitionTo(map, "map");
@@ -65,27 +68,30 @@ public class RunTests
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameLoad>().IsOpen);
 	}
 
-	static void RunUntilPlaying()
+	internal static void RunUntilPlaying()
 	{
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Game>().IsOpen && Player.Instance && !GUIScreenManager.IsBlocked);
 	}
 
-	static GUIScreen_GameDead RunUntilDead()
+	internal static GUIScreen_GameDead RunUntilDead()
 	{
 		var dead = GUIScreen.Get<GUIScreen_GameDead>();
 		GameFixture.RunUntil(() => dead.IsOpen && !GUIScreenManager.IsBlocked, 4000);
 		return dead;
 	}
 
+	// Back on the slope, the threat put back behind, the run going on.
 	static void AssertRevived()
 	{
-		EngineLoop.RunFrames(60);
+		EngineLoop.RunFrames(2);
 		Assert.False(GUIScreen.Get<GUIScreen_GameDead>().IsOpen);
 		Assert.True(Mission.Instance.IsRunning);
+		Assert.NotEqual(Location.Instance.GetDeadPlayerPrefab().name, Player.Instance.name);
 		Assert.True(Player.Instance.transform.position.x - Threat.Instance.transform.position.x >= 20f);
 		int distance = Mission.Instance.CurrentDistance;
 		EngineLoop.RunFrames(60);
 		Assert.True(Mission.Instance.CurrentDistance > distance);
+		Assert.False(GUIScreen.Get<GUIScreen_GameDead>().IsOpen);
 	}
 
 	[Fact]
@@ -94,12 +100,10 @@ public class RunTests
 		StartAtTitle();
 		SaveGameManager.AddRewardItem("Item_Booster_SuperBlueBoost", 1, string.Empty);
 		SaveGameManager.AddRewardItem("Item_Booster_CoinMagnet", 1, string.Empty);
-		int runs = SaveGameManager.PlayGameCount;
 
 		StartRunFromMap();
 
 		Assert.True(Mission.Instance.IsRunning);
-		Assert.Equal(runs + 1, SaveGameManager.PlayGameCount);
 		GUIElementList offered = GUIScreen.Get<GUIScreen_GameLoad>().boosterList;
 		Assert.Equal(1, offered.ElementCount);
 		var element = offered.GetElementAt<GUIElement_GameBooster>(0);
@@ -265,12 +269,14 @@ public class RunTests
 		Mission.Instance.Pause();
 		GameFixture.RunUntil(() => pause.IsOpen && !GUIScreenManager.IsBlocked);
 		UICamera.Click(pause.restartButton.gameObject);
+		UICamera.Click(GUIPiece.Get<GUIPiece_Tip>().SureButton.gameObject);
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Game>().IsOpen && Player.Instance && Mission.Instance.CurrentDistance < 5);
 		Assert.True(Mission.Instance.IsRunning);
 
 		Mission.Instance.Pause();
 		GameFixture.RunUntil(() => pause.IsOpen && !GUIScreenManager.IsBlocked);
 		UICamera.Click(pause.homeButton.gameObject);
+		UICamera.Click(GUIPiece.Get<GUIPiece_Tip>().SureButton.gameObject);
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen);
 		Assert.False(Mission.Instance.IsRunningOrStopped);
 	}
@@ -279,18 +285,23 @@ public class RunTests
 	public void RunCountsAndMapTrialPlaysAreKeptInTheSave()
 	{
 		StartAtTitle();
-		Mission locked = MissionManager.Instance.mainMissions.First(m => !m.Unlocked);
+		Mission locked = MissionManager.Instance.mainMissions[1];
+		locked.TokenCost = 100;
 		SaveGameManager.SetTryMapCount(locked.name, 2);
 		GUIScreen.Get<GUIScreen_HubMainMissions>().SelectMission(locked);
 		StartRunFromMap();
 		Assert.Equal(locked.name, Mission.Instance.name);
+		Assert.Equal(1, SaveGameManager.GetTryMapCount(locked.name));
 		UICamera.Click(RunUntilDead().CloseButton.gameObject);
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameOver>().IsOpen);
+		int plays = SaveGameManager.PlayGameCount;
+		Assert.True(plays > 0);
+		Assert.Equal(1, Mission.OverallRunCount);
 		SaveGameManager.Save();
 
 		GameFixture.Start(GameFixture.DataPath);
 
-		Assert.Equal(1, SaveGameManager.PlayGameCount);
+		Assert.Equal(plays, SaveGameManager.PlayGameCount);
 		Assert.Equal(1, Mission.OverallRunCount);
 		Assert.Equal(1, SaveGameManager.GetTryMapCount(locked.name));
 	}

@@ -54,6 +54,7 @@ public class SaveGameTests
 		SaveGameManager.AddTokens(5, "tokens");
 
 		SaveGameManager.CoinBuyItem(200, Booster, 1, "buy1");
+		// A retried purchase is not charged twice; one beyond the balance is refused.
 		SaveGameManager.CoinBuyItem(200, Booster, 1, "buy1");
 		SaveGameManager.CoinBuyItem(200, Booster, 1, "buy2");
 		SaveGameManager.TokenBuyItem(10, Booster, 1, "buy3");

@@ -1,26 +1,79 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>
+/// The shop: items on the pedestal bought with coins, tokens or money (through the store and its billing stand-in),
+/// then equipped. The scene comes from GameFixture.Start; what the inspector would hold (the tabs, the list
+/// prefabs, the sounds) and the items on sale with their values rows are the test's own.
+/// </summary>
 public class ShopTests
 {
-	readonly ITestOutputHelper m_output;
-	public ShopTests(ITestOutputHelper output) { m_output = output; }
+	static GUIScreen_HubShop s_shop;
 
-	static GUIElement_Base Prefab(Type type)
+	static void StartGame()
 	{
-		GameObject prefab = EngineLoop.CreatePrefab(type.Name, type);
-		Fill(prefab.GetComponent(type), 0);
-		return (GUIElement_Base)prefab.GetComponent(type);
+		Dictionary<Type, Component> scene = GameFixture.Start();
+		GameFixture.RunUntil(() => GUIScreen_Launcher.LauncherDone);
+		s_shop = (GUIScreen_HubShop)scene[typeof(GUIScreen_HubShop)];
+		s_shop.tabs = s_shop.tabs_item = s_shop.tabs_product = new[]
+		{
+			new GUIScreen_HubShop.Tab { iconName = "costume", itemSetNames = new[] { "costume", "collection", "product" }, hasProducts = true }
+		};
+		s_shop.tabList.elementPrefab = Prefab<GUIElement_ShopTab>();
+		var itemSetPrefab = Prefab<GUIElement_ShopItemSet>();
+		itemSetPrefab.itemList.elementPrefab = Prefab<GUIElement_ShopItem>();
+		s_shop.itemSetList.elementPrefab = itemSetPrefab;
+		GUIShopItemPedestal pedestal = s_shop.itemPedestal;
+		pedestal.coinRainLoop = ScriptableObject.CreateInstance<Sound>();
+		pedestal.coinRainCompleteSound = ScriptableObject.CreateInstance<Sound>();
+		pedestal.iceHitSounds = new[] { ScriptableObject.CreateInstance<Sound>() };
 	}
 
+	/// <summary>An item for sale in a set, with its values row loaded and its costs refreshed as the launcher does.</summary>
+	static T AddItem<T>(string setName, string itemName, string valueType, int coinCost = 0, int tokenCost = 0, string rewards = "") where T : Item
+	{
+		ItemSet itemSet = ItemManager.Instance.GetItemSet(setName);
+		var itemObject = new GameObject(itemName);
+		itemObject.transform.SetParent(itemSet.transform, false);
+		T item = itemObject.AddComponent<T>();
+		item.model = EngineLoop.CreatePrefab(itemName + "_Model", typeof(GUIModel)).GetComponent<GUIModel>();
+		itemSet.itemsList.Add(item);
+		ShopValueManager.instance.LoadData(new ShopValueData { Name = itemName, type = valueType, CoinCost = coinCost, TokenCost = tokenCost, Rewards = rewards });
+		ItemManager.Instance.RefreshCurrentCosts();
+		return item;
+	}
+
+	/// <summary>The game's own way into the shop on an item; returns once the pedestal shows it.</summary>
+	static GUIShopItemPedestal ShowOnPedestal(string itemName)
+	{
+		GUIScreen_HubShop.GoToItem(itemName);
+		EngineLoop.RunFrames(150);
+		Assert.True(s_shop.IsOpen);
+		return s_shop.itemPedestal;
+	}
+
+	static void Click(GUIButton button)
+	{
+		Assert.True(button.gameObject.activeInHierarchy, button.name + " is not shown");
+		UICamera.Click(button.gameObject);
+	}
+
+	static T Prefab<T>() where T : Component
+	{
+		GameObject prefab = EngineLoop.CreatePrefab(typeof(T).Name, typeof(T));
+		Fill(prefab.GetComponent<T>(), 0);
+		return prefab.GetComponent<T>();
+	}
+
+	// Each unset component reference of a prefab gets a blank child carrying it, as the prefab's own children would.
 	static void Fill(Component target, int depth)
 	{
 		for (Type t = target.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 			{
 				if ((typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject)) && !(UnityEngine.Object)f.GetValue(target) && !f.FieldType.IsAbstract && depth < 3)
 				{
@@ -28,44 +81,138 @@ public class ShopTests
 					child.transform.SetParent(target.transform, false);
 					if (f.FieldType == typeof(GameObject)) { f.SetValue(target, child); continue; }
 					if (f.FieldType == typeof(Transform)) { f.SetValue(target, child.transform); continue; }
-					var c = child.AddComponent(f.FieldType);
-					Fill(c, depth + 1);
-					f.SetValue(target, c);
+					Component component = child.AddComponent(f.FieldType);
+					Fill(component, depth + 1);
+					f.SetValue(target, component);
 				}
 			}
 	}
 
 	[Fact]
-	public void Probe()
+	public void BuyingWithCoinsOrTokensTakesThemUnlocksAndEquips()
 	{
-		Dictionary<Type, Component> scene = GameFixture.Start();
-		GameFixture.RunUntil(() => GUIScreen_Launcher.LauncherDone);
-		var shop = (GUIScreen_HubShop)scene[typeof(GUIScreen_HubShop)];
-		ItemSet costumes = ItemManager.Instance.GetItemSet("costume");
-		var itemObject = new GameObject("Item_Costume_Test");
-		itemObject.transform.SetParent(costumes.transform, false);
-		var item = itemObject.AddComponent<Item_Costume>();
-		costumes.itemsList.Add(item);
-		item.model = EngineLoop.CreatePrefab("model", typeof(GUIModel)).GetComponent<GUIModel>();
-		ShopValueManager.instance.LoadData(new ShopValueData { Name = item.name, type = "costume", CoinCost = 300 });
-		ItemManager.Instance.RefreshCurrentCosts();
-		var tab = new GUIScreen_HubShop.Tab { iconName = "costume", itemSetNames = new[] { "costume" } };
-		shop.tabs = shop.tabs_item = shop.tabs_product = new[] { tab };
-		shop.tabList.elementPrefab = Prefab(typeof(GUIElement_ShopTab));
-		shop.itemSetList.elementPrefab = Prefab(typeof(GUIElement_ShopItemSet));
-		((GUIElement_ShopItemSet)shop.itemSetList.elementPrefab).itemList.elementPrefab = Prefab(typeof(GUIElement_ShopItem));
+		StartGame();
+		Item coinCostume = AddItem<Item_Costume>("costume", "Item_Costume_CoinTest", "costume", coinCost: 300);
+		Item tokenCostume = AddItem<Item_Costume>("costume", "Item_Costume_TokenTest", "costume", tokenCost: 20);
 		SaveGameManager.AddCoins(1000);
-		m_output.WriteLine("=== push shop");
-		GUIScreen_HubShop.GoToItem(item.name);
-		for (int i = 0; i < 120; i++) EngineLoop.RunFrame();
-		m_output.WriteLine("screen " + GUIScreenManager.CurrentScreen + " open " + shop.IsOpen);
-		var st = typeof(GUIShopItemPedestal).GetField("m_state", BindingFlags.Instance | BindingFlags.NonPublic);
-		var cur = typeof(GUIShopItemPedestal).GetField("m_currentItem", BindingFlags.Instance | BindingFlags.NonPublic);
-		m_output.WriteLine("pedestal " + st.GetValue(shop.itemPedestal) + " item " + cur.GetValue(shop.itemPedestal) + " active " + shop.itemPedestal.gameObject.activeInHierarchy);
-		m_output.WriteLine("buy active " + shop.itemPedestal.buyButton.gameObject.activeInHierarchy);
-		m_output.WriteLine("=== click buy");
-		UICamera.Click(shop.itemPedestal.buyButton.gameObject);
-		for (int i = 0; i < 300; i++) EngineLoop.RunFrame();
-		m_output.WriteLine("coins " + SaveGameManager.Coins + " unlocked " + item.Unlocked + " equipped " + ItemManager.Instance.IsItemEquipped(item));
+		SaveGameManager.AddTokens(50);
+
+		Click(ShowOnPedestal(coinCostume.name).buyButton);
+		GameFixture.RunUntil(() => ItemManager.Instance.IsItemEquipped(coinCostume));
+		Assert.Equal(700, SaveGameManager.Coins);
+		Assert.Equal(1, SaveGameManager.GetItem(coinCostume.name).Count);
+		Assert.True(coinCostume.Unlocked);
+
+		GameFixture.RunUntil(() => !s_shop.itemPedestal.LockUserInput);
+		Click(ShowOnPedestal(tokenCostume.name).buyButton);
+		GameFixture.RunUntil(() => ItemManager.Instance.IsItemEquipped(tokenCostume));
+		Assert.Equal(30, SaveGameManager.Tokens);
+		Assert.Equal(700, SaveGameManager.Coins);
+		Assert.True(tokenCostume.Unlocked);
+		Assert.Equal(tokenCostume.name, SaveGameManager.GetString("equipped_costume", string.Empty));
+	}
+
+	[Fact]
+	public void TooFewCoinsOrTokensOffersThePackTheCodePicksAndBuysNothing()
+	{
+		StartGame();
+		Item coinCostume = AddItem<Item_Costume>("costume", "Item_Costume_CoinTest", "costume", coinCost: 300);
+		Item tokenCostume = AddItem<Item_Costume>("costume", "Item_Costume_TokenTest", "costume", tokenCost: 80);
+		SaveGameManager.AddCoins(100);
+		SaveGameManager.AddTokens(10);
+
+		// Unpaid: the store answers no, nothing changes.
+		GUIShopItemPedestal pedestal = ShowOnPedestal(coinCostume.name);
+		Click(pedestal.buyButton);
+		EngineLoop.RunFrames(60);
+		Assert.Equal(100, SaveGameManager.Coins);
+		Assert.False(coinCostume.Unlocked);
+
+		// Paid: 100 coins + 300 fit the first coin pack (600), which is what the store sells; the costume stays unbought.
+		Yodo1U3dPayment.SetTestPurchaseResult(true);
+		Click(pedestal.buyButton);
+		EngineLoop.RunFrames(60);
+		Assert.Equal(700, SaveGameManager.Coins);
+		Assert.False(coinCostume.Unlocked);
+
+		// 10 tokens + 80 exceed the first token pack (60): the second (330) is sold.
+		Click(ShowOnPedestal(tokenCostume.name).buyButton);
+		EngineLoop.RunFrames(60);
+		Assert.Equal(340, SaveGameManager.Tokens);
+		Assert.False(tokenCostume.Unlocked);
+	}
+
+	[Fact]
+	public void SelectEquipsAnOwnedItem()
+	{
+		StartGame();
+		Item costume = AddItem<Item_Costume>("costume", "Item_Costume_Owned", "costume", coinCost: 300);
+		SaveGameManager.AddRewardItem(costume.name, 1);
+		Assert.False(ItemManager.Instance.IsItemEquipped(costume));
+
+		Click(ShowOnPedestal(costume.name).selectButton);
+		Assert.True(ItemManager.Instance.IsItemEquipped(costume));
+		Assert.Equal(costume.name, SaveGameManager.GetString("equipped_costume", string.Empty));
+		Assert.Equal(0, SaveGameManager.Coins);
+	}
+
+	[Fact]
+	public void MoneyPurchaseUnpaidGrantsNothing()
+	{
+		StartGame();
+		GUIShopItemPedestal pedestal = ShowOnPedestal("Item_Product_CoinPack1");
+		Click(pedestal.buyProductButton);
+		EngineLoop.RunFrames(120);
+		Assert.Equal(0, SaveGameManager.Coins);
+		Assert.False(pedestal.LockUserInput);
+	}
+
+	[Fact]
+	public void MoneyPurchasePaidGrantsOnce()
+	{
+		StartGame();
+		Yodo1U3dPayment.SetTestPurchaseResult(true);
+		Click(ShowOnPedestal("Item_Product_CoinPack1").buyProductButton);
+		EngineLoop.RunFrames(300);
+		Assert.Equal(600, SaveGameManager.Coins);
+		Assert.False(s_shop.itemPedestal.LockUserInput);
+	}
+
+	[Fact]
+	public void CollectionBoughtWithCoinsTakesTheCoinsAndGivesItsItems()
+	{
+		StartGame();
+		Item costume = AddItem<Item_Costume>("costume", "Item_Costume_InCollection", "costume", coinCost: 300);
+		Item collection = AddItem<Item_Collection>("collection", "Item_Collection_Test", "collection", coinCost: 500,
+			rewards: "{\"items\":[{\"itemid\":\"Item_Costume_InCollection\",\"count\":1}],\"packs\":[]}");
+		SaveGameManager.AddCoins(1000);
+
+		Click(ShowOnPedestal(collection.name).buyButton);
+		GameFixture.RunUntil(() => !s_shop.itemPedestal.LockUserInput);
+		Assert.Equal(500, SaveGameManager.Coins);
+		Assert.True(costume.Unlocked);
+		Assert.True(collection.Unlocked);
+	}
+
+	[Fact]
+	public void GiftDescriptionShowsItsTokenCount()
+	{
+		// The game's language source, with the daily gift's term.
+		string assets = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(assets, "Localization"));
+		Directory.CreateDirectory(Path.Combine(assets, "Config"));
+		foreach (string file in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "Config")))
+			File.Copy(file, Path.Combine(assets, "Config", Path.GetFileName(file)));
+		File.WriteAllText(Path.Combine(assets, "Localization", "terms.txt"), "ITEM_GIFT_DAILY_DESC_AND=Tokens: {0}\nITEM_GIFT_DAILY_DESC=Tokens: {0}\n");
+		Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS_PATH", assets);
+		try
+		{
+			StartGame();
+			Assert.Equal("Tokens: 20", ShowOnPedestal("Item_Gift_Daily").descriptionLabel.text);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_STREAMING_ASSETS_PATH", null);
+		}
 	}
 }
