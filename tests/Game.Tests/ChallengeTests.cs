@@ -300,16 +300,19 @@ public class ChallengeTests
 	}
 
 	/// <summary>
-	/// The start's scene with its mission's run begun: the mission places the given challenge (a prefab in its list)
-	/// as it places its own.
+	/// A run begun from the title's map, as RunTests begins one (its setup of the scene's list prefabs included): the
+	/// missions hold the given challenge (a prefab in their list) and place it as they place their own.
 	/// </summary>
 	static Player StartMissionRun(Challenge challengePrefab)
 	{
-		GameFixture.Start();
-		GameFixture.RunUntil(() => Mission.Instance && Location.Instance, 1500);
-		Mission.Instance.challenges.Insert(0, challengePrefab);
-		Mission.Instance.Begin();
-		GameFixture.RunUntil(() => Mission.Instance.IsRunning && Player.Instance, 900);
+		System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+		typeof(RunTests).GetMethod("StartAtTitle", flags).Invoke(null, null);
+		foreach (Mission mission in MissionManager.Instance.mainMissions)
+			mission.challenges.Insert(0, challengePrefab);
+		if (!Mission.Instance.challenges.Contains(challengePrefab))
+			Mission.Instance.challenges.Insert(0, challengePrefab);
+		typeof(RunTests).GetMethod("StartRunFromMap", flags).Invoke(null, null);
+		typeof(RunTests).GetMethod("RunUntilPlaying", flags).Invoke(null, null);
 		return Player.Instance;
 	}
 
@@ -333,6 +336,7 @@ public class ChallengeTests
 		Place<Hazard>(player.transform.position.x + 6.0f).category = "rock";
 		float hitTime = 0.0f;
 		Player.HitHazard += (p, h, info) => hitTime = Time.time;
+		for (int i = 0; i < 6; i++) { EngineLoop.RunFrames(20); var all = Object.FindObjectsOfType<Challenge_AvoidHazards>(); System.Console.WriteLine("PROBE n " + all.Length + (all.Length > 0 ? " en " + all[0].enabled + " " + all[0].CompletionRatio + " " + all[0].name : "") + " run " + Mission.Instance.IsRunning + " pl " + player.transform.position + " list " + Mission.Instance.challenges.Count + " same " + ReferenceEquals(Mission.Instance.challenges[0], prefab) + " alive " + (bool)Mission.Instance.challenges[0] + " pn " + prefab.name + " cmp " + prefab.IsComplete + " req " + prefab.HasBasicRequirements + " " + (bool)Player.Instance + " hit " + hitTime + " t " + Time.time + " ts " + Time.timeScale + " dist " + Mission.Instance.CurrentDistance); }
 
 		GameFixture.RunUntil(() => prefab.IsComplete, 600);
 

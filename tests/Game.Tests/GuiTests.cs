@@ -17,19 +17,27 @@ public class GuiTests
 		GameFixture.RunUntil(() => screen.IsOpen && !GUIScreenManager.IsBlocked, 120);
 	}
 
-	[Fact]
-	public void OnAFirstRunTheCharacterSetupLeadsIntoTheFirstRunAndIsNotShownAgain()
+	/// <summary>A first start, run until the launcher hands over to the tutorial.</summary>
+	static GUIScreen_Tutorials StartFirstRun()
 	{
 		GameFixture.Start();
 		GUIScreen_Tutorials tutorials = GUIScreen.Get<GUIScreen_Tutorials>();
 		GameFixture.RunUntil(() => GUIScreenManager.CurrentScreen == tutorials);
+		return tutorials;
+	}
 
+	[Fact]
+	public void OnAFirstRunTheCharacterSetupLeadsIntoTheFirstRunAndIsNotShownAgain()
+	{
+		GUIScreen_Tutorials tutorials = StartFirstRun();
 		Click(tutorials.femaleButton);
 		Click(tutorials.SureEditName);
 		Click(tutorials.snowboardButton);
 		Click(tutorials.hardButton);
 		GameFixture.RunUntil(() => SaveGameManager.PlayGameCount > 0);
 
+		// The run began through to its last step, the analytics of the first game.
+		Assert.Contains(Yodo1U3dAnalytics.LoggedEvents, e => e.StartsWith("track BEGIN_FIRST_GAME"));
 		Assert.True(tutorials.HasShownIntro);
 		Assert.Equal(Difficulty.Hard, RankManager.Instance.CurrentDifficulty);
 		Assert.Equal(tutorials.femaleAvatar, SaveGameManager.LocalPlayerAvatar);
@@ -106,7 +114,7 @@ public class GuiTests
 	[Fact]
 	public void TheWorldHubShowsRankCoinsAndTheNewestPhotoOnTheHub()
 	{
-		GameFixture.Start();
+		StartFirstRun();
 		// The start's scene gives the hub no photo frame: one frame, for the photo taken below.
 		GUIWorldHub.PhotoThumbnail frame = new GUIWorldHub.PhotoThumbnail { material = new Material((Shader)null) };
 		GUIWorldHub.Instance.photos = new[] { frame };
@@ -126,7 +134,7 @@ public class GuiTests
 	[Fact]
 	public void TheRatingPromptsButtonsRecordTheChoice()
 	{
-		GameFixture.Start();
+		StartFirstRun();
 		GUIScreen_Rating rating = GUIScreen.Get<GUIScreen_Rating>();
 		SaveGameManager.SetProperty("runs_until_next_rating", 2);
 

@@ -10,8 +10,9 @@ using Xunit;
 /// </summary>
 public class RunTests
 {
-	// The run's screens and pieces, from the start's scene, with the element prefabs the lists lay out.
-	internal static void StartAtTitle()
+	// The start's scene at the title. Until the scene carries them (host/Scene.cs), the element prefabs the run's lists
+	// lay out and the label of the tip's confirm button are put in place here.
+	static void StartAtTitle()
 	{
 		GameFixture.Start();
 		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
@@ -59,7 +60,7 @@ public class RunTests
 	}
 
 	// From the title: the map, its start button, the load screen, the run.
-	internal static void StartRunFromMap()
+	static void StartRunFromMap()
 	{
 		var map = GUIScreen.Get<GUIScreen_HubMainMissions>();
 		GUIScreen.Get<GUIScreen_HubScreenTransition>().TransitionTo(map, "map");
@@ -68,12 +69,12 @@ public class RunTests
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameLoad>().IsOpen);
 	}
 
-	internal static void RunUntilPlaying()
+	static void RunUntilPlaying()
 	{
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Game>().IsOpen && Player.Instance && !GUIScreenManager.IsBlocked);
 	}
 
-	internal static GUIScreen_GameDead RunUntilDead()
+	static GUIScreen_GameDead RunUntilDead()
 	{
 		var dead = GUIScreen.Get<GUIScreen_GameDead>();
 		GameFixture.RunUntil(() => dead.IsOpen && !GUIScreenManager.IsBlocked, 4000);
@@ -150,7 +151,7 @@ public class RunTests
 		RunUntilDead();
 
 		Assert.True(Threat.Instance.transform.position.x >= Player.Instance.transform.position.x - 1f);
-		Assert.Same(Location.Instance.GetDeadPlayerPrefab().name, Player.Instance.name);
+		Assert.Equal(Location.Instance.GetDeadPlayerPrefab().name, Player.Instance.name);
 		Assert.True(Mission.Instance.IsRunning);
 	}
 
@@ -194,6 +195,7 @@ public class RunTests
 		GUIScreen_GameDead dead = RunUntilDead();
 
 		UICamera.Click(dead.adBooster.button.gameObject);
+		GameFixture.RunUntil(() => !dead.IsOpen, 300);
 
 		Assert.True(Mission.Instance.HasUsedAdvertRevice);
 		AssertRevived();
@@ -214,7 +216,7 @@ public class RunTests
 		Assert.Equal(0, SaveGameManager.ReliveIAPCount);
 		Assert.Equal(0, ((Item_Booster)ItemManager.Instance.GetItem("Item_Booster_SuperBlueBoost")).CurrentCount);
 		Assert.True(dead.IsOpen);
-		Assert.False(Player.Instance.CanDieByAvalanche() && Player.Instance.name != Location.Instance.GetDeadPlayerPrefab().name);
+		Assert.Equal(Location.Instance.GetDeadPlayerPrefab().name, Player.Instance.name);
 	}
 
 	[Fact]
@@ -237,7 +239,7 @@ public class RunTests
 		EngineLoop.RunFrames(30);
 		UICamera.Click(over.nextButton.gameObject);
 		var rank = GUIScreen.Get<GUIScreen_Rank>();
-		GameFixture.RunUntil(() => rank.IsOpen && rank.homeButtonTransition.IsShowing);
+		GameFixture.RunUntil(() => rank.IsOpen && rank.homeButtonTransition.IsShown && !GUIScreenManager.IsBlocked);
 		Assert.Equal("1", rank.rankNumberLabel.text);
 		Assert.Equal(RankManager.Instance.CurrentRankDescriptor.starsToComplete, rank.currentStarsList.ElementCount);
 		Assert.True(rank.objectivesWindowTransition.IsShowing);
@@ -270,7 +272,8 @@ public class RunTests
 		GameFixture.RunUntil(() => pause.IsOpen && !GUIScreenManager.IsBlocked);
 		UICamera.Click(pause.restartButton.gameObject);
 		UICamera.Click(GUIPiece.Get<GUIPiece_Tip>().SureButton.gameObject);
-		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Game>().IsOpen && Player.Instance && Mission.Instance.CurrentDistance < 5);
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Game>().IsOpen && Player.Instance && !GUIScreenManager.IsBlocked);
+		Assert.True(Mission.Instance.CurrentDistance < 5);
 		Assert.True(Mission.Instance.IsRunning);
 
 		Mission.Instance.Pause();
@@ -286,12 +289,13 @@ public class RunTests
 	{
 		StartAtTitle();
 		Mission locked = MissionManager.Instance.mainMissions[1];
+		string lockedName = locked.name;
 		locked.TokenCost = 100;
-		SaveGameManager.SetTryMapCount(locked.name, 2);
+		SaveGameManager.SetTryMapCount(lockedName, 2);
 		GUIScreen.Get<GUIScreen_HubMainMissions>().SelectMission(locked);
 		StartRunFromMap();
-		Assert.Equal(locked.name, Mission.Instance.name);
-		Assert.Equal(1, SaveGameManager.GetTryMapCount(locked.name));
+		Assert.Equal(lockedName, Mission.Instance.name);
+		Assert.Equal(1, SaveGameManager.GetTryMapCount(lockedName));
 		UICamera.Click(RunUntilDead().CloseButton.gameObject);
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameOver>().IsOpen);
 		int plays = SaveGameManager.PlayGameCount;
@@ -303,6 +307,6 @@ public class RunTests
 
 		Assert.Equal(plays, SaveGameManager.PlayGameCount);
 		Assert.Equal(1, Mission.OverallRunCount);
-		Assert.Equal(1, SaveGameManager.GetTryMapCount(locked.name));
+		Assert.Equal(1, SaveGameManager.GetTryMapCount(lockedName));
 	}
 }
