@@ -301,42 +301,36 @@ public class ChallengeTests
 
 	/// <summary>
 	/// A run begun from the title's map, as RunTests begins one (its setup of the scene's list prefabs included): the
-	/// missions hold the given challenge (a prefab in their list) and place it as they place their own.
+	/// missions hold the challenge (a prefab in their list) and place it as they place their own.
 	/// </summary>
-	static Player StartMissionRun(Challenge challengePrefab)
+	static T StartMissionRun<T>(System.Action<T> setup) where T : Challenge
 	{
 		System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
 		typeof(RunTests).GetMethod("StartAtTitle", flags).Invoke(null, null);
+		T challengePrefab = EngineLoop.CreatePrefab("CHAL_TEST_" + typeof(T).Name, typeof(T)).GetComponent<T>();
+		challengePrefab.description = "CHAL_MIS_MAIN_" + typeof(T).Name.ToUpper();
+		setup(challengePrefab);
 		foreach (Mission mission in MissionManager.Instance.mainMissions)
 			mission.challenges.Insert(0, challengePrefab);
 		if (!Mission.Instance.challenges.Contains(challengePrefab))
 			Mission.Instance.challenges.Insert(0, challengePrefab);
 		typeof(RunTests).GetMethod("StartRunFromMap", flags).Invoke(null, null);
 		typeof(RunTests).GetMethod("RunUntilPlaying", flags).Invoke(null, null);
-		return Player.Instance;
-	}
-
-	static T ChallengePrefab<T>(System.Action<T> setup) where T : Challenge
-	{
-		T challenge = EngineLoop.CreatePrefab("CHAL_TEST_" + typeof(T).Name, typeof(T)).GetComponent<T>();
-		challenge.description = "CHAL_MIS_MAIN_" + typeof(T).Name.ToUpper();
-		setup(challenge);
-		return challenge;
+		return challengePrefab;
 	}
 
 	[Fact]
 	public void TimeWithoutAHitCompletesTheAvoidHazardsChallenge()
 	{
-		Challenge_AvoidHazards prefab = ChallengePrefab<Challenge_AvoidHazards>(c =>
+		Challenge_AvoidHazards prefab = StartMissionRun<Challenge_AvoidHazards>(c =>
 		{
 			c.timeRequirement = 3.0f;
 			c.hazardCategories.Add("rock");
 		});
-		Player player = StartMissionRun(prefab);
+		Player player = Player.Instance;
 		Place<Hazard>(player.transform.position.x + 6.0f).category = "rock";
 		float hitTime = 0.0f;
-		Player.HitHazard += (p, h, info) => hitTime = Time.time;
-		for (int i = 0; i < 6; i++) { EngineLoop.RunFrames(20); var all = Object.FindObjectsOfType<Challenge_AvoidHazards>(); System.Console.WriteLine("PROBE n " + all.Length + (all.Length > 0 ? " en " + all[0].enabled + " " + all[0].CompletionRatio + " " + all[0].name : "") + " run " + Mission.Instance.IsRunning + " pl " + player.transform.position + " list " + Mission.Instance.challenges.Count + " same " + ReferenceEquals(Mission.Instance.challenges[0], prefab) + " alive " + (bool)Mission.Instance.challenges[0] + " pn " + prefab.name + " cmp " + prefab.IsComplete + " req " + prefab.HasBasicRequirements + " " + (bool)Player.Instance + " hit " + hitTime + " t " + Time.time + " ts " + Time.timeScale + " dist " + Mission.Instance.CurrentDistance); }
+		Player.HitHazard += (p, h, info) => hitTime = h.category == "rock" ? Time.time : hitTime;
 
 		GameFixture.RunUntil(() => prefab.IsComplete, 600);
 
@@ -350,19 +344,19 @@ public class ChallengeTests
 	[Fact]
 	public void DistanceWithoutCollectingCompletesTheAvoidCollectChallenge()
 	{
-		Challenge_AvoidCollect prefab = ChallengePrefab<Challenge_AvoidCollect>(c =>
+		Challenge_AvoidCollect prefab = StartMissionRun<Challenge_AvoidCollect>(c =>
 		{
 			c.distanceRequirement = 30;
 			c.collectableCategories = new[] { "coin" };
 		});
-		Player player = StartMissionRun(prefab);
+		Player player = Player.Instance;
 		Place<Collectable_Coin>(player.transform.position.x + 10.0f).category = "coin";
 		int collectedAt = -1;
-		Collectable.OnPlayerCollect += (p, c) => collectedAt = Mission.Instance.CurrentDistance;
+		Collectable.OnPlayerCollect += (p, c) => collectedAt = c.category == "coin" ? Mission.Instance.CurrentDistance : collectedAt;
 
 		GameFixture.RunUntil(() => prefab.IsComplete, 900);
 
-		// The coin restarted the count: thirty metres from the coin.
+		// The last coin restarted the count: thirty metres from it.
 		Assert.True(collectedAt >= 0);
 		Assert.True(Mission.Instance.CurrentDistance - collectedAt >= 30);
 		Assert.Equal(30, SaveGameManager.GetChallengeValue(prefab.name));

@@ -5,22 +5,9 @@ using Xunit;
 
 public class GiftTests
 {
-	// Until the fixture's reload reruns static initialisers (reflection's Invoke runs a type initialiser only once).
 	static void Start()
 	{
-		GameFixture.Reload();
-		foreach (System.Reflection.Assembly assembly in new[] { typeof(GUIScreenManager).Assembly, typeof(UnityEngine.Object).Assembly })
-			foreach (Type type in assembly.GetTypes())
-				if (type.TypeInitializer != null && !type.ContainsGenericParameters)
-				{
-					var method = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, type, true);
-					var il = method.GetILGenerator();
-					il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
-					il.Emit(System.Reflection.Emit.OpCodes.Ret);
-					((Action)method.CreateDelegate(typeof(Action)))();
-				}
-		Scene.Build();
-		EngineLoop.RunFrames(30);
+		GameFixture.Start();
 	}
 
 	static Item_Product_Gift Gift(string name)
