@@ -37,14 +37,16 @@ public class GUIScreen_Title : GUIScreen
 
 	public override void OnOpening()
 	{
-		// The title's own menu piece shows with it when no piece list was laid out for it.
+		// The title's own menu and its gift bag buttons show with it when no piece list was laid out for it.
 		if (pieces == null || pieces.Length == 0)
 		{
 			List<GUIPiece> titlePieces = new List<GUIPiece>();
-			GUIPiece titleCenter = GUIPiece.Get<GUIPiece_TitleCenter>();
-			if (titleCenter)
+			foreach (GUIPiece piece in new GUIPiece[] { GUIPiece.Get<GUIPiece_TitleCenter>(), GUIPiece.Get<GUIPiece_GiftBagButton>() })
 			{
-				titlePieces.Add(titleCenter);
+				if (piece)
+				{
+					titlePieces.Add(piece);
+				}
 			}
 			pieces = titlePieces.ToArray();
 		}

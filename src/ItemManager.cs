@@ -120,6 +120,17 @@ public class ItemManager : MonoBehaviour
 			itemObject.transform.SetParent(itemSet.transform, false);
 			Item item = (Item)itemObject.AddComponent(namedItem.type);
 			item.ProductID = namedItem.productId;
+			// The coin magnet spawns its backpack from a prefab: the plainest one.
+			if (item is Item_CoinMagnet)
+			{
+				((Item_CoinMagnet)item).magnetBackpackPrefab = Resources.Load<MagnetBackpack>("MagnetBackpack");
+			}
+			// The gifts the code hands out free by name (guipiece_giftpack): the welfare gift once a day, the newbie gift once.
+			if (namedItem.itemName == "Item_Gift_Welfare" || namedItem.itemName == "Item_Gift_Newbie")
+			{
+				((Item_Product)item).IsReceiveFree = true;
+				((Item_Product)item).BuyMultiTimes = namedItem.itemName == "Item_Gift_Welfare";
+			}
 			// The shop's pedestal shows every item it lists through its model: a blank one.
 			GameObject modelObject = new GameObject(namedItem.itemName + "_Model");
 			modelObject.transform.SetParent(itemObject.transform, false);

@@ -80,6 +80,22 @@ public class Mission_Escape : Mission
 		foreach (Challenge challenge in GenerateChallengeList())
 			m_challengeInstances.Add(InstantiateChallenge(challenge, true));
 
+		// The equipped items' challenges count during this mission too.
+		if (AllowItemChallenges && ItemManager.Instance)
+		{
+			foreach (ItemSet itemSet in ItemManager.Instance.itemSets)
+			{
+				if (!itemSet || !itemSet.EquippedItem)
+					continue;
+
+				foreach (Challenge challenge in itemSet.EquippedItem.challenges)
+				{
+					if (challenge && !challenge.IsComplete && challenge.HasBasicRequirements)
+						m_challengeInstances.Add(InstantiateChallenge(challenge, true));
+				}
+			}
+		}
+
 		if (Location.Instance && Location.Instance.spawnSettings != null && Location.Instance.spawnSettings.initialQueuedSpawns != null)
 		{
 			foreach (SpawnManager.QueuedSpawn queuedSpawn in Location.Instance.spawnSettings.initialQueuedSpawns)

@@ -280,7 +280,6 @@ public class ChallengeTests
 
 		// The magnet pulls a coin within its radius towards the player.
 		Item_CoinMagnet magnet = (Item_CoinMagnet)ItemManager.Instance.GetItem("Item_Booster_CoinMagnet");
-		magnet.magnetBackpackPrefab = EngineLoop.CreatePrefab("MagnetBackpack", typeof(MagnetBackpack)).GetComponent<MagnetBackpack>();
 		Collectable_Coin coin = Place<Collectable_Coin>(player.transform.position.x - 6.0f);
 		float startDistance = (coin.transform.position - player.transform.position).magnitude;
 		SaveGameManager.AddRewardItem(magnet.name, 1);
@@ -300,13 +299,12 @@ public class ChallengeTests
 	}
 
 	/// <summary>
-	/// A run begun from the title's map, as RunTests begins one (its setup of the scene's list prefabs included): the
-	/// missions hold the challenge (a prefab in their list) and place it as they place their own.
+	/// A run begun from the title's map, as RunTests begins one: the missions hold the challenge (a prefab in their
+	/// list) and place it as they place their own.
 	/// </summary>
 	static T StartMissionRun<T>(System.Action<T> setup) where T : Challenge
 	{
-		System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
-		typeof(RunTests).GetMethod("StartAtTitle", flags).Invoke(null, null);
+		GameFixture.StartAtTitle();
 		T challengePrefab = EngineLoop.CreatePrefab("CHAL_TEST_" + typeof(T).Name, typeof(T)).GetComponent<T>();
 		challengePrefab.description = "CHAL_MIS_MAIN_" + typeof(T).Name.ToUpper();
 		setup(challengePrefab);
@@ -314,8 +312,8 @@ public class ChallengeTests
 			mission.challenges.Insert(0, challengePrefab);
 		if (!Mission.Instance.challenges.Contains(challengePrefab))
 			Mission.Instance.challenges.Insert(0, challengePrefab);
-		typeof(RunTests).GetMethod("StartRunFromMap", flags).Invoke(null, null);
-		typeof(RunTests).GetMethod("RunUntilPlaying", flags).Invoke(null, null);
+		GameFixture.StartRunFromMap();
+		GameFixture.RunUntilPlaying();
 		return challengePrefab;
 	}
 

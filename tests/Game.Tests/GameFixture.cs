@@ -45,6 +45,30 @@ public static class GameFixture
 		Assert.True(condition(), "condition not reached within " + maxFrames + " frames");
 	}
 
+	/// <summary>The start's scene at the title, the intro already shown.</summary>
+	public static void StartAtTitle()
+	{
+		Start();
+		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
+		RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen && !GUIScreenManager.IsBlocked);
+	}
+
+	/// <summary>From the title: the map, its start button, the load screen.</summary>
+	public static void StartRunFromMap()
+	{
+		var map = GUIScreen.Get<GUIScreen_HubMainMissions>();
+		GUIScreen.Get<GUIScreen_HubScreenTransition>().TransitionTo(map, "map");
+		RunUntil(() => map.IsOpen && !GUIScreenManager.IsBlocked);
+		UICamera.Click(map.startButton.gameObject);
+		RunUntil(() => GUIScreen.Get<GUIScreen_GameLoad>().IsOpen);
+	}
+
+	/// <summary>Runs until the run is under way: the game screen open, the player on the slope.</summary>
+	public static void RunUntilPlaying()
+	{
+		RunUntil(() => GUIScreen.Get<GUIScreen_Game>().IsOpen && Player.Instance && !GUIScreenManager.IsBlocked);
+	}
+
 	static IEnumerable<Type> ClosedTypes(Assembly assembly)
 	{
 		var seen = new HashSet<Type>();

@@ -78,8 +78,6 @@ public class GiftTests
 	{
 		Start();
 		Item_Product_Gift gift = Gift("Item_Gift_Welfare");
-		gift.IsReceiveFree = true;
-		gift.BuyMultiTimes = true;
 		int tokens = SaveGameManager.Tokens;
 
 		CostRMBGift entry = OpenGiftList().FindGiftName(gift.name);
@@ -158,8 +156,6 @@ public class GiftTests
 		Start();
 		int coins = SaveGameManager.Coins;
 		var data = new NoviceAwardData(1, "Item_Product_CoinPack1", 300);
-		// The item's reveal model (art the scene does not carry).
-		data.noviceReward.item.model = new GameObject("model").AddComponent<GUIModel>();
 		var tile = new GameObject("tile").AddComponent<GUIElement_NoviceAwardItem>();
 		foreach (string field in new[] { "bg", "icon", "recive", "get" })
 			typeof(GUIElement_NoviceAwardItem).GetField(field).SetValue(tile, new GameObject(field).AddComponent<UISprite>());
@@ -179,5 +175,25 @@ public class GiftTests
 		day.rewardCount = 25;
 		day.OnReward();
 		Assert.Equal(tokens + 25, SaveGameManager.Tokens);
+	}
+
+	[Fact]
+	public void GiftBagButtonsOnTheTitleOpenTheirOffers()
+	{
+		Start();
+		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
+		GameFixture.RunUntil(() => GUIScreenManager.CurrentScreen is GUIScreen_Title && !GUIScreenManager.IsBlocked);
+		GUIPiece_GiftBagButton bag = GUIPiece.Get<GUIPiece_GiftBagButton>();
+		// Without the 369 gift or video adverts: the newcomer's bag and the luxury bag, laid out in a column.
+		Assert.Equal(new[] { GUIPiece_GiftBag.GiftType.QGiftBag, GUIPiece_GiftBag.GiftType.LuxuryGiftBag }, bag.ButtonList.Keys);
+		Assert.Equal(new Vector3(58, -10, 0), bag.GetButton(GUIPiece_GiftBag.GiftType.LuxuryGiftBag).transform.localPosition);
+
+		Assert.True(bag.IsShowing);
+		Title_Button luxury = bag.GetButton(GUIPiece_GiftBag.GiftType.LuxuryGiftBag);
+		Assert.True(luxury.headIcon.activeSelf);
+		UICamera.Click(luxury.gameObject);
+		EngineLoop.RunFrames(10);
+		Assert.True(GUIPiece.Get<GUIPiece_GiftList>().IsShowing);
+		Assert.False(luxury.headIcon.activeSelf);
 	}
 }

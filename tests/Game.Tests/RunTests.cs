@@ -10,70 +10,6 @@ using Xunit;
 /// </summary>
 public class RunTests
 {
-	// The start's scene at the title. Until the scene carries them (host/Scene.cs), the element prefabs the run's lists
-	// lay out and the label of the tip's confirm button are put in place here.
-	static void StartAtTitle()
-	{
-		GameFixture.Start();
-		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
-		ElementPrefab(GUIPiece.Get<GUIPiece_GameProp>().boosterList, typeof(GUIElement_GameBooster));
-		ElementPrefab(GUIScreen.Get<GUIScreen_GameLoad>().boosterList, typeof(GUIElement_GameBooster));
-		ElementPrefab(GUIScreen.Get<GUIScreen_Rank>().objectiveList, typeof(GUIElement_RankUpObjective));
-		ElementPrefab(GUIScreen.Get<GUIScreen_Rank>().currentStarsList, typeof(GUIElement_CommonStar));
-		GUIButton sure = GUIPiece.Get<GUIPiece_Tip>().SureButton;
-		if (sure.contentLabels.Length == 0)
-			sure.contentLabels = new[] { new GameObject("label").AddComponent<UILabel>() };
-		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen && !GUIScreenManager.IsBlocked);
-	}
-
-	// A list's element prefab carrying the element the code adds, its widgets in place.
-	static void ElementPrefab(GUIElementList list, Type type)
-	{
-		if (list.elementPrefab && list.elementPrefab.GetComponent(type))
-			return;
-		GameObject prefab = EngineLoop.CreatePrefab(type.Name, type);
-		Widgets(prefab.GetComponent(type), 0);
-		list.elementPrefab = (GUIElement_Base)prefab.GetComponent(type);
-	}
-
-	static void Widgets(Component target, int depth)
-	{
-		for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-			foreach (var field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
-			{
-				if (depth > 2 || field.FieldType.IsAbstract || !(typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType == typeof(GameObject))
-					|| (UnityEngine.Object)field.GetValue(target))
-					continue;
-				var child = new GameObject(field.Name);
-				child.transform.SetParent(target.transform, false);
-				if (field.FieldType == typeof(GameObject))
-					field.SetValue(target, child);
-				else if (field.FieldType == typeof(Transform))
-					field.SetValue(target, child.transform);
-				else
-				{
-					Component component = child.AddComponent(field.FieldType);
-					Widgets(component, depth + 1);
-					field.SetValue(target, component);
-				}
-			}
-	}
-
-	// From the title: the map, its start button, the load screen, the run.
-	static void StartRunFromMap()
-	{
-		var map = GUIScreen.Get<GUIScreen_HubMainMissions>();
-		GUIScreen.Get<GUIScreen_HubScreenTransition>().TransitionTo(map, "map");
-		GameFixture.RunUntil(() => map.IsOpen && !GUIScreenManager.IsBlocked);
-		UICamera.Click(map.startButton.gameObject);
-		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameLoad>().IsOpen);
-	}
-
-	static void RunUntilPlaying()
-	{
-		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Game>().IsOpen && Player.Instance && !GUIScreenManager.IsBlocked);
-	}
-
 	static GUIScreen_GameDead RunUntilDead()
 	{
 		var dead = GUIScreen.Get<GUIScreen_GameDead>();
@@ -98,11 +34,11 @@ public class RunTests
 	[Fact]
 	public void TheMapStartsAMainMissionAndTheLoadScreenOffersTheOwnedBoosters()
 	{
-		StartAtTitle();
+		GameFixture.StartAtTitle();
 		SaveGameManager.AddRewardItem("Item_Booster_SuperBlueBoost", 1, string.Empty);
 		SaveGameManager.AddRewardItem("Item_Booster_CoinMagnet", 1, string.Empty);
 
-		StartRunFromMap();
+		GameFixture.StartRunFromMap();
 
 		Assert.True(Mission.Instance.IsRunning);
 		GUIElementList offered = GUIScreen.Get<GUIScreen_GameLoad>().boosterList;
@@ -110,7 +46,7 @@ public class RunTests
 		var element = offered.GetElementAt<GUIElement_GameBooster>(0);
 		Assert.Equal("Item_Booster_SuperBlueBoost", element.BoosterItem.name);
 		UICamera.Click(element.button.gameObject);
-		RunUntilPlaying();
+		GameFixture.RunUntilPlaying();
 		EngineLoop.RunFrames(2);
 		Assert.Equal(FlamePowerup.Level.SuperBlue, Player.Instance.IgnitionLevel);
 		Assert.Equal(0, ((Item_Booster)ItemManager.Instance.GetItem("Item_Booster_SuperBlueBoost")).CurrentCount);
@@ -119,9 +55,9 @@ public class RunTests
 	[Fact]
 	public void TheRunCountsCoinsTokensAndDistanceOnTheHudAndCommitsThemAtTheEnd()
 	{
-		StartAtTitle();
-		StartRunFromMap();
-		RunUntilPlaying();
+		GameFixture.StartAtTitle();
+		GameFixture.StartRunFromMap();
+		GameFixture.RunUntilPlaying();
 		GameFixture.RunUntil(() => SaveGameManager.CurrentMissionTotalTokens > 0 && Mission.Instance.CurrentDistance > 100, 4000);
 
 		Mission mission = Mission.Instance;
@@ -143,9 +79,9 @@ public class RunTests
 	[Fact]
 	public void ThePlayerDiesWhenTheThreatReachesIt()
 	{
-		StartAtTitle();
-		StartRunFromMap();
-		RunUntilPlaying();
+		GameFixture.StartAtTitle();
+		GameFixture.StartRunFromMap();
+		GameFixture.RunUntilPlaying();
 		Assert.False(Threat.Instance.Contains(Player.Instance.transform.position));
 
 		RunUntilDead();
@@ -158,8 +94,8 @@ public class RunTests
 	[Fact]
 	public void TheDeadScreenRevivesForFreeOnce()
 	{
-		StartAtTitle();
-		StartRunFromMap();
+		GameFixture.StartAtTitle();
+		GameFixture.StartRunFromMap();
 		GUIScreen_GameDead dead = RunUntilDead();
 
 		UICamera.Click(dead.buyButton.gameObject);
@@ -173,11 +109,11 @@ public class RunTests
 	[Fact]
 	public void TheDeadScreenRevivesForTokensSpentThroughTheLedger()
 	{
-		StartAtTitle();
+		GameFixture.StartAtTitle();
 		SaveGameManager.FreeResurge = 1;
 		SaveGameManager.AddTokensToCurrentDevice(100);
 		int cost = ItemManager.Instance.GetItem("Item_Product_Func_relive_2").TokenCost;
-		StartRunFromMap();
+		GameFixture.StartRunFromMap();
 		GUIScreen_GameDead dead = RunUntilDead();
 
 		UICamera.Click(dead.buyButton.gameObject);
@@ -190,8 +126,8 @@ public class RunTests
 	[Fact]
 	public void TheDeadScreenRevivesAfterAVideo()
 	{
-		StartAtTitle();
-		StartRunFromMap();
+		GameFixture.StartAtTitle();
+		GameFixture.StartRunFromMap();
 		GUIScreen_GameDead dead = RunUntilDead();
 
 		UICamera.Click(dead.adBooster.button.gameObject);
@@ -204,9 +140,9 @@ public class RunTests
 	[Fact]
 	public void APaidReliveStaysUnpaid()
 	{
-		StartAtTitle();
+		GameFixture.StartAtTitle();
 		SaveGameManager.FreeResurge = 1;
-		StartRunFromMap();
+		GameFixture.StartRunFromMap();
 		GUIScreen_GameDead dead = RunUntilDead();
 		dead.LimitScore = 0;
 
@@ -222,8 +158,8 @@ public class RunTests
 	[Fact]
 	public void GivingUpShowsGameOverThenRankAndHomeReturnsToTheTitle()
 	{
-		StartAtTitle();
-		StartRunFromMap();
+		GameFixture.StartAtTitle();
+		GameFixture.StartRunFromMap();
 		UICamera.Click(RunUntilDead().CloseButton.gameObject);
 		var over = GUIScreen.Get<GUIScreen_GameOver>();
 		GameFixture.RunUntil(() => over.IsOpen && !GUIScreenManager.IsBlocked);
@@ -253,9 +189,9 @@ public class RunTests
 	[Fact]
 	public void PauseResumesRestartsAndGoesHome()
 	{
-		StartAtTitle();
-		StartRunFromMap();
-		RunUntilPlaying();
+		GameFixture.StartAtTitle();
+		GameFixture.StartRunFromMap();
+		GameFixture.RunUntilPlaying();
 		var pause = GUIScreen.Get<GUIScreen_GamePause>();
 
 		Input.SimulateKeyDown(KeyCode.Escape);
@@ -287,13 +223,13 @@ public class RunTests
 	[Fact]
 	public void RunCountsAndMapTrialPlaysAreKeptInTheSave()
 	{
-		StartAtTitle();
+		GameFixture.StartAtTitle();
 		Mission locked = MissionManager.Instance.mainMissions[1];
 		string lockedName = locked.name;
 		locked.TokenCost = 100;
 		SaveGameManager.SetTryMapCount(lockedName, 2);
 		GUIScreen.Get<GUIScreen_HubMainMissions>().SelectMission(locked);
-		StartRunFromMap();
+		GameFixture.StartRunFromMap();
 		Assert.Equal(lockedName, Mission.Instance.name);
 		Assert.Equal(1, SaveGameManager.GetTryMapCount(lockedName));
 		UICamera.Click(RunUntilDead().CloseButton.gameObject);

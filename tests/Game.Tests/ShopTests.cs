@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The shop: items on the pedestal bought with coins, tokens or money (through the store and its billing stand-in),
-/// then equipped. The scene comes from GameFixture.Start; what the inspector would hold (the tabs, the list
-/// prefabs, the sounds) and the items on sale with their values rows are the test's own.
+/// then equipped. The scene comes from GameFixture.Start (its tabs, list prefabs and sounds included); the items on
+/// sale with their values rows are the test's own.
 /// </summary>
 public class ShopTests
 {
@@ -19,18 +18,6 @@ public class ShopTests
 		Dictionary<Type, Component> scene = GameFixture.Start();
 		GameFixture.RunUntil(() => GUIScreen_Launcher.LauncherDone);
 		s_shop = (GUIScreen_HubShop)scene[typeof(GUIScreen_HubShop)];
-		s_shop.tabs = s_shop.tabs_item = s_shop.tabs_product = new[]
-		{
-			new GUIScreen_HubShop.Tab { iconName = "costume", itemSetNames = new[] { "costume", "collection", "product" }, hasProducts = true }
-		};
-		s_shop.tabList.elementPrefab = Prefab<GUIElement_ShopTab>();
-		var itemSetPrefab = Prefab<GUIElement_ShopItemSet>();
-		itemSetPrefab.itemList.elementPrefab = Prefab<GUIElement_ShopItem>();
-		s_shop.itemSetList.elementPrefab = itemSetPrefab;
-		GUIShopItemPedestal pedestal = s_shop.itemPedestal;
-		pedestal.coinRainLoop = ScriptableObject.CreateInstance<Sound>();
-		pedestal.coinRainCompleteSound = ScriptableObject.CreateInstance<Sound>();
-		pedestal.iceHitSounds = new[] { ScriptableObject.CreateInstance<Sound>() };
 	}
 
 	/// <summary>An item for sale in a set, with its values row loaded and its costs refreshed as the launcher does.</summary>
@@ -60,32 +47,6 @@ public class ShopTests
 	{
 		Assert.True(button.gameObject.activeInHierarchy, button.name + " is not shown");
 		UICamera.Click(button.gameObject);
-	}
-
-	static T Prefab<T>() where T : Component
-	{
-		GameObject prefab = EngineLoop.CreatePrefab(typeof(T).Name, typeof(T));
-		Fill(prefab.GetComponent<T>(), 0);
-		return prefab.GetComponent<T>();
-	}
-
-	// Each unset component reference of a prefab gets a blank child carrying it, as the prefab's own children would.
-	static void Fill(Component target, int depth)
-	{
-		for (Type t = target.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-			{
-				if ((typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject)) && !(UnityEngine.Object)f.GetValue(target) && !f.FieldType.IsAbstract && depth < 3)
-				{
-					var child = new GameObject(f.Name);
-					child.transform.SetParent(target.transform, false);
-					if (f.FieldType == typeof(GameObject)) { f.SetValue(target, child); continue; }
-					if (f.FieldType == typeof(Transform)) { f.SetValue(target, child.transform); continue; }
-					Component component = child.AddComponent(f.FieldType);
-					Fill(component, depth + 1);
-					f.SetValue(target, component);
-				}
-			}
 	}
 
 	[Fact]
