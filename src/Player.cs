@@ -74,6 +74,7 @@ public class Player : MonoBehaviour
 	List<Player> m_followers = new List<Player>();
 	List<Hazard> m_touchingHazards = new List<Hazard>();
 	Player m_riderPrefab;
+	bool m_isMount;
 	float m_timeToLiveLeft;
 	bool m_isPressed;
 	float m_airRotation;
@@ -212,10 +213,11 @@ public class Player : MonoBehaviour
 	{
 		Vector2 velocity = Actor.Velocity + (Vector2)extraVelocity;
 		FlamePowerup.Level level = startIgnited ? FlamePowerup.Level.Red : IgnitionLevel;
-		Player riderPrefab = m_riderPrefab ? m_riderPrefab : PlayerManager.GetPrefab(this);
+		Player riderPrefab = m_isMount ? m_riderPrefab : PlayerManager.GetPrefab(this);
 
 		Player newPlayer = PlayerManager.ReplacePlayer(this, mountPrefab, position, rotation, velocity, level);
 		newPlayer.m_riderPrefab = riderPrefab;
+		newPlayer.m_isMount = true;
 		newPlayer.m_timeToLiveLeft = newPlayer.timeToLive;
 
 		if (Mounted != null)
@@ -229,7 +231,7 @@ public class Player : MonoBehaviour
 	/// </summary>
 	public Player Dismount(bool jump, bool keepIgnition, bool wasDamageDone)
 	{
-		if (!m_riderPrefab)
+		if (!m_isMount)
 			return this;
 
 		FlamePowerup.Level level = keepIgnition ? IgnitionLevel : FlamePowerup.Level.None;

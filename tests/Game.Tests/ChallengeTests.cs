@@ -359,4 +359,60 @@ public class ChallengeTests
 		Assert.True(Mission.Instance.CurrentDistance - collectedAt >= 30);
 		Assert.Equal(30, SaveGameManager.GetChallengeValue(prefab.name));
 	}
+
+	[Fact]
+	public void TimeOffAMountCompletesTheAvoidMountsChallenge()
+	{
+		Challenge_AvoidMounts prefab = StartMissionRun<Challenge_AvoidMounts>(c => c.timeRequirement = 2.0f);
+		Player yeti = EngineLoop.CreatePrefab("Yeti", typeof(Actor_Skier), typeof(Player)).GetComponent<Player>();
+		yeti.category = "yeti";
+		yeti.timeToLive = 1.0f;
+		EngineLoop.RunFrames(30);
+		Player.Instance.Mount(yeti, Player.Instance.transform.position, Quaternion.identity, false, Vector3.zero, null, false);
+		float mountedAt = Time.time;
+
+		GameFixture.RunUntil(() => prefab.IsComplete, 300);
+
+		// The ride restarted the time: a second on the yeti, then two seconds as a skier.
+		Assert.True(Time.time - mountedAt >= 3.0f - 0.05f);
+		Assert.Equal(2, SaveGameManager.GetChallengeValue(prefab.name));
+	}
+
+	[Fact]
+	public void DistanceWithoutAnEffectCompletesTheAvoidTriggerEffectChallenge()
+	{
+		Challenge_AvoidTriggerEffect prefab = StartMissionRun<Challenge_AvoidTriggerEffect>(c =>
+		{
+			c.distanceRequirement = 30;
+			c.effectCategories = new[] { "wind" };
+		});
+		Place<EffectTrigger>(Player.Instance.transform.position.x + 10.0f).effectCategory = "wind";
+		int triggeredAt = -1;
+		EffectTrigger.OnPlayerTriggerEffect += (p, e) => triggeredAt = Mission.Instance.CurrentDistance;
+
+		GameFixture.RunUntil(() => prefab.IsComplete, 900);
+
+		Assert.True(triggeredAt >= 0);
+		Assert.True(Mission.Instance.CurrentDistance - triggeredAt >= 30);
+		Assert.Equal(30, SaveGameManager.GetChallengeValue(prefab.name));
+	}
+
+	[Fact]
+	public void AnEquippedItemsChallengeCountsDuringAMainMission()
+	{
+		GameFixture.StartAtTitle();
+		Item equipment = ItemManager.Instance.GetItemSet("equipment").EquippedItem;
+		Challenge_AvoidHazards prefab = EngineLoop.CreatePrefab("CHAL_TEST_ITEM", typeof(Challenge_AvoidHazards)).GetComponent<Challenge_AvoidHazards>();
+		prefab.description = "CHAL_ITEM_TEST";
+		prefab.timeRequirement = 1.0f;
+		equipment.challenges.Add(prefab);
+		GameFixture.StartRunFromMap();
+		GameFixture.RunUntilPlaying();
+
+		GameFixture.RunUntil(() => prefab.IsComplete, 300);
+
+		Assert.Equal(1, SaveGameManager.GetChallengeValue(prefab.name));
+		Assert.Equal(1, equipment.PendingStars);
+		Assert.Equal(0, Mission.Instance.PendingStars);
+	}
 }

@@ -80,6 +80,8 @@ public class RunTests
 	public void ThePlayerDiesWhenTheThreatReachesIt()
 	{
 		GameFixture.StartAtTitle();
+		// The location's body for the caught player is an asset: no player runs at the title.
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<Player>());
 		GameFixture.StartRunFromMap();
 		GameFixture.RunUntilPlaying();
 		Assert.False(Threat.Instance.Contains(Player.Instance.transform.position));
@@ -88,6 +90,8 @@ public class RunTests
 
 		Assert.True(Threat.Instance.transform.position.x >= Player.Instance.transform.position.x - 1f);
 		Assert.Equal(Location.Instance.GetDeadPlayerPrefab().name, Player.Instance.name);
+		Assert.False(Player.Instance.CanDieByAvalanche());
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<Player>());
 		Assert.True(Mission.Instance.IsRunning);
 	}
 
@@ -244,5 +248,40 @@ public class RunTests
 		Assert.Equal(plays, SaveGameManager.PlayGameCount);
 		Assert.Equal(1, Mission.OverallRunCount);
 		Assert.Equal(1, SaveGameManager.GetTryMapCount(lockedName));
+	}
+
+	[Fact]
+	public void TheLuckyViewsBoughtCoinBuffMultipliesTheRunsCoinsOnGameOver()
+	{
+		string onlineParameters = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-luckyview.txt");
+		System.IO.File.WriteAllText(onlineParameters, "LuckyViewSwitch=on");
+		Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", onlineParameters);
+		try
+		{
+			GameFixture.StartAtTitle();
+			SaveGameManager.AddCoinsToCurrentDevice(110);
+			SaveGameManager.AddTokensToCurrentDevice(15);
+			var lucky = GUIPiece.Get<GUIPiece_Yodo1Video>();
+			GUIScreen.Get<GUIScreen_Title>().OnPress(false);
+			GameFixture.RunUntil(() => lucky.IsShowing && !GUIScreenManager.IsBlocked, 300);
+			// Four buys (30 and 80 coins, 5 and 10 tokens) draw all four buffs, the coin buff among them.
+			for (int buy = 0; buy < 4; buy++)
+				UICamera.Click(lucky.m_AndroidGoinButton.gameObject);
+			Assert.Equal(0, SaveGameManager.Coins);
+			Assert.Equal(0, SaveGameManager.Tokens);
+			UICamera.Click(lucky.m_GOButton.gameObject);
+
+			UICamera.Click(RunUntilDead().CloseButton.gameObject);
+			var over = GUIScreen.Get<GUIScreen_GameOver>();
+			GameFixture.RunUntil(() => over.IsOpen && !GUIScreenManager.IsBlocked);
+
+			Assert.True(SaveGameManager.CurrentMissionTotalCoins > 0);
+			Assert.Equal(SaveGameManager.CurrentMissionTotalCoins * 2, SaveGameManager.Coins);
+			Assert.Contains(" x2", over.new_RewardCoin.text);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", null);
+		}
 	}
 }
