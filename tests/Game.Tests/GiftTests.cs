@@ -116,15 +116,18 @@ public class GiftTests
 	[Fact]
 	public void LockedMapBoughtWithTokensUnlocks()
 	{
-		Start();
+		GameFixture.StartAtTitle();
 		Mission mission = MissionManager.Instance.mainMissions[MissionManager.Instance.mainMissions.Count - 1];
 		mission.TokenCost = 40;
 		Assert.False(mission.Unlocked);
 		SaveGameManager.AddTokens(100);
-		GUIScreen.Get<GUIScreen_HubMainMissions>().SelectMission(mission);
-		GUIPiece_HubMissionButtons buttons = GUIPiece.Get<GUIPiece_HubMissionButtons>();
-		buttons.Show();
+		var map = GUIScreen.Get<GUIScreen_HubMainMissions>();
+		GUIScreen.Get<GUIScreen_HubScreenTransition>().TransitionTo(map, "map");
+		GameFixture.RunUntil(() => map.IsOpen && !GUIScreenManager.IsBlocked);
+		map.SelectMission(mission);
 		EngineLoop.RunFrames(5);
+		GUIPiece_HubMissionButtons buttons = GUIPiece.Get<GUIPiece_HubMissionButtons>();
+		Assert.True(buttons.IsShowing);
 
 		UICamera.Click(buttons.BuyButtonLeft.gameObject);
 		EngineLoop.RunFrames(5);
@@ -135,7 +138,7 @@ public class GiftTests
 	[Fact]
 	public void MapTrialGivesItsPlaysAndARunUsesOne()
 	{
-		Start();
+		GameFixture.StartAtTitle();
 		Mission mission = MissionManager.Instance.mainMissions[MissionManager.Instance.mainMissions.Count - 1];
 		mission.TokenCost = 40;
 		GUIScreen.Get<GUIScreen_HubMainMissions>().SelectMission(mission);
@@ -144,9 +147,10 @@ public class GiftTests
 		GameFixture.RunUntil(() => SaveGameManager.GetTryMapCount(mission.name) > 0, 600);
 		Assert.Equal(GUIPiece_HubMissionAndroidButtons.maxCount, SaveGameManager.GetTryMapCount(mission.name));
 
-		var hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-		typeof(MissionManager).GetField("m_currentMainMission", hidden).SetValue(MissionManager.Instance, mission);
-		typeof(Mission).GetMethod("UpdatetryMapCount", hidden).Invoke(mission, null);
+		GameFixture.StartRunFromMap();
+		GameFixture.RunUntilPlaying();
+		Assert.Equal(mission.name, Mission.Instance.name);
+		Assert.False(mission.Unlocked);
 		Assert.Equal(GUIPiece_HubMissionAndroidButtons.maxCount - 1, SaveGameManager.GetTryMapCount(mission.name));
 	}
 
@@ -187,6 +191,14 @@ public class GiftTests
 		// Without the 369 gift or video adverts: the newcomer's bag and the luxury bag, laid out in a column.
 		Assert.Equal(new[] { GUIPiece_GiftBag.GiftType.QGiftBag, GUIPiece_GiftBag.GiftType.LuxuryGiftBag }, bag.ButtonList.Keys);
 		Assert.Equal(new Vector3(58, -10, 0), bag.GetButton(GUIPiece_GiftBag.GiftType.LuxuryGiftBag).transform.localPosition);
+		// The hub's shop hides them (no 369 gift); back on the title they show again.
+		GameObject qGiftBag = bag.GetButton(GUIPiece_GiftBag.GiftType.QGiftBag).gameObject;
+		Program.Execute("shop_Button");
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_HubShop>().IsOpen && !GUIScreenManager.IsBlocked);
+		Assert.False(qGiftBag.activeSelf);
+		Program.Execute("back");
+		GameFixture.RunUntil(() => GUIScreenManager.CurrentScreen is GUIScreen_Title && !GUIScreenManager.IsBlocked);
+		Assert.True(qGiftBag.activeSelf);
 
 		Assert.True(bag.IsShowing);
 		Title_Button luxury = bag.GetButton(GUIPiece_GiftBag.GiftType.LuxuryGiftBag);
@@ -195,5 +207,13 @@ public class GiftTests
 		EngineLoop.RunFrames(10);
 		Assert.True(GUIPiece.Get<GUIPiece_GiftList>().IsShowing);
 		Assert.False(luxury.headIcon.activeSelf);
+
+		// The newcomer's bag opens the gift pack with the fresh gift's contents.
+		UICamera.Click(bag.GetButton(GUIPiece_GiftBag.GiftType.QGiftBag).gameObject);
+		EngineLoop.RunFrames(10);
+		GUIPiece_GiftPack pack = GUIPiece.Get<GUIPiece_GiftPack>();
+		Assert.True(pack.IsShowing);
+		Assert.Equal("ITEM_GIFT_FRESH_AND", pack.titleLable.text);
+		Assert.Equal(2, pack.grid.GetComponentsInChildren<GUIElement_GiftPackItem>().Length);
 	}
 }

@@ -50,6 +50,45 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TitleMenuOpensTheShopOnItsItemSetsAndTheSelectedItemShowsWithItsPrice()
+	{
+		StartGame();
+		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
+		GameFixture.RunUntil(() => GUIScreenManager.CurrentScreen is GUIScreen_Title && !GUIScreenManager.IsBlocked);
+		Item costume = AddItem<Item_Costume>("costume", "Item_Costume_CoinTest", "costume", coinCost: 300);
+
+		Program.Execute("shop_Button");
+		Assert.Same(s_shop, GUIScreenManager.CurrentScreen);
+		var setTitles = new List<string>();
+		s_shop.itemSetList.ForEachElement<GUIElement_ShopItemSet>(e => setTitles.Add(e.titleLabel.text));
+		Assert.Equal(Array.ConvertAll(s_shop.tabs[0].itemSetNames, n => "ITEMSET_" + n.ToUpper()), setTitles);
+
+		GUIElement_ShopItem costumeElement = null;
+		s_shop.itemSetList.ForEachElement<GUIElement_ShopItemSet>(e => costumeElement = costumeElement ?? e.FindItemElement(costume));
+		Click(costumeElement.button);
+		EngineLoop.RunFrames(Program.SettleFrames);
+		Assert.Equal("ITEM_COSTUME_COINTEST", s_shop.itemPedestal.nameLabel.text);
+		Assert.Equal("300", s_shop.itemPedestal.costLabel.text);
+		Assert.True(s_shop.itemPedestal.buyButton.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void RestoreAsksTheStoreAndTheShopShowsItsAnswer()
+	{
+		// The shop keeps its restore button hidden on every tab; the store's restore is what the button would call.
+		StartGame();
+		ShowOnPedestal("Item_Product_CoinPack1");
+		Assert.False(s_shop.restoreTransactionsButton.gameObject.activeSelf);
+
+		Singleton<StoreManager>.Instance.RestoreTransactions();
+		EngineLoop.RunFrames(Program.SettleFrames);
+
+		Assert.Equal("resultCode:False", s_shop.errorLabel.text);
+		Assert.True(s_shop.errorTransition.IsShowing);
+		Assert.Equal(0, SaveGameManager.Coins);
+	}
+
+	[Fact]
 	public void BuyingWithCoinsOrTokensTakesThemUnlocksAndEquips()
 	{
 		StartGame();

@@ -106,5 +106,11 @@ public class StartTests
 		Program.Execute("versus_Button");
 		Assert.IsType<GUIScreen_HubVersus>(GUIScreenManager.CurrentScreen);
 		Assert.False(Singleton<ScreenTransitionManager>.Instance.IsRunning);
+
+		// The shop button is ShopTests' first test; exit asks the SDK's exit dialog, which confirms, and the game quits.
+		Program.Execute("back");
+		Assert.False(EngineLoop.QuitRequested);
+		Program.Execute("exit_Button");
+		Assert.True(EngineLoop.QuitRequested);
 	}
 }
