@@ -1,6 +1,7 @@
-// The start: builds the first scene and runs the frame loop. Reads lines from standard input — a button's name clicks
-// that button, `back` is the back key, `frames N` runs N frames, `quit` ends — and after each line prints the screen
-// stack, the text of the labels and the names of the buttons on screen. With no input it runs until the program quits.
+// The start: builds the first scene and runs the frame loop. Reads lines from standard input — a button's name (or
+// PARENT/NAME) clicks that button, `type NAME TEXT` types into an input and submits it, `hold N` holds a touch for N
+// frames, `back` is the back key, `frames N` runs N frames, `quit` ends — and after each line prints the screen stack,
+// the text of the labels and the names of the buttons on screen. With no input it runs until the program quits.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,6 +45,27 @@ public static class Program
 		{
 			EngineLoop.RunFrames(int.Parse(command.Substring(7)));
 		}
+		else if (command.StartsWith("hold "))
+		{
+			// A touch that hits no widget falls through to the screen manager, which drives the screen's OnPress.
+			UICamera.Notify(UICamera.fallThrough, "OnPress", true);
+			EngineLoop.RunFrames(int.Parse(command.Substring(5)));
+			UICamera.Notify(UICamera.fallThrough, "OnPress", false);
+			EngineLoop.RunFrames(SettleFrames);
+		}
+		else if (command.StartsWith("type "))
+		{
+			string[] parts = (command.Substring(5) + " ").Split(new[] { ' ' }, 2);
+			GameObject field = FindOnScreen(parts[0], go => go.GetComponent<UIInput>() != null);
+			if (field == null)
+				return "no input named '" + parts[0] + "'\n" + Describe();
+			UIInput input = field.GetComponent<UIInput>();
+			UICamera.Click(field);
+			input.value = string.Empty;
+			input.Insert(parts[1].Trim());
+			input.Submit();
+			EngineLoop.RunFrames(SettleFrames);
+		}
 		else
 		{
 			GameObject button = FindButton(command);
@@ -55,11 +77,30 @@ public static class Program
 		return Describe();
 	}
 
-	/// <summary>The object of that name on screen, one carrying a button first.</summary>
-	public static GameObject FindButton(string name)
+	/// <summary>The object on screen of that name or path, one carrying a button first.</summary>
+	public static GameObject FindButton(string path)
 	{
-		List<GameObject> named = EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go) && go.name == name).ToList();
-		return named.FirstOrDefault(go => go.GetComponent<GUIButton>() != null) ?? named.FirstOrDefault();
+		return FindOnScreen(path, go => go.GetComponent<GUIButton>() != null);
+	}
+
+	/// <summary>The object on screen named NAME, or NAME under an object named PARENT; one that fits first.</summary>
+	public static GameObject FindOnScreen(string path, Func<GameObject, bool> fits)
+	{
+		int slash = path.LastIndexOf('/');
+		string name = path.Substring(slash + 1);
+		List<GameObject> named = EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go) && go.name == name
+			&& (slash < 0 || HasAncestor(go.transform, path.Substring(0, slash)))).ToList();
+		return named.FirstOrDefault(fits) ?? named.FirstOrDefault();
+	}
+
+	static bool HasAncestor(Transform node, string name)
+	{
+		for (node = node.parent; node != null; node = node.parent)
+		{
+			if (node.name == name)
+				return true;
+		}
+		return false;
 	}
 
 	/// <summary>Active, and not under a transition that has hidden it (a hidden piece may stay active, moved off screen).</summary>
@@ -93,8 +134,15 @@ public static class Program
 			}
 		}
 		text.Append("buttons:");
-		foreach (GameObject go in EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go) && go.GetComponent<GUIButton>() != null))
-			text.Append(' ').Append(go.name);
+		List<GameObject> buttons = EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go) && go.GetComponent<GUIButton>() != null).ToList();
+		foreach (GameObject go in buttons)
+		{
+			// Where names repeat, the button's parent names it.
+			if (go.transform.parent != null && buttons.Count(other => other.name == go.name) > 1)
+				text.Append(' ').Append(go.transform.parent.name).Append('/').Append(go.name);
+			else
+				text.Append(' ').Append(go.name);
+		}
 		return text.ToString();
 	}
 }
