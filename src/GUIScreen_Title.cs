@@ -51,6 +51,8 @@ public class GUIScreen_Title : GUIScreen
 			pieces = titlePieces.ToArray();
 		}
 		base.OnOpening();
+		// The first opening on a new calendar day advances the login rewards and shows the novice panel.
+		GUIPiece.Get<GUIPiece_NoviceAward>().CheckLogin();
 	}
 
 	/// <summary>

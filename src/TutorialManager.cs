@@ -29,7 +29,16 @@ public class TutorialManager : MonoBehaviour
 
 	public static TutorialManager Instance { get; private set; }
 
-	public PageSet[] pageSets = new PageSet[0];
+	// The intro's pages, which a first run shows before the character setup: a picture and its text each.
+	public PageSet[] pageSets =
+	{
+		new PageSet { name = "intro", pages = new[]
+		{
+			new Page { textureName = "tutorial_intro_1", description = "TUTORIAL_INTRO_1" },
+			new Page { textureName = "tutorial_intro_2", description = "TUTORIAL_INTRO_2" },
+			new Page { textureName = "tutorial_intro_3", description = "TUTORIAL_INTRO_3" },
+		} },
+	};
 
 	public bool HasUnviewedPageSets()
 	{

@@ -61,7 +61,9 @@ public class RunTests
 		GameFixture.RunUntil(() => SaveGameManager.CurrentMissionTotalTokens > 0 && Mission.Instance.CurrentDistance > 100, 4000);
 
 		Mission mission = Mission.Instance;
-		Assert.Equal(mission.CurrentDistance.ToString("N0"), GUIPiece.Get<GUIPiece_GameDistance>().distanceText.text);
+		// The HUD reads the distance before the mission moves it on within a frame: it shows it once the player's
+		// whole metres hold for a frame.
+		GameFixture.RunUntil(() => mission.CurrentDistance.ToString("N0") == GUIPiece.Get<GUIPiece_GameDistance>().distanceText.text, 30);
 		Assert.True(mission.PendingCoinCount > 0);
 		Assert.Equal(0, SaveGameManager.Coins);
 		Assert.Equal(0, SaveGameManager.Tokens);
