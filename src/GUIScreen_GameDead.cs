@@ -90,6 +90,8 @@ public class GUIScreen_GameDead : GUIScreen
 	public override void OnOpening()
 	{
 		base.OnOpening();
+		// Token price of a revive comes from the item, replacing the default of 20.
+		useTokenCoin = ItemManager.Instance.GetItem("Item_Product_Func_relive_2").TokenCost;
 		m_stateMachine.SetState(GUIScreen_GameDead.State.SlowingDown, false);
 		Yodo1SDKManager.EventWithJson("SHOW_AD_DOOR", "GAME_DEAD");
 		ItemSet costumeSet = ItemManager.Instance.GetItemSet("costume");
@@ -180,7 +182,7 @@ public class GUIScreen_GameDead : GUIScreen
 		// callbacks.
 		Singleton<StoreManager>.Instance.OnPurchaseProductSucceeded += OnBuyTokenSucess;
 		Singleton<StoreManager>.Instance.OnPurchaseProductFailed += OnBuyTokenFailed;
-		Singleton<StoreManager>.Instance.PurchaseProduct("token_pack_1", false, string.Empty);
+		Singleton<StoreManager>.Instance.PurchaseProduct("product_token_1", false, string.Empty);
 	}
 	public void OnBuyTokenSucess(string s, string transitionId)
 	{
@@ -309,8 +311,6 @@ public class GUIScreen_GameDead : GUIScreen
 		UseiOSUI(false);
 		CloseButton.Clicked += OnCloseButton;
 		buyButton.Clicked += OnAndroidReliveButtonClick;
-		// Token price of a revive comes from the item, replacing the default of 20.
-		useTokenCoin = ItemManager.Instance.GetItem("Item_Product_Func_relive_2").TokenCost;
 		buyButton.gameObject.SetActive(!Yodo1SDKManager.instance.IsOpenThirdPay);
 		if (Yodo1SDKManager.instance.IsOpenThirdPay)
 		{

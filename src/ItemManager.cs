@@ -21,6 +21,11 @@ public class ItemManager : MonoBehaviour
 
 	private bool m_valuesLoaded;
 
+	/// <summary>
+	/// Values rows of a kind ShopValueManager keeps no list for (the avatars'): joined to their items here.
+	/// </summary>
+	private readonly List<ShopValueData> m_otherValues = new List<ShopValueData>();
+
 	private Transform m_holder;
 
 	private static readonly string[] s_setNames =
@@ -36,23 +41,34 @@ public class ItemManager : MonoBehaviour
 		public string itemName;
 		public Type type;
 		public string productId;
+		public Action<Item> setup;
 
-		public NamedItem(string setName, string itemName, Type type, string productId)
+		public NamedItem(string setName, string itemName, Type type, string productId, Action<Item> setup = null)
 		{
 			this.setName = setName;
 			this.itemName = itemName;
 			this.type = type;
 			this.productId = productId;
+			this.setup = setup;
 		}
 	}
 
 	private static readonly NamedItem[] s_namedItems =
 	{
 		new NamedItem("avatar", "Item_Avatar_Default", typeof(Item), string.Empty),
-		new NamedItem("costume", "Item_Costume_Default", typeof(Item_Costume), string.Empty),
+		new NamedItem("avatar", "Item_Avatar_Female", typeof(Item), string.Empty),
+		new NamedItem("avatar", "Item_Avatar_Penguin", typeof(Item), string.Empty),
+		new NamedItem("costume", "Item_Costume_Default", typeof(Item_Costume), string.Empty, i => ((Item_Costume)i).imageName = "costume_default"),
+		new NamedItem("costume", "Item_Costume_Female", typeof(Item_Costume), string.Empty, i => ((Item_Costume)i).imageName = "costume_female"),
+		new NamedItem("costume", "Item_Costume_Fresh", typeof(Item_Costume), string.Empty, i => { ((Item_Costume)i).imageName = "costume_fresh"; i.SuitType = SuitManager.SuitType.FreshSuit; }),
 		new NamedItem("scarf", "Item_Scarf_Default", typeof(Item), string.Empty),
-		new NamedItem("equipment", "Item_Equipment_Default", typeof(Item_Equipment), string.Empty),
+		new NamedItem("scarf", "Item_Scarf_Fresh", typeof(Item), string.Empty, i => i.SuitType = SuitManager.SuitType.FreshSuit),
+		new NamedItem("equipment", "Item_Equipment_Default", typeof(Item_Equipment), string.Empty, i => ((Item_Equipment)i).modelBooleanName = "snowboard"),
+		new NamedItem("equipment", "Item_Equipment_Skis_Default", typeof(Item_Equipment), string.Empty, i => ((Item_Equipment)i).modelBooleanName = "ski"),
+		new NamedItem("equipment", "Item_Equipment_Snowboard_Pro", typeof(Item_Equipment), string.Empty, i => ((Item_Equipment)i).modelBooleanName = "snowboard"),
 		new NamedItem("vehicle", "Item_Vehicle_Default", typeof(Item), string.Empty),
+		new NamedItem("vehicle", "Item_Vehicle_Sled", typeof(Item), string.Empty),
+		new NamedItem("challenge_star", "Item_ChallengeStar_1", typeof(Item_ChallengeStar), string.Empty),
 		new NamedItem("booster", "Item_Booster_CoinMagnet", typeof(Item_CoinMagnet), string.Empty),
 		new NamedItem("booster", "Item_Booster_PocketRocket", typeof(Item_InstantMount), string.Empty),
 		new NamedItem("booster", "Item_Booster_SuperBlueBoost", typeof(Item_SuperBlueBoost), string.Empty),
@@ -120,6 +136,10 @@ public class ItemManager : MonoBehaviour
 			itemObject.transform.SetParent(itemSet.transform, false);
 			Item item = (Item)itemObject.AddComponent(namedItem.type);
 			item.ProductID = namedItem.productId;
+			if (namedItem.setup != null)
+			{
+				namedItem.setup(item);
+			}
 			// The coin magnet spawns its backpack from a prefab: the plainest one.
 			if (item is Item_CoinMagnet)
 			{
@@ -287,7 +307,7 @@ public class ItemManager : MonoBehaviour
 			{
 				if (item != null)
 				{
-					item.valueData = ShopValueManager.instance.GetDataFromItem(item);
+					item.valueData = GetValues(item.name);
 					item.Init();
 				}
 			}
@@ -311,11 +331,20 @@ public class ItemManager : MonoBehaviour
 				continue;
 			}
 			ShopValueData data = JsonUtility.FromJson<ShopValueData>(text);
-			if (data != null && ShopValueManager.instance.GetDataFromItemName(data.Name) == null)
+			if (data != null && GetValues(data.Name) == null)
 			{
 				ShopValueManager.instance.LoadData(data);
+				if (ShopValueManager.instance.GetDataFromItemName(data.Name) == null)
+				{
+					m_otherValues.Add(data);
+				}
 			}
 		}
+	}
+
+	private ShopValueData GetValues(string itemName)
+	{
+		return ShopValueManager.instance.GetDataFromItemName(itemName) ?? m_otherValues.Find(d => d.Name == itemName);
 	}
 
 	/// <summary>
@@ -331,7 +360,7 @@ public class ItemManager : MonoBehaviour
 				{
 					continue;
 				}
-				ShopValueData data = ShopValueManager.instance.GetDataFromItem(item);
+				ShopValueData data = GetValues(item.name);
 				item.valueData = data;
 				if (data == null)
 				{

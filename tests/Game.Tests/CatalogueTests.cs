@@ -1,0 +1,283 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The shipped catalogue through the start's scene: the items ItemManager holds with their rows of
+/// Config/shop_value.txt, bought and worn in the shop, the tutorial's choices, revives, a token gift, the fresh suit
+/// with the season's look of its location, and the terms that carry a value.
+/// </summary>
+public class CatalogueTests
+{
+	static GUIScreen_HubShop s_shop;
+
+	/// <summary>The title, then the shop through its menu button.</summary>
+	static GUIShopItemPedestal OpenShop()
+	{
+		GameFixture.StartAtTitle();
+		Program.Execute("shop_Button");
+		s_shop = GUIScreen.Get<GUIScreen_HubShop>();
+		Assert.Same(s_shop, GUIScreenManager.CurrentScreen);
+		return s_shop.itemPedestal;
+	}
+
+	/// <summary>Clicks the item's tile in the shop's lists; returns once the pedestal shows the item.</summary>
+	static GUIShopItemPedestal ClickTile(string itemName)
+	{
+		Item item = ItemManager.Instance.GetItem(itemName);
+		GUIElement_ShopItem tile = null;
+		s_shop.itemSetList.ForEachElement<GUIElement_ShopItemSet>(e => tile = tile ?? e.FindItemElement(item));
+		Assert.NotNull(tile);
+		UICamera.Click(tile.button.gameObject);
+		EngineLoop.RunFrames(Program.SettleFrames);
+		Assert.Equal(item.DisplayName, s_shop.itemPedestal.nameLabel.text);
+		return s_shop.itemPedestal;
+	}
+
+	static void Click(GUIButton button)
+	{
+		Assert.True(button.gameObject.activeInHierarchy, button.name + " is not shown");
+		UICamera.Click(button.gameObject);
+		EngineLoop.RunFrames(Program.SettleFrames);
+	}
+
+	static string Equipped(string setName)
+	{
+		return SaveGameManager.GetString("equipped_" + setName, string.Empty);
+	}
+
+	static GUIScreen_GameDead RunUntilDead()
+	{
+		GameFixture.StartRunFromMap();
+		var dead = GUIScreen.Get<GUIScreen_GameDead>();
+		GameFixture.RunUntil(() => dead.IsOpen && !GUIScreenManager.IsBlocked, 4000);
+		return dead;
+	}
+
+	[Fact]
+	public void ACostumeBoughtWithCoinsIsWornAndTheNextRunUsesIt()
+	{
+		GUIShopItemPedestal pedestal = OpenShop();
+		SaveGameManager.AddCoins(600);
+
+		ClickTile("Item_Costume_Fresh");
+		Assert.Equal("500", pedestal.costLabel.text);
+		Click(pedestal.buyButton);
+		GameFixture.RunUntil(() => !pedestal.LockUserInput);
+		Assert.Equal(100, SaveGameManager.Coins);
+		Assert.Equal("Item_Costume_Fresh", Equipped("costume"));
+		SaveGameManager.Save();
+
+		// The next launch on the same data: the run's player wears it (its buff, its picture on the dead screen).
+		GameFixture.Start(GameFixture.DataPath);
+		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen && !GUIScreenManager.IsBlocked);
+		GUIScreen_GameDead dead = RunUntilDead();
+		Assert.Equal(1.1f, Mission.Instance.ratio_Score, 3);
+		Assert.EndsWith("costume_fresh", dead.iconTexture.mainTexture.name);
+	}
+
+	[Fact]
+	public void TheTutorialsFemaleAndSkisChoicesEquipTheirOwnItems()
+	{
+		GameFixture.Start();
+		foreach (string line in new[] { "frames 200", "femaleButton", "SureEditName", "skisButton" })
+			Program.Execute(line);
+
+		Assert.Equal("Item_Costume_Female", Equipped("costume"));
+		Assert.Equal("Item_Avatar_Female", Equipped("avatar"));
+		Assert.Equal("Item_Equipment_Skis_Default", Equipped("equipment"));
+		Assert.Equal("ski", ((Item_Equipment)ItemManager.Instance.GetItemSet("equipment").EquippedItem).modelBooleanName);
+	}
+
+	[Fact]
+	public void TheAvatarTileOpensOnItsPrice()
+	{
+		GUIShopItemPedestal pedestal = OpenShop();
+		ClickTile("Item_Avatar_Penguin");
+		Assert.Equal("5", pedestal.costLabel.text);
+		Assert.Equal("gui_icon_token", pedestal.costSprite.spriteName);
+		Assert.True(pedestal.buyButton.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void AnItemIsBoughtWithTokensAndTooFewTokensSellTheTokenPack()
+	{
+		GUIShopItemPedestal pedestal = OpenShop();
+		SaveGameManager.AddTokens(20);
+		Item sled = ItemManager.Instance.GetItem("Item_Vehicle_Sled");
+		ClickTile(sled.name);
+
+		// 20 + 30 fit the first token pack: unpaid, nothing changes; paid, its 60 tokens come.
+		Click(pedestal.buyButton);
+		Assert.Equal(20, SaveGameManager.Tokens);
+		Assert.False(sled.Unlocked);
+		Yodo1U3dPayment.SetTestPurchaseResult(true);
+		Click(pedestal.buyButton);
+		Assert.Equal(80, SaveGameManager.Tokens);
+
+		Click(pedestal.buyButton);
+		GameFixture.RunUntil(() => !pedestal.LockUserInput);
+		Assert.Equal(50, SaveGameManager.Tokens);
+		Assert.Equal(sled.name, Equipped("vehicle"));
+	}
+
+	[Fact]
+	public void ABoosterShowsItsMoneyPriceAndCountAndSellsThroughBilling()
+	{
+		GUIShopItemPedestal pedestal = OpenShop();
+		var magnet = (Item_Booster)ItemManager.Instance.GetItem("Item_Booster_CoinMagnet");
+		ClickTile(magnet.name);
+		Assert.Equal("2", pedestal.buyProductCostLabel.text);
+		Assert.Equal("You have: 0", pedestal.descriptionLabel.text);
+		Assert.False(pedestal.buyButton.gameObject.activeInHierarchy && pedestal.buyContainer.activeInHierarchy);
+
+		Click(pedestal.buyProductButton);
+		Assert.Equal(0, magnet.CurrentCount);
+		Yodo1U3dPayment.SetTestPurchaseResult(true);
+		Click(pedestal.buyProductButton);
+		EngineLoop.RunFrames(300);
+		Assert.Equal(1, magnet.CurrentCount);
+		Assert.Equal("You have: 1", pedestal.descriptionLabel.text);
+	}
+
+	[Fact]
+	public void AChallengeStarIsBoughtWithTokensAndCompletesItsChallenge()
+	{
+		GameFixture.StartAtTitle();
+		var challengeObject = new GameObject("CHAL_TEST_BACKFLIP");
+		challengeObject.SetActive(false);
+		Challenge challenge = challengeObject.AddComponent<Challenge_Backflip>();
+		challenge.description = "CHAL_MIS_MAIN_PENGUINPEAKS_BACKFLIP";
+		challenge.Load();
+		((Mission_Escape)Mission.Instance).challenges.Add(challenge);
+		SaveGameManager.AddTokens(5);
+		Program.Execute("shop_Button");
+		s_shop = GUIScreen.Get<GUIScreen_HubShop>();
+
+		GUIShopItemPedestal pedestal = ClickTile("Item_ChallengeStar_1");
+		Assert.Equal("5", pedestal.costLabel.text);
+		UICamera.Click(pedestal.buyButton.gameObject);
+
+		Assert.True(challenge.IsComplete);
+		Assert.Equal(0, SaveGameManager.Tokens);
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Rank>().IsOpen);
+	}
+
+	[Fact]
+	public void TheSecondReviveTakesItsTokenPriceAndTooFewSellTheTokenPack()
+	{
+		// The publisher's online parameters with online mode on: too few tokens go to billing, not to a message.
+		string onlineParameters = Path.Combine(Path.GetTempPath(), "game-tests-onlinemode.txt");
+		File.WriteAllText(onlineParameters, "OnlineMode=on");
+		Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", onlineParameters);
+		try
+		{
+			GameFixture.StartAtTitle();
+			SaveGameManager.FreeResurge = 1;
+			SaveGameManager.AddTokens(3);
+			GUIScreen_GameDead dead = RunUntilDead();
+
+			// 3 tokens, the revive 10: the token pack goes to billing; unpaid, nothing; paid, its 60 tokens.
+			Click(dead.buyButton);
+			Assert.Equal(3, SaveGameManager.Tokens);
+			Assert.True(dead.IsOpen);
+			Yodo1U3dPayment.SetTestPurchaseResult(true);
+			Click(dead.buyButton);
+			Assert.Equal(63, SaveGameManager.Tokens);
+
+			UICamera.Click(dead.buyButton.gameObject);
+			Assert.Equal(53, SaveGameManager.Tokens);
+			Assert.Equal(1, SaveGameManager.ReliveTokenCount);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", null);
+		}
+	}
+
+	[Fact]
+	public void TheTokenBoostersTokenPackIsTheTokenPackProduct()
+	{
+		GameFixture.StartAtTitle();
+		GUIScreen_GameDead dead = RunUntilDead();
+		Click(dead.tokenBooster.button);
+		var getTokens = GUIPiece.Get<GUIPiece_HubGetCoins>();
+		Assert.True(getTokens.IsShowing);
+
+		Yodo1U3dPayment.SetTestPurchaseResult(true);
+		Click(getTokens.buyButton);
+		Assert.Equal(60, SaveGameManager.Tokens);
+		Assert.Equal("DES_TOKEN_BUY_SCESS", GUIPiece.Get<GUIPiece_Tip>().desLabel.text);
+	}
+
+	[Fact]
+	public void AGiftIsBoughtWithTokens()
+	{
+		GameFixture.StartAtTitle();
+		SaveGameManager.AddTokens(25);
+		GUIPiece_GiftList list = GUIPiece.Get<GUIPiece_GiftList>();
+		list.Show("test");
+		EngineLoop.RunFrames(10);
+		CostRMBGift entry = list.FindGiftName("Item_Gift_WorldCupSoccerGift");
+		Assert.Equal("20", entry.tokenPriceLabel.text);
+
+		Click(entry.BuyTokenButton);
+		Assert.Equal(5, SaveGameManager.Tokens);
+		Assert.Equal(2000, SaveGameManager.Coins);
+		Assert.True(SaveGameManager.GetGiftItemStatus("Item_Gift_WorldCupSoccerGift"));
+	}
+
+	[Fact]
+	public void TheGiftPackShowsItsPrice()
+	{
+		GameFixture.StartAtTitle();
+		Program.Execute("button_QGiftBag");
+		Assert.Equal("Now 1元, was 6元", GUIPiece.Get<GUIPiece_GiftPack>().desLable.text);
+	}
+
+	[Fact]
+	public void TheFreshSuitShowsItsTipReloadsTheLevelsLookAndDoublesARunsCoins()
+	{
+		GUIShopItemPedestal pedestal = OpenShop();
+		SaveGameManager.AddRewardItem("Item_Costume_Fresh", 1);
+		SaveGameManager.AddRewardItem("Item_Scarf_Fresh", 1);
+		ClickTile("Item_Costume_Fresh");
+		Click(pedestal.selectButton);
+		Assert.False(GUIPiece.Get<GUIPiece_Tip>().IsShowing);
+		Location level = Location.Instance;
+
+		ClickTile("Item_Scarf_Fresh");
+		Click(pedestal.selectButton);
+		var tip = GUIPiece.Get<GUIPiece_Tip>();
+		Assert.True(tip.IsShowing);
+		Assert.Equal("SUIT_FreshSuit_TIP_DES", tip.desLabel.text);
+		Assert.NotSame(level, Location.Instance);
+		var look = Location.Instance.GetComponent<PenguinPeaksEnvironmentModifier>();
+		Assert.EndsWith("_default", look.enviromentModifiers[0].material.mainTexture.name);
+		Assert.EndsWith("_ice_default", look.iceCubes[0].m_material.GetTexture("_Cube").name);
+		Click(tip.doButton);
+
+		Program.Execute("back");
+		GUIScreen_GameDead dead = RunUntilDead();
+		Assert.Equal(1, Mission.Instance.suit_ratio_Coin);
+		UICamera.Click(dead.CloseButton.gameObject);
+		var over = GUIScreen.Get<GUIScreen_GameOver>();
+		GameFixture.RunUntil(() => over.IsOpen && !GUIScreenManager.IsBlocked);
+		Assert.True(SaveGameManager.CurrentMissionTotalCoins > 0);
+		Assert.Equal(SaveGameManager.CurrentMissionTotalCoins * 2, SaveGameManager.Coins);
+		Assert.Contains(" x2", over.new_RewardCoin.text);
+	}
+
+	[Fact]
+	public void GameOverShowsTheBetterThanPercentage()
+	{
+		GameFixture.StartAtTitle();
+		UICamera.Click(RunUntilDead().CloseButton.gameObject);
+		var over = GUIScreen.Get<GUIScreen_GameOver>();
+		GameFixture.RunUntil(() => over.IsOpen && !GUIScreenManager.IsBlocked);
+		Assert.Contains("Better than [ff5353]", over.new_BestHighScoreLabel.text);
+		Assert.EndsWith("%[-] of players", over.new_BestHighScoreLabel.text);
+	}
+}
