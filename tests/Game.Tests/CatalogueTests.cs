@@ -42,6 +42,17 @@ public class CatalogueTests
 		EngineLoop.RunFrames(Program.SettleFrames);
 	}
 
+	/// <summary>The button, with too few tokens, sends the first token pack to billing: unpaid, nothing; paid, its 60 tokens.</summary>
+	static void AssertTheTokenPackIsSold(GUIButton button)
+	{
+		int tokens = SaveGameManager.Tokens;
+		Click(button);
+		Assert.Equal(tokens, SaveGameManager.Tokens);
+		Yodo1U3dPayment.SetTestPurchaseResult(true);
+		Click(button);
+		Assert.Equal(tokens + 60, SaveGameManager.Tokens);
+	}
+
 	static string Equipped(string setName)
 	{
 		return SaveGameManager.GetString("equipped_" + setName, string.Empty);
@@ -109,13 +120,9 @@ public class CatalogueTests
 		Item sled = ItemManager.Instance.GetItem("Item_Vehicle_Sled");
 		ClickTile(sled.name);
 
-		// 20 + 30 fit the first token pack: unpaid, nothing changes; paid, its 60 tokens come.
-		Click(pedestal.buyButton);
-		Assert.Equal(20, SaveGameManager.Tokens);
+		// 20 + 30 fit the first token pack.
+		AssertTheTokenPackIsSold(pedestal.buyButton);
 		Assert.False(sled.Unlocked);
-		Yodo1U3dPayment.SetTestPurchaseResult(true);
-		Click(pedestal.buyButton);
-		Assert.Equal(80, SaveGameManager.Tokens);
 
 		Click(pedestal.buyButton);
 		GameFixture.RunUntil(() => !pedestal.LockUserInput);
@@ -179,13 +186,9 @@ public class CatalogueTests
 			SaveGameManager.AddTokens(3);
 			GUIScreen_GameDead dead = RunUntilDead();
 
-			// 3 tokens, the revive 10: the token pack goes to billing; unpaid, nothing; paid, its 60 tokens.
-			Click(dead.buyButton);
-			Assert.Equal(3, SaveGameManager.Tokens);
+			// 3 tokens, the revive 10.
+			AssertTheTokenPackIsSold(dead.buyButton);
 			Assert.True(dead.IsOpen);
-			Yodo1U3dPayment.SetTestPurchaseResult(true);
-			Click(dead.buyButton);
-			Assert.Equal(63, SaveGameManager.Tokens);
 
 			UICamera.Click(dead.buyButton.gameObject);
 			Assert.Equal(53, SaveGameManager.Tokens);
