@@ -48,6 +48,8 @@ public class GUIElement_ShopItemSet : GUIElement_Base
 				continue;
 			}
 			GUIElement_ShopItem itemElement = itemList.AddElement<GUIElement_ShopItem>();
+			// A tile is named after its item, as the gift list's entries are (CostRMBGift.init).
+			itemElement.name = item.name;
 			itemElement.Item = item;
 			itemElement.IsEquipped = itemSet.EquippedItem == item;
 			itemElement.button.Clicked = delegate(GUIButton button)

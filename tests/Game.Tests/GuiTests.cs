@@ -115,9 +115,8 @@ public class GuiTests
 	public void TheWorldHubShowsRankCoinsAndTheNewestPhotoOnTheHub()
 	{
 		StartFirstRun();
-		// The start's scene gives the hub no photo frame: one frame, for the photo taken below.
-		GUIWorldHub.PhotoThumbnail frame = new GUIWorldHub.PhotoThumbnail { material = new Material((Shader)null) };
-		GUIWorldHub.Instance.photos = new[] { frame };
+		// The hub's first photo frame shows the newest photo.
+		GUIWorldHub.PhotoThumbnail frame = GUIWorldHub.Instance.photos[0];
 		TrickShotManager.Instance.TakeTrickShot(false);
 		GameFixture.RunUntil(() => ScreenshotManager.Instance.ScreenshotCount == 1, 30);
 		SaveGameManager.AddCoins(250, "coins");

@@ -160,7 +160,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void GivingUpShowsGameOverThenRankAndHomeReturnsToTheTitle()
+	public void GivingUpShowsGameOverAndHomeReturnsToTheTitle()
 	{
 		GameFixture.StartAtTitle();
 		GameFixture.StartRunFromMap();
@@ -177,14 +177,9 @@ public class RunTests
 		UICamera.Click(over.submitButton.gameObject);
 		Assert.Equal(score, SaveGameManager.GetLeaderboard(Mission.Instance.MissionId).GetEntry(0).Score);
 		EngineLoop.RunFrames(30);
-		UICamera.Click(over.nextButton.gameObject);
-		var rank = GUIScreen.Get<GUIScreen_Rank>();
-		GameFixture.RunUntil(() => rank.IsOpen && rank.homeButtonTransition.IsShown && !GUIScreenManager.IsBlocked);
-		Assert.Equal("1", rank.rankNumberLabel.text);
-		Assert.Equal(RankManager.Instance.CurrentRankDescriptor.starsToComplete, rank.currentStarsList.ElementCount);
-		Assert.True(rank.objectivesWindowTransition.IsShowing);
-
-		UICamera.Click(rank.homeButton.gameObject);
+		// No objective waits for the rank screen, so the game offers home and restart, not next.
+		Assert.False(over.nextButtonTransition.IsShowing);
+		UICamera.Click(over.homeButton.gameObject);
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen);
 		Assert.False(Mission.Instance.IsRunningOrStopped);
 		Assert.False(Player.Instance);
