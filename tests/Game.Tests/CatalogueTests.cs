@@ -92,8 +92,8 @@ public class CatalogueTests
 	[Fact]
 	public void TheTutorialsFemaleAndSkisChoicesEquipTheirOwnItems()
 	{
-		GameFixture.Start();
-		foreach (string line in new[] { "frames 200", "femaleButton", "SureEditName", "skisButton" })
+		GameFixture.StartAtSetup();
+		foreach (string line in new[] { "femaleButton", "SureEditName", "skisButton" })
 			Program.Execute(line);
 
 		Assert.Equal("Item_Costume_Female", Equipped("costume"));

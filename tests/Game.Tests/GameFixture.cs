@@ -45,6 +45,14 @@ public static class GameFixture
 		Assert.True(condition(), "condition not reached within " + maxFrames + " frames");
 	}
 
+	/// <summary>A fresh start through the intro's pages to the first run's character setup.</summary>
+	public static void StartAtSetup()
+	{
+		Start();
+		foreach (string line in new[] { "frames 200", "nextButton", "nextButton", "continueButton" })
+			Program.Execute(line);
+	}
+
 	/// <summary>The start's scene at the title, the intro already shown.</summary>
 	public static void StartAtTitle()
 	{

@@ -18,11 +18,10 @@ public class SaveGameTests
 	[Fact]
 	public void TheStartCreatesTheSaveFileAndTheNextRunLoadsItBack()
 	{
-		GameFixture.Start();
+		GameFixture.StartAtSetup();
 		string dataPath = GameFixture.DataPath;
 		string savePath = SaveGameManager.SaveGamePath;
 		// A first run sets the player up; the end of the setup writes the save file.
-		GameFixture.RunUntil(() => Program.FindButton("maleButton") != null);
 		foreach (string button in new[] { "maleButton", "SureEditName", "snowboardButton", "easyButton" })
 			Program.Execute(button);
 		Assert.True(File.Exists(savePath));
