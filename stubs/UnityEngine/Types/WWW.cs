@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: WWW. Reads file:// URLs (and plain local paths) and fetches http:// only from
-// this machine (loopback), for real, in the background; a coroutine may yield it until it is done.
+// this machine (loopback), for real, in the background (a local file at once, so runs repeat exactly); a coroutine
+// may yield it until it is done.
 using System;
 using System.IO;
 using System.Net;
@@ -24,7 +25,13 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData)
 		{
 			m_url = url;
-			m_task = Task.Run(() => Fetch(url, postData));
+			if (LocalPath(url) != null)
+			{
+				Fetch(url, postData);
+				m_task = Task.CompletedTask;
+			}
+			else
+				m_task = Task.Run(() => Fetch(url, postData));
 		}
 
 		void Fetch(string url, byte[] postData)
