@@ -18,6 +18,7 @@ public static class CSVData
 	{
 		public string name;
 		public string key;
+		public string description;
 		public int unlockLevel;
 		public int count;
 		public CHALTYPE type;

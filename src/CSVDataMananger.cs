@@ -110,6 +110,7 @@ public class CSVDataMananger
                 {
                     name = name,
                     key = key.Trim(),
+                    description = desc,
                     unlockLevel = unlockLevel,
                     count = count,
                     type = GameTools.GetEnum<CSVData.CHALTYPE>(chaltype.ToUpper(), CSVData.CHALTYPE.SINGLE)

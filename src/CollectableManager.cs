@@ -61,7 +61,7 @@ public class CollectableManager : Singleton<CollectableManager>
 		return height;
 	}
 
-	T GetTemplate<T>(ref T template, string templateName) where T : Collectable
+	T GetTemplate<T>(ref T template, string templateName, string category) where T : Collectable
 	{
 		if (!template)
 		{
@@ -69,6 +69,7 @@ public class CollectableManager : Singleton<CollectableManager>
 			templateObject.transform.parent = transform;
 			templateObject.SetActive(false);
 			template = templateObject.AddComponent<T>();
+			template.category = category;
 		}
 
 		return template;
@@ -96,9 +97,9 @@ public class CollectableManager : Singleton<CollectableManager>
 			Collectable collectable;
 
 			if (rowsPerToken > 0 && m_rowCount % rowsPerToken == 0 && i == coinsPerRow / 2)
-				collectable = Pool.Spawn(GetTemplate(ref m_tokenTemplate, "Collectable_Token"), position, Quaternion.identity);
+				collectable = Pool.Spawn(GetTemplate(ref m_tokenTemplate, "Collectable_Token", "token"), position, Quaternion.identity);
 			else
-				collectable = Pool.Spawn(GetTemplate(ref m_coinTemplate, "Collectable_Coin"), position, Quaternion.identity);
+				collectable = Pool.Spawn(GetTemplate(ref m_coinTemplate, "Collectable_Coin", "coin"), position, Quaternion.identity);
 
 			if (collectable)
 			{

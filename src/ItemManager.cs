@@ -195,7 +195,7 @@ public class ItemManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The item sold under a store product id, or null.
+	/// The item or main mission sold under a store product id, or null.
 	/// </summary>
 	public Item FindProduct(string productId)
 	{
@@ -211,7 +211,8 @@ public class ItemManager : MonoBehaviour
 				return item;
 			}
 		}
-		return null;
+		// A map sold for money is a main mission.
+		return MissionManager.Instance ? MissionManager.Instance.mainMissions.Find(m => m && m.ProductID == productId) : null;
 	}
 
 	public bool IsItemEquipped(Item item)

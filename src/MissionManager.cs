@@ -20,6 +20,25 @@ public class MissionManager : Singleton<MissionManager>
 		"Mission_Main_Moon"
 	};
 
+	/// <summary>
+	/// The location each main mission runs in, in the order of MainMissionNames.
+	/// </summary>
+	static readonly string[] MainMissionLocations = new string[]
+	{
+		"location_penguin_peaks",
+		"location_jurassic_lark",
+		"location_twister_valley",
+		"location_monster_mountain",
+		"location_north_pole",
+		"location_moon"
+	};
+
+	/// <summary>
+	/// The medals of each main mission and the scores that reach them.
+	/// </summary>
+	static readonly string[] MedalNames = new string[] { "Medal_Bronze", "Medal_Silver", "Medal_Gold" };
+	static readonly int[] MedalScores = new int[] { 250, 750, 1500 };
+
 	public List<Mission> mainMissions = new List<Mission>();
 
 	Mission m_currentMainMission;
@@ -139,6 +158,8 @@ public class MissionManager : Singleton<MissionManager>
 	public void Load()
 	{
 		FillBoosters();
+		SetPrices();
+		CreateChallenges();
 
 		foreach (Mission mainMission in mainMissions)
 			SaveGameManager.CurrentSaveGame.CreateMission(mainMission.MissionId, mainMission.Units, mainMission.Sorting);
@@ -170,8 +191,8 @@ public class MissionManager : Singleton<MissionManager>
 	}
 
 	/// <summary>
-	/// Missions without boosters offer the boosters the item sets hold: instant mounts as second
-	/// chances, the others at the start.
+	/// Missions without boosters offer the boosters the item sets hold at the start, and the instant
+	/// mounts as second chances too.
 	/// </summary>
 	void FillBoosters()
 	{
@@ -192,8 +213,8 @@ public class MissionManager : Singleton<MissionManager>
 
 				if (booster is Item_InstantMount)
 					secondChanceBoosters.Add(booster);
-				else
-					startingBoosters.Add(booster);
+
+				startingBoosters.Add(booster);
 			}
 		}
 
@@ -207,14 +228,122 @@ public class MissionManager : Singleton<MissionManager>
 		}
 	}
 
-	Mission CreateMission(string missionName)
+	/// <summary>
+	/// Each main mission's price and product id, from its "mission" row of the shop values.
+	/// </summary>
+	void SetPrices()
+	{
+		foreach (Mission mission in mainMissions)
+		{
+			ShopValueData data = ShopValueManager.instance.GetDataFromItem(mission);
+			mission.valueData = data;
+
+			if (data == null)
+				continue;
+
+			mission.CoinCost = data.CoinCost;
+			mission.TokenCost = data.TokenCost;
+			mission.MoneyCost = data.MoneyCost;
+			mission.OrgPrice = data.OrgPrice;
+			mission.ProductID = data.ProductID;
+		}
+	}
+
+	/// <summary>
+	/// Gives each main mission without challenges the challenges of its rows of item_achievements.txt: a row
+	/// named Challenge_(map)_(kind) is a challenge of the class Challenge_(kind), with the row's description term
+	/// and the count, metres or seconds it asks for. They sit under an inactive holder, as prefabs do.
+	/// </summary>
+	void CreateChallenges()
+	{
+		if (CSVDataMananger.Instance == null)
+			return;
+
+		foreach (Mission mission in mainMissions)
+		{
+			List<CSVData.ChallengeData> rows = CSVDataMananger.Instance.dicChallengeData.GetValue(CSVDataMananger.GetChalType(mission.MissionId) ?? string.Empty);
+
+			if (rows == null || mission.challenges.Count > 0)
+				continue;
+
+			foreach (CSVData.ChallengeData row in rows)
+			{
+				System.Type kind = typeof(Challenge).Assembly.GetType("Challenge_" + row.name.Substring(row.name.LastIndexOf('_') + 1));
+
+				if (kind == null || kind.IsAbstract || !typeof(Challenge).IsAssignableFrom(kind))
+					continue;
+
+				GameObject challengeObject = new GameObject(row.name);
+				challengeObject.transform.parent = ChallengeHolder;
+				Challenge challenge = (Challenge)challengeObject.AddComponent(kind);
+				challenge.description = row.description;
+				challenge.SetChalType(mission.MissionId);
+				SetRequirement(challenge, row.count);
+				mission.challenges.Add(challenge);
+			}
+		}
+	}
+
+	Transform m_challengeHolder;
+
+	Transform ChallengeHolder
+	{
+		get
+		{
+			if (!m_challengeHolder)
+			{
+				GameObject holder = new GameObject("Challenges");
+				holder.SetActive(false);
+				holder.transform.parent = transform;
+				m_challengeHolder = holder.transform;
+			}
+
+			return m_challengeHolder;
+		}
+	}
+
+	/// <summary>
+	/// What a challenge asks for: a count, metres or seconds. The avoiding kinds watch the world objects the
+	/// locations hold: rocks, coins, wind.
+	/// </summary>
+	static void SetRequirement(Challenge challenge, int count)
+	{
+		if (challenge is Challenge_Count)
+			((Challenge_Count)challenge).countRequirements.count = count;
+		else if (challenge is Challenge_Distance)
+			((Challenge_Distance)challenge).distanceRequirement = count;
+		else if (challenge is Challenge_Time)
+			((Challenge_Time)challenge).timeRequirement = count;
+
+		if (challenge is Challenge_AvoidHazards)
+			((Challenge_AvoidHazards)challenge).hazardCategories.Add("rock");
+		else if (challenge is Challenge_AvoidCollect)
+			((Challenge_AvoidCollect)challenge).collectableCategories = new string[] { "coin" };
+		else if (challenge is Challenge_AvoidTriggerEffect)
+			((Challenge_AvoidTriggerEffect)challenge).effectCategories = new string[] { "wind" };
+	}
+
+	Mission CreateMission(string missionName, string locationName)
 	{
 		GameObject missionObject = new GameObject(missionName);
 		missionObject.transform.parent = transform;
 		missionObject.SetActive(false);
 
 		Mission mission = missionObject.AddComponent<Mission_Escape>();
+		mission.locationName = locationName;
 		mission.medals = new List<MissionMedal>();
+
+		for (int i = 0; i < MedalNames.Length; i++)
+		{
+			GameObject medalObject = new GameObject(MedalNames[i]);
+			medalObject.transform.parent = missionObject.transform;
+			MissionMedal medal = medalObject.AddComponent<MissionMedal>();
+			medal.mission = mission;
+			medal.score = MedalScores[i];
+			medal.description = MedalNames[i].ToUpper();
+			mission.medals.Add(medal);
+		}
+
 		mission.startingMounts = new List<MissionStartingMount>();
 		mission.startingMounts.Add(CreateStartingMount(mission, "Default"));
 		mission.musicTracks = new List<MusicTrack>();
@@ -254,8 +383,8 @@ public class MissionManager : Singleton<MissionManager>
 
 		if (mainMissions.Count == 0)
 		{
-			foreach (string missionName in MainMissionNames)
-				mainMissions.Add(CreateMission(missionName));
+			for (int i = 0; i < MainMissionNames.Length; i++)
+				mainMissions.Add(CreateMission(MainMissionNames[i], MainMissionLocations[i]));
 		}
 	}
 }

@@ -54,8 +54,8 @@ public class Mission_Escape : Mission
 	}
 
 	/// <summary>
-	/// The mission's challenges still to do that the player may attempt, at most the rank screen's
-	/// preview count.
+	/// The mission's challenges still to do that the player may attempt (those of the challenge table
+	/// once their map's unlock level is reached), at most the rank screen's preview count.
 	/// </summary>
 	public override List<Challenge> GenerateChallengeList()
 	{
@@ -66,7 +66,7 @@ public class Mission_Escape : Mission
 			if (list.Count >= GUIScreen_Rank.PreviewChallengeCount)
 				break;
 
-			if (challenge && !challenge.IsComplete && challenge.HasBasicRequirements)
+			if (challenge && !challenge.IsComplete && challenge.HasBasicRequirements && (challenge.challengeData == null || challenge.CheckUnlockChallenge()))
 				list.Add(challenge);
 		}
 
@@ -95,6 +95,11 @@ public class Mission_Escape : Mission
 				}
 			}
 		}
+
+		GUIPiece.Get<GUIPiece_GameChallengeList>().SetChallenges(m_challengeInstances, true);
+
+		// The location's world objects are placed along the route from the start of every run.
+		SpawnManager.GetInstance(SpawnLayer.Game);
 
 		if (Location.Instance && Location.Instance.spawnSettings != null && Location.Instance.spawnSettings.initialQueuedSpawns != null)
 		{

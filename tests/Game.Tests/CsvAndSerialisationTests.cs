@@ -31,16 +31,16 @@ public class CsvAndSerialisationTests
 		GameFixture.Reload();
 		CSVDataMananger.CreateInstance();
 
-		GameObject owner = new GameObject("Challenge_JurassicLark_Distance");
+		GameObject owner = new GameObject("Challenge_JurassicLark_Burn");
 		owner.SetActive(false);
-		Challenge challenge = owner.AddComponent<Challenge_Backflip>();
+		Challenge challenge = owner.AddComponent<Challenge_Burn>();
 		challenge.SetChalType("Mission_Main_JurassicLark");
 
 		Assert.Equal("JurassicLark", challenge.challengeData.key);
 		Assert.Equal(1, challenge.challengeData.unlockLevel);
-		Assert.Equal(1000, challenge.challengeData.count);
+		Assert.Equal(3, challenge.challengeData.count);
 		// Outside its own map's rows a challenge is still found; an unknown one is not.
-		Assert.Same(challenge.challengeData, CSVDataMananger.Instance.GetChallengeData("Challenge_JurassicLark_Distance", "Moon"));
+		Assert.Same(challenge.challengeData, CSVDataMananger.Instance.GetChallengeData("Challenge_JurassicLark_Burn", "Moon"));
 		Assert.Null(CSVDataMananger.Instance.GetChallengeData("Challenge_Unknown"));
 	}
 

@@ -119,6 +119,7 @@ public class GiftTests
 		GameFixture.StartAtTitle();
 		Mission mission = MissionManager.Instance.mainMissions[MissionManager.Instance.mainMissions.Count - 1];
 		mission.TokenCost = 40;
+		mission.MoneyCost = 0;
 		Assert.False(mission.Unlocked);
 		SaveGameManager.AddTokens(100);
 		var map = GUIScreen.Get<GUIScreen_HubMainMissions>();
