@@ -320,13 +320,28 @@ public class ItemManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets each item's costs, product id and reward from its values.
+	/// The item sets' items, and the main missions: the maps, which the values price too.
 	/// </summary>
-	public void RefreshCurrentCosts()
+	private IEnumerable<IEnumerable<Item>> PricedItemLists()
 	{
 		foreach (ItemSet itemSet in itemSets)
 		{
-			foreach (Item item in itemSet.itemsList)
+			yield return itemSet.itemsList;
+		}
+		if (MissionManager.Instance)
+		{
+			yield return MissionManager.Instance.mainMissions;
+		}
+	}
+
+	/// <summary>
+	/// Sets each item's and map's costs, product id and reward from its values.
+	/// </summary>
+	public void RefreshCurrentCosts()
+	{
+		foreach (IEnumerable<Item> items in PricedItemLists())
+		{
+			foreach (Item item in items)
 			{
 				if (item == null)
 				{

@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Holds the main missions (the templates the map offers), remembers which one is current, and
 /// instantiates the current one as Mission.Instance. When the scene holds no missions it creates the
-/// main missions the game names, in their plainest form.
+/// main missions the game names, in their plainest form: each in its own location, with its medals;
+/// on Load they get their challenges from the challenge table (ItemManager prices them).
 /// </summary>
 public class MissionManager : Singleton<MissionManager>
 {
@@ -158,7 +159,6 @@ public class MissionManager : Singleton<MissionManager>
 	public void Load()
 	{
 		FillBoosters();
-		SetPrices();
 		CreateChallenges();
 
 		foreach (Mission mainMission in mainMissions)
@@ -225,27 +225,6 @@ public class MissionManager : Singleton<MissionManager>
 
 			if (mission.secondChanceBoosters.Count == 0)
 				mission.secondChanceBoosters.AddRange(secondChanceBoosters);
-		}
-	}
-
-	/// <summary>
-	/// Each main mission's price and product id, from its "mission" row of the shop values.
-	/// </summary>
-	void SetPrices()
-	{
-		foreach (Mission mission in mainMissions)
-		{
-			ShopValueData data = ShopValueManager.instance.GetDataFromItem(mission);
-			mission.valueData = data;
-
-			if (data == null)
-				continue;
-
-			mission.CoinCost = data.CoinCost;
-			mission.TokenCost = data.TokenCost;
-			mission.MoneyCost = data.MoneyCost;
-			mission.OrgPrice = data.OrgPrice;
-			mission.ProductID = data.ProductID;
 		}
 	}
 

@@ -199,6 +199,8 @@ public class ContentTests
 				GameFixture.RunUntilPlaying();
 				Assert.Equal(mission.name, Mission.Instance.name);
 				Assert.Equal(run - 1, SaveGameManager.GetTryMapCount(mission.name));
+				// Its challenges wait until their map's unlock level is reached.
+				Assert.Equal(0, GUIPiece.Get<GUIPiece_GameChallengeList>().list.ElementCount);
 				Mission.Instance.Pause();
 				GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GamePause>().IsOpen && !GUIScreenManager.IsBlocked);
 				UICamera.Click(GUIScreen.Get<GUIScreen_GamePause>().homeButton.gameObject);
