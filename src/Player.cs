@@ -215,6 +215,10 @@ public class Player : MonoBehaviour
 		FlamePowerup.Level level = startIgnited ? FlamePowerup.Level.Red : IgnitionLevel;
 		Player riderPrefab = m_isMount ? m_riderPrefab : PlayerManager.GetPrefab(this);
 
+		// A revived body rides on as the mission's player: the ride must not end as the body again.
+		if (riderPrefab is Player_Dead)
+			riderPrefab = Mission.Instance ? Mission.Instance.GetDefaultPlayerPrefab() : null;
+
 		Player newPlayer = PlayerManager.ReplacePlayer(this, mountPrefab, position, rotation, velocity, level);
 		newPlayer.m_riderPrefab = riderPrefab;
 		newPlayer.m_isMount = true;

@@ -89,7 +89,8 @@ public class ContentTests
 		StartRun("PenguinPeaks");
 		Mission mission = MainMission("PenguinPeaks");
 		Player player = Player.Instance;
-		for (int flip = 0; flip < 2; flip++)
+		// Three flips: the backflip challenge, and the stunt points for the gold medal.
+		for (int flip = 0; flip < 3; flip++)
 		{
 			// Held in the air for a whole turn, then let go.
 			player.SetPressed(true);
@@ -98,7 +99,8 @@ public class ContentTests
 			GameFixture.RunUntil(() => player.Actor.OnGround, 300);
 			EngineLoop.RunFrame();
 		}
-		RunJumpingRocks(() => mission.challenges.All(c => c.IsComplete), 3000);
+		Assert.True(mission.challenges.OfType<Challenge_Backflip>().Single().IsComplete);
+		RunJumpingRocks(() => mission.challenges.OfType<Challenge_AvoidHazards>().Single().IsComplete, 3000);
 
 		var dead = GUIScreen.Get<GUIScreen_GameDead>();
 		GameFixture.RunUntil(() => dead.IsOpen && !GUIScreenManager.IsBlocked, 4000);
@@ -107,7 +109,7 @@ public class ContentTests
 		GameFixture.RunUntil(() => over.IsOpen && !GUIScreenManager.IsBlocked);
 		UICamera.Click(over.submitButton.gameObject);
 		EngineLoop.RunFrames(30);
-		// Three challenges, the bronze and silver medals at least: the five stars of rank 1 and more.
+		// Two challenges (three if a yeti was passed) and the three medals: the five stars of rank 1 and more.
 		int stars = ChallengeManager.Instance.GetAllUnfinalisedObjectives().Count;
 		Assert.True(stars >= 5);
 		UICamera.Click(over.nextButton.gameObject);
@@ -270,6 +272,23 @@ public class ContentTests
 		Assert.NotEqual(position.y, buoy.transform.position.y);
 		Assert.Equal(position.x, buoy.transform.position.x);
 		Assert.NotEqual(rotation, buoy.transform.rotation);
+	}
+
+	[Fact]
+	public void ARevivedPlayersYetiRideEndsAsAPlayerThatCanBeCaughtAgain()
+	{
+		StartRun("PenguinPeaks");
+		var dead = GUIScreen.Get<GUIScreen_GameDead>();
+		GameFixture.RunUntil(() => dead.IsOpen && !GUIScreenManager.IsBlocked, 4000);
+		UICamera.Click(dead.buyButton.gameObject);
+		GameFixture.RunUntil(() => !dead.IsOpen, 300);
+		SpawnParams yeti = Location.Instance.spawnSettings.spawnParams.Single(s => s.name == "Yeti");
+		Player.Instance.Mount(yeti.prefab.GetComponent<PlayerSkierMountTrigger>().mountPrefab, Player.Instance.transform.position, Quaternion.identity, false, Vector3.zero, null, false);
+
+		GameFixture.RunUntil(() => Player.Instance.category != "yeti", 300);
+
+		Assert.True(Player.Instance.CanDieByAvalanche());
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameOver>().IsOpen, 3000);
 	}
 
 	[Fact]

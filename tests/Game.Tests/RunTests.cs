@@ -59,9 +59,10 @@ public class RunTests
 		GameFixture.StartRunFromMap();
 		GameFixture.RunUntilPlaying();
 		GameFixture.RunUntil(() => SaveGameManager.CurrentMissionTotalTokens > 0 && Mission.Instance.CurrentDistance > 100, 4000);
-		// The HUD reads the distance before the mission moves it on in a frame: a frame with time stopped shows the last.
+		// The HUD reads the distance before the mission moves it on in a frame (and a mount moves after the mission):
+		// frames with time stopped show the last.
 		Time.timeScale = 0.0f;
-		EngineLoop.RunFrame();
+		EngineLoop.RunFrames(2);
 		Time.timeScale = 1.0f;
 
 		Mission mission = Mission.Instance;
