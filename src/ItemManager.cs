@@ -215,7 +215,7 @@ public class ItemManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The item sold under a store product id, or null.
+	/// The item or main mission sold under a store product id, or null.
 	/// </summary>
 	public Item FindProduct(string productId)
 	{
@@ -231,7 +231,8 @@ public class ItemManager : MonoBehaviour
 				return item;
 			}
 		}
-		return null;
+		// A map sold for money is a main mission.
+		return MissionManager.Instance ? MissionManager.Instance.mainMissions.Find(m => m && m.ProductID == productId) : null;
 	}
 
 	public bool IsItemEquipped(Item item)
@@ -348,13 +349,28 @@ public class ItemManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets each item's costs, product id and reward from its values.
+	/// The item sets' items, and the main missions: the maps, which the values price too.
 	/// </summary>
-	public void RefreshCurrentCosts()
+	private IEnumerable<IEnumerable<Item>> PricedItemLists()
 	{
 		foreach (ItemSet itemSet in itemSets)
 		{
-			foreach (Item item in itemSet.itemsList)
+			yield return itemSet.itemsList;
+		}
+		if (MissionManager.Instance)
+		{
+			yield return MissionManager.Instance.mainMissions;
+		}
+	}
+
+	/// <summary>
+	/// Sets each item's and map's costs, product id and reward from its values.
+	/// </summary>
+	public void RefreshCurrentCosts()
+	{
+		foreach (IEnumerable<Item> items in PricedItemLists())
+		{
+			foreach (Item item in items)
 			{
 				if (item == null)
 				{

@@ -153,15 +153,12 @@ public class CatalogueTests
 	public void AChallengeStarIsBoughtWithTokensAndCompletesItsChallenge()
 	{
 		GameFixture.StartAtTitle();
-		var challengeObject = new GameObject("CHAL_TEST_BACKFLIP");
-		challengeObject.SetActive(false);
-		Challenge challenge = challengeObject.AddComponent<Challenge_Backflip>();
-		challenge.description = "CHAL_MIS_MAIN_PENGUINPEAKS_BACKFLIP";
-		challenge.Load();
-		((Mission_Escape)Mission.Instance).challenges.Add(challenge);
 		SaveGameManager.AddTokens(5);
 		Program.Execute("shop_Button");
 		s_shop = GUIScreen.Get<GUIScreen_HubShop>();
+		// The shop gives the star the mission's first challenge still to do.
+		Challenge challenge = ((Item_ChallengeStar)ItemManager.Instance.GetItem("Item_ChallengeStar_1")).Challenge;
+		Assert.False(challenge.IsComplete);
 
 		GUIShopItemPedestal pedestal = ClickTile("Item_ChallengeStar_1");
 		Assert.Equal("5", pedestal.costLabel.text);

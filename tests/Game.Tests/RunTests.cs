@@ -59,6 +59,11 @@ public class RunTests
 		GameFixture.StartRunFromMap();
 		GameFixture.RunUntilPlaying();
 		GameFixture.RunUntil(() => SaveGameManager.CurrentMissionTotalTokens > 0 && Mission.Instance.CurrentDistance > 100, 4000);
+		// The HUD reads the distance before the mission moves it on in a frame (and a mount moves after the mission):
+		// frames with time stopped show the last.
+		Time.timeScale = 0.0f;
+		EngineLoop.RunFrames(2);
+		Time.timeScale = 1.0f;
 
 		Mission mission = Mission.Instance;
 		// The HUD reads the distance before the mission moves it on within a frame: it shows it once the player's
@@ -162,7 +167,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void GivingUpShowsGameOverAndHomeReturnsToTheTitle()
+	public void GivingUpShowsGameOverThenRankAndHomeReturnsToTheTitle()
 	{
 		GameFixture.StartAtTitle();
 		GameFixture.StartRunFromMap();
@@ -179,9 +184,14 @@ public class RunTests
 		UICamera.Click(over.submitButton.gameObject);
 		Assert.Equal(score, SaveGameManager.GetLeaderboard(Mission.Instance.MissionId).GetEntry(0).Score);
 		EngineLoop.RunFrames(30);
-		// No objective waits for the rank screen, so the game offers home and restart, not next.
-		Assert.False(over.nextButtonTransition.IsShowing);
-		UICamera.Click(over.homeButton.gameObject);
+		UICamera.Click(over.nextButton.gameObject);
+		var rank = GUIScreen.Get<GUIScreen_Rank>();
+		GameFixture.RunUntil(() => rank.IsOpen && rank.homeButtonTransition.IsShown && !GUIScreenManager.IsBlocked);
+		Assert.Equal("1", rank.rankNumberLabel.text);
+		Assert.Equal(RankManager.Instance.CurrentRankDescriptor.starsToComplete, rank.currentStarsList.ElementCount);
+		Assert.True(rank.objectivesWindowTransition.IsShowing);
+
+		UICamera.Click(rank.homeButton.gameObject);
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen);
 		Assert.False(Mission.Instance.IsRunningOrStopped);
 		Assert.False(Player.Instance);
