@@ -26,6 +26,8 @@ public class GUIPiece : MonoBehaviour {
 	private float m_showStartTime;
 	private float m_showEndTime;
 	private float m_hideEndTime;
+	private int m_showOrder;
+	private static int s_showCount;
 	
 	private static List<GUIPiece> s_pieces = new List<GUIPiece>();
 	public static T Get<T>() where T : GUIPiece {
@@ -41,6 +43,16 @@ public class GUIPiece : MonoBehaviour {
     {
         return false;
     }
+
+    /// <summary>
+    /// The back key goes to the showing pieces that are not the screen's own, the most recently
+    /// shown first; true once one takes it.
+    /// </summary>
+    public static bool BackShowing(GUIPiece[] screenPieces) {
+		List<GUIPiece> showing = s_pieces.FindAll(p => p.IsShowing && (screenPieces == null || Array.IndexOf(screenPieces, p) < 0));
+		showing.Sort((a, b) => b.m_showOrder - a.m_showOrder);
+		return showing.Exists(p => p.OnBack());
+	}
 
     public static void SnapHideAll() {
 		s_pieces.ForEach(p => p.SnapHide());
@@ -66,6 +78,7 @@ public class GUIPiece : MonoBehaviour {
 		}
         
         m_from = from;
+		m_showOrder = ++s_showCount;
 		m_pieceState = State.Showing;
 		gameObject.SetActive(true);
 		

@@ -671,10 +671,10 @@ public class GUIScreenManager : MonoBehaviour, IGUINavigatable
 		Location.OriginChanged += OnLocationOriginChanged;
 	}
 
-	// The back key arrives as Escape.
+	// The back key arrives as Escape: the pieces shown over the screen are asked first, then the screen.
 	void Update()
 	{
-		if (Input.GetKeyUp(KeyCode.Escape))
+		if (Input.GetKeyUp(KeyCode.Escape) && !IsBlocked && !GUIPiece.BackShowing(CurrentScreen ? CurrentScreen.pieces : null))
 			OnBack();
 	}
 

@@ -107,7 +107,9 @@ public class StartTests
 		Assert.IsType<GUIScreen_HubVersus>(GUIScreenManager.CurrentScreen);
 		Assert.False(Singleton<ScreenTransitionManager>.Instance.IsRunning);
 
-		// The shop button is ShopTests' first test; exit asks the SDK's exit dialog, which confirms, and the game quits.
+		// The shop button is ShopTests' first test; back closes the help, then leaves versus; exit asks the SDK's exit
+		// dialog, which confirms, and the game quits.
+		Program.Execute("back");
 		Program.Execute("back");
 		Assert.False(EngineLoop.QuitRequested);
 		Program.Execute("exit_Button");
