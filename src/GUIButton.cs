@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -54,6 +55,7 @@ public class GUIButton : MonoBehaviour, IGUINavigatable
 	bool m_isSelected;
 	bool m_isDisabled;
 	bool m_isFocused;
+	bool m_isClickHidden;
 	Vector3 m_initialLocalScale = Vector3.one;
 
 	public GUIButtonTheme Theme
@@ -204,6 +206,9 @@ public class GUIButton : MonoBehaviour, IGUINavigatable
 			contentTintWidgets = new UIWidget[0];
 		}
 		m_initialLocalScale = (content ? content : transform).localScale;
+		// A subclass's own OnClick (Title_Button's) takes the engine's click message; the release
+		// of the press clicks here then.
+		m_isClickHidden = GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null && GetType() != typeof(GUIButton);
 	}
 
 	protected virtual void OnEnable()
@@ -236,6 +241,10 @@ public class GUIButton : MonoBehaviour, IGUINavigatable
 		}
 		m_isPressed = isPressed;
 		UpdateState();
+		if (m_isClickHidden && !isPressed)
+		{
+			OnClick();
+		}
 	}
 
 	void OnClick()
