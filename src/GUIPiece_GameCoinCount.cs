@@ -282,10 +282,10 @@ public class GUIPiece_GameCoinCount : GUIPiece
 	protected override void OnShowing()
 	{
 		base.OnShowing();
-		m_lastCoinCount = SaveGameManager.Coins;
+		m_lastCoinCount = SaveGameManager.Coins + Mission.Instance.PendingCoinCount;
 		coinCountText.text = m_lastCoinCount.ToString("N0");
 		m_hasCoinCountChanged = false;
-		m_lastTokenCount = SaveGameManager.Tokens;
+		m_lastTokenCount = SaveGameManager.Tokens + Mission.Instance.PendingTokenCount;
 		tokenCountText.text = m_lastTokenCount.ToString("N0");
 		m_hasTokenCountChanged = false;
 		// State time starts at zero on entry, so this is a plain delay for the first state.

@@ -66,6 +66,7 @@ public class GUIScreen_Game : GUIScreen
 			AddPiece<GUIPiece_GamePauseToggle>(hudPieces);
 			AddPiece<GUIPiece_GameNotification>(hudPieces);
 			AddPiece<GUIPiece_GameBooster>(hudPieces);
+			AddPiece<GUIPiece_GameProp>(hudPieces);
 			pieces = hudPieces.ToArray();
 		}
 	}

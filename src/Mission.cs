@@ -1276,6 +1276,7 @@ public abstract class Mission : Item
         // The cost is computed from the current count before the increment, so the first revive
         // removes 10 tokens.
         SaveGameManager.RemoveTokens(GetSecondchanceCost());
+        GUIPiece.Get<GUIPiece_GameCoinCount>().SetTokenCount(SaveGameManager.Tokens + m_pendingTokenCount);
         secondChanceBooster.FreeUse();
         // This reads the count before it is incremented below, so the second-chance flag only
         // becomes true on the fourth or a later revive. The first three leave it false.
