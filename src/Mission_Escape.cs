@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,6 +14,7 @@ public class Mission_Escape : Mission
 	public float reviveThreatDistance = 30.0f;
 
 	List<Challenge> m_challengeInstances = new List<Challenge>();
+	bool m_isFinishWaiting;
 
 	public override bool ShowDistanceSigns
 	{
@@ -137,10 +139,21 @@ public class Mission_Escape : Mission
 	}
 
 	/// <summary>
-	/// The dead screen hands over once per death; only the first call while running ends the run.
+	/// The dead screen hands over once per death; only the first call while running ends the run,
+	/// once the screen manager takes a new screen (it refuses GameOver while a change runs).
 	/// </summary>
 	protected override void OnPlayerKilled()
 	{
+		if (IsRunning && !m_isFinishWaiting)
+			StartCoroutine(FinishWhenUnblocked());
+	}
+
+	IEnumerator FinishWhenUnblocked()
+	{
+		m_isFinishWaiting = true;
+		while (GUIScreenManager.IsBlocked)
+			yield return null;
+		m_isFinishWaiting = false;
 		if (IsRunning)
 			Finish();
 	}
