@@ -6,8 +6,8 @@ using UnityEngine;
 /// <summary>
 /// Keeps the player's online profile and runs the queued online tasks, one at a time in priority
 /// order, each frame. Init checks the server and sends the profile; the server's answer gives the
-/// player an id, after which the player counts as logged in and the pending ratings, device data,
-/// friends lookup and save game upload are queued.
+/// player an id, after which the player counts as logged in and the pending ratings, device data
+/// and friends lookup are queued, and the save game is uploaded whenever a save writes it.
 /// </summary>
 public class OnlineManager : Singleton<OnlineManager>
 {
@@ -250,7 +250,20 @@ public class OnlineManager : Singleton<OnlineManager>
 
 		LookupFriends();
 
-		AddTask(new OnlineTask_UploadSaveGame(PlayerPrefs.GetString(SaveGameTokenPrefsKey, string.Empty)), OnSaveGameUploaded);
+		UploadSaveGame();
+	}
+
+	/// <summary>
+	/// Once logged in, queues the save game's upload when a save has written bytes to send and none
+	/// is waiting; the queued task sends the latest bytes.
+	/// </summary>
+	public void UploadSaveGame()
+	{
+		if (m_isLoggedIn && SaveGameManager.CurrentSaveGame.CompressedBytes != null
+			&& FindTask<OnlineTask_UploadSaveGame>(t => t.Status == OnlineTaskStatus.OnlineTaskStatus_Pending) == null)
+		{
+			AddTask(new OnlineTask_UploadSaveGame(PlayerPrefs.GetString(SaveGameTokenPrefsKey, string.Empty)), OnSaveGameUploaded);
+		}
 	}
 
 	private void LookupFriends()

@@ -81,7 +81,7 @@ public static class SaveGameManager
 	}
 
 	/// <summary>
-	/// Writes the save file when something changed since the last write.
+	/// Writes the save file when something changed since the last write, and then uploads it.
 	/// </summary>
 	public static bool Save()
 	{
@@ -96,7 +96,16 @@ public static class SaveGameManager
 		{
 			Directory.CreateDirectory(folder);
 		}
-		return s_saveGame.Save(path);
+		if (!s_saveGame.Save(path))
+		{
+			return false;
+		}
+		// A written save has bytes to send to the server.
+		if (OnlineManager.Instance)
+		{
+			OnlineManager.Instance.UploadSaveGame();
+		}
+		return true;
 	}
 
 	/// <summary>
