@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The run's score and the current stunt combo; the combo window shows while a combo is going.
+/// The run's score and the current stunt combo; the combo window shows while a combo is going. Each
+/// scored stunt pops up its name and points, pushing the earlier ones up.
 /// </summary>
 public class GUIPiece_GameScore : GUIPiece
 {
@@ -9,9 +11,13 @@ public class GUIPiece_GameScore : GUIPiece
 	public UILabel comboLabel;
 	public GUITransition comboTransition;
 	public GameObject videoBufferComboObject;
+	public GUIGameScoreStunt stuntPrefab;
+	public int stuntSpacing = 60;
 
 	int m_lastScore = -1;
 	int m_lastCombo = -1;
+	List<GUIGameScoreStunt> m_stunts = new List<GUIGameScoreStunt>();
+	List<GUIGameScoreStunt> m_freeStunts = new List<GUIGameScoreStunt>();
 
 	/// <summary>
 	/// Shows or hides the mark of the full combo a watched video grants.
@@ -21,11 +27,48 @@ public class GUIPiece_GameScore : GUIPiece
 		videoBufferComboObject.SetActive(hasVideoBufferComboMax);
 	}
 
+	/// <summary>
+	/// The stunt manager's points have the combo applied; the popup shows the stunt's own points
+	/// and multiplies them by the combo as it fades.
+	/// </summary>
+	void OnStuntScored(int points, string description, int combo)
+	{
+		foreach (GUIGameScoreStunt shown in m_stunts)
+			shown.AnimateMoveUp(stuntSpacing);
+
+		GUIGameScoreStunt stunt = m_freeStunts.Count > 0 ? m_freeStunts[m_freeStunts.Count - 1] : Instantiate(stuntPrefab, transform);
+		m_freeStunts.Remove(stunt);
+		m_stunts.Add(stunt);
+		stunt.FinishedAnimating = OnStuntFinished;
+		stunt.transform.localPosition = Vector3.zero;
+		stunt.gameObject.SetActive(true);
+		stunt.Setup(points / combo, combo, description, Player.Instance && Player.Instance.IgnitionLevel != FlamePowerup.Level.None, null);
+		stunt.AnimateAddPoints();
+	}
+
+	void OnStuntFinished(GUIGameScoreStunt stunt)
+	{
+		stunt.gameObject.SetActive(false);
+		m_stunts.Remove(stunt);
+		m_freeStunts.Add(stunt);
+	}
+
 	protected override void OnShowing()
 	{
 		base.OnShowing();
 		m_lastScore = -1;
 		m_lastCombo = -1;
+		if (StuntManager.Instance)
+			StuntManager.Instance.StuntScored += OnStuntScored;
+	}
+
+	protected override void OnHiding()
+	{
+		base.OnHiding();
+		if (StuntManager.Instance)
+			StuntManager.Instance.StuntScored -= OnStuntScored;
+		while (m_stunts.Count > 0)
+			OnStuntFinished(m_stunts[0]);
 	}
 
 	protected override void OnUpdate()
