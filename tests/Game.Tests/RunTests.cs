@@ -61,7 +61,10 @@ public class RunTests
 		GameFixture.RunUntil(() => SaveGameManager.CurrentMissionTotalTokens > 0 && Mission.Instance.CurrentDistance > 100, 4000);
 
 		Mission mission = Mission.Instance;
-		Assert.Equal(mission.CurrentDistance.ToString("N0"), GUIPiece.Get<GUIPiece_GameDistance>().distanceText.text);
+		// The HUD reads the distance before the mission moves it on in a frame.
+		int distance = mission.CurrentDistance;
+		EngineLoop.RunFrame();
+		Assert.Equal(distance.ToString("N0"), GUIPiece.Get<GUIPiece_GameDistance>().distanceText.text);
 		Assert.True(mission.PendingCoinCount > 0);
 		Assert.Equal(0, SaveGameManager.Coins);
 		Assert.Equal(0, SaveGameManager.Tokens);

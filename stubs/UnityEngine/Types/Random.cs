@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Random, a seedable xorshift128 generator (same seed, same sequence).
+// Stand-in for the Unity engine: Random, a seedable xorshift128 generator (same seed, same sequence), seeded afresh
+// at each start as the engine does.
 using System;
 
 namespace UnityEngine
@@ -19,7 +20,7 @@ namespace UnityEngine
 
 		static Random()
 		{
-			InitState(0);
+			InitState(Guid.NewGuid().GetHashCode());
 		}
 
 		public static void InitState(int seed)
