@@ -13,7 +13,7 @@ using Xunit;
 public class OnlineTests
 {
 	/// <summary>Runs frames while the server answers in real time, until the condition holds.</summary>
-	static void Wait(Func<bool> condition)
+	internal static void Wait(Func<bool> condition)
 	{
 		for (int i = 0; i < 5000 && !condition(); ++i)
 		{
