@@ -67,6 +67,7 @@ public class GUIScreen_Game : GUIScreen
 			AddPiece<GUIPiece_GameNotification>(hudPieces);
 			AddPiece<GUIPiece_GameBooster>(hudPieces);
 			AddPiece<GUIPiece_GameChallengeList>(hudPieces);
+			AddPiece<GUIPiece_GameProp>(hudPieces);
 			pieces = hudPieces.ToArray();
 		}
 	}

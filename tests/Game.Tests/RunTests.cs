@@ -66,9 +66,7 @@ public class RunTests
 		Time.timeScale = 1.0f;
 
 		Mission mission = Mission.Instance;
-		// The HUD reads the distance before the mission moves it on within a frame: it shows it once the player's
-		// whole metres hold for a frame.
-		GameFixture.RunUntil(() => mission.CurrentDistance.ToString("N0") == GUIPiece.Get<GUIPiece_GameDistance>().distanceText.text, 30);
+		Assert.Equal(mission.CurrentDistance.ToString("N0"), GUIPiece.Get<GUIPiece_GameDistance>().distanceText.text);
 		Assert.True(mission.PendingCoinCount > 0);
 		Assert.Equal(0, SaveGameManager.Coins);
 		Assert.Equal(0, SaveGameManager.Tokens);
