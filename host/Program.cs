@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -80,7 +81,13 @@ public static class Program
 	/// <summary>The object on screen of that name or path, one carrying a button first.</summary>
 	public static GameObject FindButton(string path)
 	{
-		return FindOnScreen(path, go => go.GetComponent<GUIButton>() != null);
+		return FindOnScreen(path, IsButton);
+	}
+
+	/// <summary>A button, or an object whose own script takes the click (OnClick), such as a reward tile.</summary>
+	static bool IsButton(GameObject go)
+	{
+		return go.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
 	}
 
 	/// <summary>The object on screen named NAME, or NAME under an object named PARENT; one that fits first.</summary>
@@ -134,7 +141,7 @@ public static class Program
 			}
 		}
 		text.Append("buttons:");
-		List<GameObject> buttons = EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go) && go.GetComponent<GUIButton>() != null).ToList();
+		List<GameObject> buttons = EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go) && IsButton(go)).ToList();
 		foreach (GameObject go in buttons)
 		{
 			// Where names repeat, the button's parent names it.
