@@ -52,7 +52,6 @@ public static class Program
 			UICamera.Notify(UICamera.fallThrough, "OnPress", true);
 			EngineLoop.RunFrames(int.Parse(command.Substring(5)));
 			UICamera.Notify(UICamera.fallThrough, "OnPress", false);
-			EngineLoop.RunFrames(SettleFrames);
 		}
 		else if (command.StartsWith("type "))
 		{

@@ -153,28 +153,6 @@ public class JoinTests
 	}
 
 	[Fact]
-	public void ABackflipShowsItsNameAndPointsOnTheHud()
-	{
-		GameFixture.StartAtTitle();
-		GameFixture.StartRunFromMap();
-		GameFixture.RunUntilPlaying();
-		EngineLoop.RunFrames(60);
-		int scored = 0;
-		StuntManager.Instance.StuntScored += (points, description, combo) => scored = points;
-
-		// The start's `hold 20`: a touch held while the player jumps and turns.
-		UICamera.Notify(UICamera.fallThrough, "OnPress", true);
-		EngineLoop.RunFrames(20);
-		UICamera.Notify(UICamera.fallThrough, "OnPress", false);
-		GameFixture.RunUntil(() => scored > 0, 60);
-
-		GUIGameScoreStunt stunt = GUIPiece.Get<GUIPiece_GameScore>().GetComponentInChildren<GUIGameScoreStunt>();
-		Assert.Equal("BACKFLIP", stunt.nameText.text);
-		Assert.Equal("+" + scored.ToString("N0"), stunt.scoreText.text);
-		Assert.True(Program.IsOnScreen(stunt.nameText.gameObject));
-	}
-
-	[Fact]
 	public void TwoFreshInstallsMakeDifferentTransactionIds()
 	{
 		GameFixture.Start();

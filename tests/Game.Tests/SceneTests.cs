@@ -129,7 +129,7 @@ public class SceneTests
 	}
 
 	[Fact]
-	public void AHeldTouchInARunScoresABackflipOnTheHud()
+	public void AHeldTouchInARunScoresABackflipWithItsNameAndPointsOnTheHud()
 	{
 		GameFixture.StartAtTitle();
 		GameFixture.StartRunFromMap();
@@ -137,12 +137,18 @@ public class SceneTests
 		GameFixture.RunUntil(() => Player.Instance.Actor.OnGround);
 
 		Program.Execute("hold 20");
+		GameFixture.RunUntil(() => StuntManager.Instance.Score > 0, 60);
+		EngineLoop.RunFrames(2);
 
-		// The HUD's score is the distance run and the flip's 250 points.
+		// The HUD's score is the distance run and the flip's 250 points; the stunt's popup names it.
 		Assert.Equal(250, StuntManager.Instance.Score);
 		int shown = int.Parse(GUIPiece.Get<GUIPiece_GameScore>().scoreLabel.text, System.Globalization.NumberStyles.AllowThousands);
 		Assert.InRange(shown - 250, Mission.Instance.CurrentDistance - 10, Mission.Instance.CurrentDistance);
 		Assert.Equal("x2", GUIPiece.Get<GUIPiece_GameScore>().comboLabel.text);
+		GUIGameScoreStunt stunt = GUIPiece.Get<GUIPiece_GameScore>().GetComponentInChildren<GUIGameScoreStunt>();
+		Assert.Equal("BACKFLIP", stunt.nameText.text);
+		Assert.Equal("+250", stunt.scoreText.text);
+		Assert.True(Program.IsOnScreen(stunt.nameText.gameObject));
 	}
 
 	[Fact]
