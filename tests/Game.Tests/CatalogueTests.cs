@@ -213,23 +213,6 @@ public class CatalogueTests
 	}
 
 	[Fact]
-	public void AGiftIsBoughtWithTokens()
-	{
-		GameFixture.StartAtTitle();
-		SaveGameManager.AddTokens(25);
-		GUIPiece_GiftList list = GUIPiece.Get<GUIPiece_GiftList>();
-		list.Show("test");
-		EngineLoop.RunFrames(10);
-		CostRMBGift entry = list.FindGiftName("Item_Gift_WorldCupSoccerGift");
-		Assert.Equal("20", entry.tokenPriceLabel.text);
-
-		Click(entry.BuyTokenButton);
-		Assert.Equal(5, SaveGameManager.Tokens);
-		Assert.Equal(2000, SaveGameManager.Coins);
-		Assert.True(SaveGameManager.GetGiftItemStatus("Item_Gift_WorldCupSoccerGift"));
-	}
-
-	[Fact]
 	public void TheGiftPackShowsItsPrice()
 	{
 		GameFixture.StartAtTitle();

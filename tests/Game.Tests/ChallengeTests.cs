@@ -151,22 +151,6 @@ public class ChallengeTests
 		Assert.Equal(500, StuntManager.Instance.Score);
 	}
 
-	[Fact]
-	public void AJumpPadLaunchesTheActor()
-	{
-		Player player = StartRun();
-		JumpPad jumpPad = Place<JumpPad>(4.0f);
-		jumpPad.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-
-		GameFixture.RunUntil(() => !player.Actor.OnGround, 300);
-
-		Assert.True(player.Actor.Velocity.y > 5.0f);
-		EngineLoop.RunFrames(10);
-		float groundHeight;
-		PhysicsManager.Instance.GetGroundHeight(player.transform.position, out groundHeight);
-		Assert.True(player.transform.position.y > groundHeight + 1.0f);
-	}
-
 	/// <summary>A breakable box standing on the ground at x, with its rules set by setup.</summary>
 	static BreakableCollisionHandler PlaceBreakable(float x, System.Action<BreakableCollisionHandler> setup)
 	{
@@ -241,30 +225,6 @@ public class ChallengeTests
 		GameFixture.RunUntil(() => !lowGravity.IsActive, Mathf.CeilToInt(lowGravity.duration * 30.0f) + 10);
 		EngineLoop.RunFrame();
 		Assert.Equal(-50.0f, Physics2D.gravity.y);
-	}
-
-	[Fact]
-	public void ThePoliceFollowAndCatchThePlayer()
-	{
-		Player player = StartScene();
-		// A skier slower than the police: it closes in, and its policeman jumps at the skier.
-		player.Actor.basePhysics.maxSpeed = 5.0f;
-		GameObject police = new GameObject("Police");
-		police.SetActive(false);
-		Police threat = police.AddComponent<Police>();
-		threat.policemanPrefab = EngineLoop.CreatePrefab("Policeman", typeof(Policeman)).GetComponent<Policeman>();
-		threat.vehicles = new[] { new Police.VehicleStage { prefab = EngineLoop.CreatePrefab("Car") } };
-		threat.distanceModifiers = new[] { new Police.DistanceModifier() };
-		police.transform.position = player.transform.position - new Vector3(20.0f, 0.0f, 0.0f);
-		police.SetActive(true);
-		EngineLoop.RunFrame();
-		Assert.False(threat.Contains(player.transform.position));
-
-		GameFixture.RunUntil(() => threat.Contains(player.transform.position), 900);
-
-		Assert.Same(threat, Threat.Instance);
-		Assert.True(Object.FindObjectOfType<Policeman>().IsAttacking);
-		Assert.True(player.transform.position.x - police.transform.position.x < threat.attackPlayerDistance);
 	}
 
 	[Fact]

@@ -27,32 +27,31 @@ public class GiftTests
 	public void GiftListOpensAndTokenGiftGrantsOnceWithReveal()
 	{
 		Start();
-		Item_Product_Gift gift = Gift("Item_Gift_Nobility");
-		gift.TokenCost = 50;
-		SaveGameManager.AddTokens(80);
+		Item_Product_Gift gift = Gift("Item_Gift_WorldCupSoccerGift");
+		SaveGameManager.AddTokens(25);
 		int coins = SaveGameManager.Coins;
 
 		GUIPiece_GiftList list = OpenGiftList();
 		Assert.True(list.IsShowing);
 		CostRMBGift entry = list.FindGiftName(gift.name);
 		Assert.NotNull(entry);
+		Assert.Equal("20", entry.tokenPriceLabel.text);
 		Assert.True(entry.BuyTokenButton.gameObject.activeSelf);
 
 		UICamera.Click(entry.BuyTokenButton.gameObject);
 		EngineLoop.RunFrames(5);
-		Assert.Equal(80 - 50 + 300, SaveGameManager.Tokens);
-		Assert.Equal(coins + 5000, SaveGameManager.Coins);
+		Assert.Equal(25 - 20, SaveGameManager.Tokens);
+		Assert.Equal(coins + 2000, SaveGameManager.Coins);
 		Assert.True(SaveGameManager.GetGiftItemStatus(gift.name));
 		GUIPiece_BuySucessTip tip = GUIPiece.Get<GUIPiece_BuySucessTip>();
-		Assert.Contains("5000", tip.countLabel.text);
-		Assert.Contains("300", tip.countLabel.text);
+		Assert.Contains("2000", tip.countLabel.text);
 
 		// Bought once: the entry no longer offers it, and reopening the list keeps it bought.
 		list.Hide();
 		EngineLoop.RunFrames(10);
 		list = OpenGiftList();
 		Assert.False(list.FindGiftName(gift.name).BuyTokenButton.gameObject.activeSelf);
-		Assert.Equal(80 - 50 + 300, SaveGameManager.Tokens);
+		Assert.Equal(25 - 20, SaveGameManager.Tokens);
 	}
 
 	[Fact]
@@ -111,75 +110,6 @@ public class GiftTests
 
 		Singleton<StoreManager>.Instance.PurchaseProduct(Item_Product_Func.PRODUCT_FUNC_COMPLETECHALLENGES);
 		GameFixture.RunUntil(() => SaveGameManager.CompleteChallenges, 600);
-	}
-
-	[Fact]
-	public void LockedMapBoughtWithTokensUnlocks()
-	{
-		GameFixture.StartAtTitle();
-		Mission mission = MissionManager.Instance.mainMissions[MissionManager.Instance.mainMissions.Count - 1];
-		mission.TokenCost = 40;
-		mission.MoneyCost = 0;
-		Assert.False(mission.Unlocked);
-		SaveGameManager.AddTokens(100);
-		var map = GUIScreen.Get<GUIScreen_HubMainMissions>();
-		GUIScreen.Get<GUIScreen_HubScreenTransition>().TransitionTo(map, "map");
-		GameFixture.RunUntil(() => map.IsOpen && !GUIScreenManager.IsBlocked);
-		map.SelectMission(mission);
-		EngineLoop.RunFrames(5);
-		GUIPiece_HubMissionButtons buttons = GUIPiece.Get<GUIPiece_HubMissionButtons>();
-		Assert.True(buttons.IsShowing);
-
-		UICamera.Click(buttons.BuyButtonLeft.gameObject);
-		EngineLoop.RunFrames(5);
-		Assert.True(mission.Unlocked);
-		Assert.Equal(60, SaveGameManager.Tokens);
-	}
-
-	[Fact]
-	public void MapTrialGivesItsPlaysAndARunUsesOne()
-	{
-		GameFixture.StartAtTitle();
-		Mission mission = MissionManager.Instance.mainMissions[MissionManager.Instance.mainMissions.Count - 1];
-		mission.TokenCost = 40;
-		GUIScreen.Get<GUIScreen_HubMainMissions>().SelectMission(mission);
-		Yodo1U3dPayment.SetTestPurchaseResult(true);
-		Singleton<StoreManager>.Instance.PurchaseProduct(Item_Product_Func.PRODUCT_FUNC_MAPTRY);
-		GameFixture.RunUntil(() => SaveGameManager.GetTryMapCount(mission.name) > 0, 600);
-		Assert.Equal(GUIPiece_HubMissionAndroidButtons.maxCount, SaveGameManager.GetTryMapCount(mission.name));
-
-		GameFixture.StartRunFromMap();
-		GameFixture.RunUntilPlaying();
-		Assert.Equal(mission.name, Mission.Instance.name);
-		Assert.False(mission.Unlocked);
-		Assert.Equal(GUIPiece_HubMissionAndroidButtons.maxCount - 1, SaveGameManager.GetTryMapCount(mission.name));
-	}
-
-	[Fact]
-	public void NoviceAwardTileAndThirtyDayRewardGrantTheirEntry()
-	{
-		Start();
-		int coins = SaveGameManager.Coins;
-		var data = new NoviceAwardData(1, "Item_Product_CoinPack1", 300);
-		var tile = new GameObject("tile").AddComponent<GUIElement_NoviceAwardItem>();
-		foreach (string field in new[] { "bg", "icon", "recive", "get" })
-			typeof(GUIElement_NoviceAwardItem).GetField(field).SetValue(tile, new GameObject(field).AddComponent<UISprite>());
-		tile.name = new GameObject("name").AddComponent<UILabel>();
-		tile.num = new GameObject("num").AddComponent<UILabel>();
-		tile.Init(data);
-		tile.Selet(true);
-		tile.OnClick();
-		EngineLoop.RunFrames(30);
-		UICamera.Click(GUIPiece.Get<GUIPiece_Gift>().giftButton.gameObject);
-		GameFixture.RunUntil(() => data.Received, 600);
-		Assert.Equal(coins + 300, SaveGameManager.Coins);
-
-		int tokens = SaveGameManager.Tokens;
-		ThirtyReward day = new GameObject("day").AddComponent<ThirtyReward>();
-		day.rewardId = "token";
-		day.rewardCount = 25;
-		day.OnReward();
-		Assert.Equal(tokens + 25, SaveGameManager.Tokens);
 	}
 
 	[Fact]

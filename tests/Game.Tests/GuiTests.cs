@@ -73,29 +73,29 @@ public class GuiTests
 	}
 
 	[Fact]
-	public void TheTutorialPagesPageForwardAndBackThenLeadIntoTheSetup()
+	public void TheIntroPagesTurnForwardAndBackAndContinueLeadsToTheSetup()
 	{
-		GUIScreen_Tutorials tutorials = OpenTutorialPages(TutorialButtonAction.None);
-		Click(tutorials.nextButton);
-		ShowsPage(tutorials, "link");
+		GameFixture.Start();
+		GUIScreen_Tutorials tutorials = GUIScreen.Get<GUIScreen_Tutorials>();
+		GameFixture.RunUntil(() => tutorials.pageDescriptionLabel.text == "TUTORIAL_INTRO_1");
+		EngineLoop.RunFrames(15);
+		Assert.Contains("TUTORIAL_INTRO_2", Program.Execute("nextButton"));
 
 		// A swipe to the right goes back a page.
 		UICamera.Notify(tutorials.pageTouchInteraction.gameObject, "OnPress", true);
 		UICamera.Notify(tutorials.pageTouchInteraction.gameObject, "OnDrag", new Vector2(700f, 0f));
 		UICamera.Notify(tutorials.pageTouchInteraction.gameObject, "OnPress", false);
-		ShowsPage(tutorials, "jump");
+		GameFixture.RunUntil(() => tutorials.pageDescriptionLabel.text == "TUTORIAL_INTRO_1", 60);
+		EngineLoop.RunFrames(15);
 
-		Click(tutorials.nextButton);
-		ShowsPage(tutorials, "link");
-		Click(tutorials.nextButton);
-		ShowsPage(tutorials, "flip");
+		Program.Execute("nextButton");
+		Assert.Contains("TUTORIAL_INTRO_3", Program.Execute("nextButton"));
 		Assert.True(tutorials.continueButtonTransition.IsShowing);
-		Assert.True(TutorialManager.Instance.HasUnviewedPageSets());
-
-		Click(tutorials.continueButton);
-		Assert.False(TutorialManager.Instance.HasUnviewedPageSets());
+		Program.Execute("continueButton");
 		Assert.True(tutorials.chooseCostumeTransition.IsShowing);
+		Assert.False(TutorialManager.Instance.HasUnviewedPageSets());
 	}
+
 
 	[Theory]
 	[InlineData(TutorialButtonAction.ShowWorldMap, typeof(GUIScreen_HubMainMissions))]

@@ -74,28 +74,4 @@ public class LoginRewardTests
 		StartAtTitle(GameFixture.DataPath);
 		Assert.Equal(tokens + 30, SaveGameManager.Tokens);
 	}
-
-	[Fact]
-	public void TheIntroPagesTurnForwardAndBackAndContinueLeadsToTheSetup()
-	{
-		GameFixture.Start();
-		GUIScreen_Tutorials tutorials = GUIScreen.Get<GUIScreen_Tutorials>();
-		GameFixture.RunUntil(() => tutorials.pageDescriptionLabel.text == "TUTORIAL_INTRO_1");
-		EngineLoop.RunFrames(15);
-		Assert.Contains("TUTORIAL_INTRO_2", Program.Execute("nextButton"));
-
-		// A swipe to the right goes back a page.
-		UICamera.Notify(tutorials.pageTouchInteraction.gameObject, "OnPress", true);
-		UICamera.Notify(tutorials.pageTouchInteraction.gameObject, "OnDrag", new Vector2(700f, 0f));
-		UICamera.Notify(tutorials.pageTouchInteraction.gameObject, "OnPress", false);
-		GameFixture.RunUntil(() => tutorials.pageDescriptionLabel.text == "TUTORIAL_INTRO_1", 60);
-		EngineLoop.RunFrames(15);
-
-		Program.Execute("nextButton");
-		Assert.Contains("TUTORIAL_INTRO_3", Program.Execute("nextButton"));
-		Assert.True(tutorials.continueButtonTransition.IsShowing);
-		Program.Execute("continueButton");
-		Assert.True(tutorials.chooseCostumeTransition.IsShowing);
-		Assert.False(TutorialManager.Instance.HasUnviewedPageSets());
-	}
 }

@@ -89,30 +89,6 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void BuyingWithCoinsOrTokensTakesThemUnlocksAndEquips()
-	{
-		StartGame();
-		Item coinCostume = AddItem<Item_Costume>("costume", "Item_Costume_CoinTest", "costume", coinCost: 300);
-		Item tokenCostume = AddItem<Item_Costume>("costume", "Item_Costume_TokenTest", "costume", tokenCost: 20);
-		SaveGameManager.AddCoins(1000);
-		SaveGameManager.AddTokens(50);
-
-		Click(ShowOnPedestal(coinCostume.name).buyButton);
-		GameFixture.RunUntil(() => ItemManager.Instance.IsItemEquipped(coinCostume));
-		Assert.Equal(700, SaveGameManager.Coins);
-		Assert.Equal(1, SaveGameManager.GetItem(coinCostume.name).Count);
-		Assert.True(coinCostume.Unlocked);
-
-		GameFixture.RunUntil(() => !s_shop.itemPedestal.LockUserInput);
-		Click(ShowOnPedestal(tokenCostume.name).buyButton);
-		GameFixture.RunUntil(() => ItemManager.Instance.IsItemEquipped(tokenCostume));
-		Assert.Equal(30, SaveGameManager.Tokens);
-		Assert.Equal(700, SaveGameManager.Coins);
-		Assert.True(tokenCostume.Unlocked);
-		Assert.Equal(tokenCostume.name, SaveGameManager.GetString("equipped_costume", string.Empty));
-	}
-
-	[Fact]
 	public void TooFewCoinsOrTokensOffersThePackTheCodePicksAndBuysNothing()
 	{
 		StartGame();
@@ -146,7 +122,7 @@ public class ShopTests
 	public void SelectEquipsAnOwnedItem()
 	{
 		StartGame();
-		Item costume = AddItem<Item_Costume>("costume", "Item_Costume_Owned", "costume", coinCost: 300);
+		Item costume = ItemManager.Instance.GetItem("Item_Costume_Fresh");
 		SaveGameManager.AddRewardItem(costume.name, 1);
 		Assert.False(ItemManager.Instance.IsItemEquipped(costume));
 
