@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -44,7 +43,7 @@ public class LoginRewardTests
 		UICamera.Click(GUIPiece.Get<GUIPiece_Gift>().giftButton.gameObject);
 		GameFixture.RunUntil(() => SaveGameManager.Coins > coins, 600);
 		Assert.Equal(coins + 300, SaveGameManager.Coins);
-		Assert.Single(Yodo1U3dAnalytics.LoggedEvents.Where(e => e.Contains("FRESH_LOGIN_REWARD")));
+		Assert.Single(Yodo1U3dAnalytics.LoggedEvents, e => e.Contains("FRESH_LOGIN_REWARD"));
 
 		// Another start the same day: the login stays on day 1, nothing left to claim.
 		panel = StartAtTitle(GameFixture.DataPath);
