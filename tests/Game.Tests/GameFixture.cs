@@ -16,8 +16,11 @@ public static class GameFixture
 {
 	public static string DataPath { get; private set; }
 
-	/// <summary>A new, empty data folder and a reloaded domain; no scene yet.</summary>
-	public static void Reload(string dataPath = null)
+	/// <summary>
+	/// A new, empty data folder and a reloaded domain; no scene yet. The engine seeds its Random afresh at each start;
+	/// a test's start seeds it the same each time, so its runs repeat exactly, unless it asks for the engine's seed.
+	/// </summary>
+	public static void Reload(string dataPath = null, bool engineSeed = false)
 	{
 		EngineLoop.Reset();
 		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -26,12 +29,14 @@ public static class GameFixture
 		foreach (Assembly assembly in new[] { typeof(GUIScreenManager).Assembly, typeof(UnityEngine.Object).Assembly })
 			foreach (Type type in ClosedTypes(assembly))
 				ResetStatics(type);
+		if (!engineSeed)
+			UnityEngine.Random.InitState(0);
 	}
 
 	/// <summary>A fresh start: reload, build the scene, run the frames of its first second.</summary>
-	public static Dictionary<Type, Component> Start(string dataPath = null)
+	public static Dictionary<Type, Component> Start(string dataPath = null, bool engineSeed = false)
 	{
-		Reload(dataPath);
+		Reload(dataPath, engineSeed);
 		Dictionary<Type, Component> scene = Scene.Build();
 		EngineLoop.RunFrames(30);
 		return scene;

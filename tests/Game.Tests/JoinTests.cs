@@ -155,9 +155,9 @@ public class JoinTests
 	[Fact]
 	public void TwoFreshInstallsMakeDifferentTransactionIds()
 	{
-		GameFixture.Start();
+		GameFixture.Start(engineSeed: true);
 		string first = SaveGameManager.GenerateUniqueTransactionId(string.Empty);
-		GameFixture.Start();
+		GameFixture.Start(engineSeed: true);
 		string second = SaveGameManager.GenerateUniqueTransactionId(string.Empty);
 
 		Assert.NotEqual(first, second);
