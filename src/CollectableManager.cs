@@ -127,29 +127,12 @@ public class CollectableManager : Singleton<CollectableManager>
 			m_nextSpawnX += length + Random.Range(minGap, maxGap);
 		}
 
-		for (int i = m_spawned.Count - 1; i >= 0; i--)
-		{
-			GameObject spawned = m_spawned[i];
-
-			if (!spawned || !spawned.activeSelf)
-			{
-				m_spawned.RemoveAt(i);
-			}
-			else if (spawned.transform.position.x < playerX - despawnBehindDistance)
-			{
-				m_spawned.RemoveAt(i);
-				Pool.Despawn(spawned);
-			}
-		}
+		Pool.DespawnBehind(m_spawned, playerX - despawnBehindDistance);
 	}
 
 	void OnLocationOriginChanged(Vector3 offset)
 	{
-		foreach (GameObject spawned in m_spawned)
-		{
-			if (spawned)
-				spawned.transform.position += offset;
-		}
+		Pool.Shift(m_spawned, offset);
 
 		if (!float.IsNaN(m_nextSpawnX))
 			m_nextSpawnX += offset.x;

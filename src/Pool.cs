@@ -67,6 +67,39 @@ public static class Pool
 		return instance;
 	}
 
+	/// <summary>
+	/// Forgets the copies of a spawner's list that went inactive, and despawns those left behind x.
+	/// </summary>
+	public static void DespawnBehind(List<GameObject> spawned, float x)
+	{
+		for (int i = spawned.Count - 1; i >= 0; i--)
+		{
+			GameObject instance = spawned[i];
+
+			if (!instance || !instance.activeSelf)
+			{
+				spawned.RemoveAt(i);
+			}
+			else if (instance.transform.position.x < x)
+			{
+				spawned.RemoveAt(i);
+				Despawn(instance);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Moves a spawner's copies with the location's origin.
+	/// </summary>
+	public static void Shift(List<GameObject> spawned, Vector3 offset)
+	{
+		foreach (GameObject instance in spawned)
+		{
+			if (instance)
+				instance.transform.position += offset;
+		}
+	}
+
 	public static void Despawn(Component instance)
 	{
 		if (instance)

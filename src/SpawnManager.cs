@@ -170,31 +170,9 @@ public class SpawnManager : MonoBehaviour
 		}
 	}
 
-	void UpdateDespawns(float playerX)
-	{
-		for (int i = m_spawned.Count - 1; i >= 0; i--)
-		{
-			GameObject spawned = m_spawned[i];
-
-			if (!spawned || !spawned.activeSelf)
-			{
-				m_spawned.RemoveAt(i);
-			}
-			else if (spawned.transform.position.x < playerX - despawnBehindDistance)
-			{
-				m_spawned.RemoveAt(i);
-				Pool.Despawn(spawned);
-			}
-		}
-	}
-
 	void OnLocationOriginChanged(Vector3 offset)
 	{
-		foreach (GameObject spawned in m_spawned)
-		{
-			if (spawned)
-				spawned.transform.position += offset;
-		}
+		Pool.Shift(m_spawned, offset);
 
 		List<SpawnParams> keys = new List<SpawnParams>(m_nextRepeatDistance.Keys);
 		foreach (SpawnParams key in keys)
@@ -230,6 +208,6 @@ public class SpawnManager : MonoBehaviour
 
 		UpdateQueue(aheadX);
 		UpdateRepeatingSpawns(aheadX);
-		UpdateDespawns(playerX);
+		Pool.DespawnBehind(m_spawned, playerX - despawnBehindDistance);
 	}
 }
