@@ -21,27 +21,13 @@ public class UIGrid : UIWidgetContainer
 		Reposition();
 	}
 
-	public List<Transform> GetChildList()
-	{
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < transform.childCount; i++)
-		{
-			Transform child = transform.GetChild(i);
-			if (!hideInactive || child.gameObject.activeSelf)
-			{
-				list.Add(child);
-			}
-		}
-		return list;
-	}
-
 	/// <summary>
 	/// Cell i of a horizontal grid sits at column i % maxPerLine and row i / maxPerLine (one row
 	/// when maxPerLine is 0); rows go down. A vertical grid swaps the roles.
 	/// </summary>
 	public void Reposition()
 	{
-		List<Transform> children = GetChildList();
+		List<Transform> children = GetChildList(hideInactive);
 		int x = 0;
 		int y = 0;
 		foreach (Transform child in children)

@@ -13,27 +13,13 @@ public class UITable : UIWidgetContainer
 		Reposition();
 	}
 
-	public List<Transform> GetChildList()
-	{
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < transform.childCount; i++)
-		{
-			Transform child = transform.GetChild(i);
-			if (!hideInactive || child.gameObject.activeSelf)
-			{
-				list.Add(child);
-			}
-		}
-		return list;
-	}
-
 	/// <summary>
 	/// Each child takes the room of the widgets under it. Columns 0 puts every child on one row;
 	/// otherwise a new row starts after that many. Rows go down, each as tall as its tallest child.
 	/// </summary>
 	public void Reposition()
 	{
-		List<Transform> children = GetChildList();
+		List<Transform> children = GetChildList(hideInactive);
 		int count = children.Count;
 		Bounds[] bounds = new Bounds[count];
 		for (int i = 0; i < count; i++)
