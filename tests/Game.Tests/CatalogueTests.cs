@@ -173,10 +173,7 @@ public class CatalogueTests
 	public void TheSecondReviveTakesItsTokenPriceAndTooFewSellTheTokenPack()
 	{
 		// The publisher's online parameters with online mode on: too few tokens go to billing, not to a message.
-		string onlineParameters = Path.Combine(Path.GetTempPath(), "game-tests-onlinemode.txt");
-		File.WriteAllText(onlineParameters, "OnlineMode=on");
-		Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", onlineParameters);
-		try
+		using (GameFixture.OnlineParameters("OnlineMode=on"))
 		{
 			GameFixture.StartAtTitle();
 			SaveGameManager.FreeResurge = 1;
@@ -190,10 +187,6 @@ public class CatalogueTests
 			UICamera.Click(dead.buyButton.gameObject);
 			Assert.Equal(53, SaveGameManager.Tokens);
 			Assert.Equal(1, SaveGameManager.ReliveTokenCount);
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", null);
 		}
 	}
 

@@ -179,10 +179,7 @@ public class ContentTests
 	[Fact]
 	public void AMapTrialBoughtOnTheMapPlaysItsAllowedRunsThenTheMapIsLockedAgain()
 	{
-		string onlineParameters = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-thirdpay.txt");
-		System.IO.File.WriteAllText(onlineParameters, "SupportThirdPaySwitch=on");
-		Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", onlineParameters);
-		try
+		using (GameFixture.OnlineParameters("SupportThirdPaySwitch=on"))
 		{
 			GUIScreen_HubMainMissions map = OpenMapOn("TwisterCanyon");
 			Mission mission = MainMission("TwisterCanyon");
@@ -216,10 +213,6 @@ public class ContentTests
 			GUIScreen.Get<GUIScreen_HubScreenTransition>().TransitionTo(map, "map");
 			GameFixture.RunUntil(() => map.IsOpen && !GUIScreenManager.IsBlocked);
 			Assert.True(map.startButton.IsDisabled);
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", null);
 		}
 	}
 

@@ -42,6 +42,24 @@ public static class GameFixture
 		return scene;
 	}
 
+	/// <summary>The SDK's online parameters (key=value lines) for the starts made until it is disposed.</summary>
+	public static IDisposable OnlineParameters(params string[] lines)
+	{
+		string path = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + "-online.txt");
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllLines(path, lines);
+		Environment.SetEnvironmentVariable(Yodo1U3dUtils.OnlineConfigPathVariable, path);
+		return new OnlineParametersUnset();
+	}
+
+	sealed class OnlineParametersUnset : IDisposable
+	{
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable(Yodo1U3dUtils.OnlineConfigPathVariable, null);
+		}
+	}
+
 	/// <summary>Runs frames until the condition holds; fails after the given number of frames.</summary>
 	public static void RunUntil(Func<bool> condition, int maxFrames = 3000)
 	{

@@ -258,10 +258,7 @@ public class RunTests
 	[Fact]
 	public void TheLuckyViewsBoughtCoinBuffMultipliesTheRunsCoinsOnGameOver()
 	{
-		string onlineParameters = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-luckyview.txt");
-		System.IO.File.WriteAllText(onlineParameters, "LuckyViewSwitch=on");
-		Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", onlineParameters);
-		try
+		using (GameFixture.OnlineParameters("LuckyViewSwitch=on"))
 		{
 			GameFixture.StartAtTitle();
 			SaveGameManager.AddCoinsToCurrentDevice(110);
@@ -283,10 +280,6 @@ public class RunTests
 			Assert.True(SaveGameManager.CurrentMissionTotalCoins > 0);
 			Assert.Equal(SaveGameManager.CurrentMissionTotalCoins * 2, SaveGameManager.Coins);
 			Assert.Contains(" x2", over.new_RewardCoin.text);
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", null);
 		}
 	}
 }

@@ -10,16 +10,13 @@ public class SdkTests : IDisposable
 	/// <summary>A fresh start with the given online parameters (key=value lines) in the SDK's settings file.</summary>
 	static Dictionary<Type, Component> Start(params string[] onlineParameters)
 	{
-		GameFixture.Reload();
-		string path = Path.Combine(GameFixture.DataPath, "online.txt");
-		File.WriteAllLines(path, onlineParameters);
-		Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", path);
-		return GameFixture.Start(GameFixture.DataPath);
+		GameFixture.OnlineParameters(onlineParameters);
+		return GameFixture.Start();
 	}
 
 	public void Dispose()
 	{
-		Environment.SetEnvironmentVariable("YODO1_ONLINE_CONFIG", null);
+		Environment.SetEnvironmentVariable(Yodo1U3dUtils.OnlineConfigPathVariable, null);
 	}
 
 	static Yodo1SDKManager Sdk { get { return Yodo1SDKManager.instance; } }
