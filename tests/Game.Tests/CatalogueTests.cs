@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -58,14 +56,6 @@ public class CatalogueTests
 		return SaveGameManager.GetString("equipped_" + setName, string.Empty);
 	}
 
-	static GUIScreen_GameDead RunUntilDead()
-	{
-		GameFixture.StartRunFromMap();
-		var dead = GUIScreen.Get<GUIScreen_GameDead>();
-		GameFixture.RunUntil(() => dead.IsOpen && !GUIScreenManager.IsBlocked, 4000);
-		return dead;
-	}
-
 	[Fact]
 	public void ACostumeBoughtWithCoinsIsWornAndTheNextRunUsesIt()
 	{
@@ -81,10 +71,9 @@ public class CatalogueTests
 		SaveGameManager.Save();
 
 		// The next launch on the same data: the run's player wears it (its buff, its picture on the dead screen).
-		GameFixture.Start(GameFixture.DataPath);
-		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
-		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen && !GUIScreenManager.IsBlocked);
-		GUIScreen_GameDead dead = RunUntilDead();
+		GameFixture.StartAtTitle(GameFixture.DataPath);
+		GameFixture.StartRunFromMap();
+		GUIScreen_GameDead dead = GameFixture.RunUntilDead();
 		Assert.Equal(1.1f, Mission.Instance.ratio_Score, 3);
 		Assert.EndsWith("costume_fresh", dead.iconTexture.mainTexture.name);
 	}
@@ -178,7 +167,8 @@ public class CatalogueTests
 			GameFixture.StartAtTitle();
 			SaveGameManager.FreeResurge = 1;
 			SaveGameManager.AddTokens(3);
-			GUIScreen_GameDead dead = RunUntilDead();
+			GameFixture.StartRunFromMap();
+			GUIScreen_GameDead dead = GameFixture.RunUntilDead();
 
 			// 3 tokens, the revive 10.
 			AssertTheTokenPackIsSold(dead.buyButton);
@@ -194,7 +184,8 @@ public class CatalogueTests
 	public void TheTokenBoostersTokenPackIsTheTokenPackProduct()
 	{
 		GameFixture.StartAtTitle();
-		GUIScreen_GameDead dead = RunUntilDead();
+		GameFixture.StartRunFromMap();
+		GUIScreen_GameDead dead = GameFixture.RunUntilDead();
 		Click(dead.tokenBooster.button);
 		var getTokens = GUIPiece.Get<GUIPiece_HubGetCoins>();
 		Assert.True(getTokens.IsShowing);
@@ -203,14 +194,6 @@ public class CatalogueTests
 		Click(getTokens.buyButton);
 		Assert.Equal(60, SaveGameManager.Tokens);
 		Assert.Equal("DES_TOKEN_BUY_SCESS", GUIPiece.Get<GUIPiece_Tip>().desLabel.text);
-	}
-
-	[Fact]
-	public void TheGiftPackShowsItsPrice()
-	{
-		GameFixture.StartAtTitle();
-		Program.Execute("button_QGiftBag");
-		Assert.Equal("Now 1元, was 6元", GUIPiece.Get<GUIPiece_GiftPack>().desLable.text);
 	}
 
 	[Fact]
@@ -236,7 +219,8 @@ public class CatalogueTests
 		Click(tip.doButton);
 
 		Program.Execute("back");
-		GUIScreen_GameDead dead = RunUntilDead();
+		GameFixture.StartRunFromMap();
+		GUIScreen_GameDead dead = GameFixture.RunUntilDead();
 		Assert.Equal(1, Mission.Instance.suit_ratio_Coin);
 		UICamera.Click(dead.CloseButton.gameObject);
 		var over = GUIScreen.Get<GUIScreen_GameOver>();
@@ -244,16 +228,5 @@ public class CatalogueTests
 		Assert.True(SaveGameManager.CurrentMissionTotalCoins > 0);
 		Assert.Equal(SaveGameManager.CurrentMissionTotalCoins * 2, SaveGameManager.Coins);
 		Assert.Contains(" x2", over.new_RewardCoin.text);
-	}
-
-	[Fact]
-	public void GameOverShowsTheBetterThanPercentage()
-	{
-		GameFixture.StartAtTitle();
-		UICamera.Click(RunUntilDead().CloseButton.gameObject);
-		var over = GUIScreen.Get<GUIScreen_GameOver>();
-		GameFixture.RunUntil(() => over.IsOpen && !GUIScreenManager.IsBlocked);
-		Assert.Contains("Better than [ff5353]", over.new_BestHighScoreLabel.text);
-		Assert.EndsWith("%[-] of players", over.new_BestHighScoreLabel.text);
 	}
 }

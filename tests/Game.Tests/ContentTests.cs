@@ -284,23 +284,4 @@ public class ContentTests
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameOver>().IsOpen, 3000);
 	}
 
-	[Fact]
-	public void AnOwnedMountBoosterIsOfferedOnGameLoad()
-	{
-		GameFixture.StartAtTitle();
-		SaveGameManager.AddRewardItem("Item_Booster_PocketRocket", 1, string.Empty);
-		GameFixture.StartRunFromMap();
-
-		GUIElementList offered = GUIScreen.Get<GUIScreen_GameLoad>().boosterList;
-		var element = offered.GetElementAt<GUIElement_GameBooster>(0);
-		Assert.Equal("Item_Booster_PocketRocket", element.BoosterItem.name);
-		Player mounted = null;
-		Player.Mounted += (from, to, source, wasDamageDone) => mounted = to;
-		UICamera.Click(element.button.gameObject);
-		GameFixture.RunUntilPlaying();
-		GameFixture.RunUntil(() => mounted, 60);
-
-		Assert.Same(mounted, Player.Instance);
-		Assert.Equal(0, ((Item_Booster)ItemManager.Instance.GetItem("Item_Booster_PocketRocket")).CurrentCount);
-	}
 }

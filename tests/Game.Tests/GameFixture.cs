@@ -76,10 +76,10 @@ public static class GameFixture
 			Program.Execute(line);
 	}
 
-	/// <summary>The start's scene at the title, the intro already shown.</summary>
-	public static void StartAtTitle()
+	/// <summary>The start's scene at the title, the intro already shown; on the data folder when one is given.</summary>
+	public static void StartAtTitle(string dataPath = null)
 	{
-		Start();
+		Start(dataPath);
 		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
 		RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen && !GUIScreenManager.IsBlocked);
 	}
@@ -98,6 +98,30 @@ public static class GameFixture
 	public static void RunUntilPlaying()
 	{
 		RunUntil(() => GUIScreen.Get<GUIScreen_Game>().IsOpen && Player.Instance && !GUIScreenManager.IsBlocked);
+	}
+
+	/// <summary>Runs until the threat has caught the player and the dead screen is open (and settled, unless not asked).</summary>
+	public static GUIScreen_GameDead RunUntilDead(bool settled = true)
+	{
+		var dead = GUIScreen.Get<GUIScreen_GameDead>();
+		RunUntil(() => dead.IsOpen && (!settled || !GUIScreenManager.IsBlocked), 4000);
+		return dead;
+	}
+
+	/// <summary>Runs the test with the server stand-in on the loopback address, the game's starts pointed at it.</summary>
+	public static void AgainstServer(Action<GameServer.Server> test)
+	{
+		GameServer.Server server = GameServer.Server.Start(0);
+		try
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
+			test(server);
+		}
+		finally
+		{
+			server.Stop();
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+		}
 	}
 
 	static IEnumerable<Type> ClosedTypes(Assembly assembly)

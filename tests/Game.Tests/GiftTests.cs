@@ -1,15 +1,9 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class GiftTests
 {
-	static void Start()
-	{
-		GameFixture.Start();
-	}
-
 	static Item_Product_Gift Gift(string name)
 	{
 		return (Item_Product_Gift)ItemManager.Instance.GetItem(name);
@@ -26,7 +20,7 @@ public class GiftTests
 	[Fact]
 	public void GiftListOpensAndTokenGiftGrantsOnceWithReveal()
 	{
-		Start();
+		GameFixture.Start();
 		Item_Product_Gift gift = Gift("Item_Gift_WorldCupSoccerGift");
 		SaveGameManager.AddTokens(25);
 		int coins = SaveGameManager.Coins;
@@ -57,7 +51,7 @@ public class GiftTests
 	[Fact]
 	public void MoneyGiftGoesToStoreAndUnpaidGrantsNothing()
 	{
-		Start();
+		GameFixture.Start();
 		Item_Product_Gift gift = Gift("Item_Gift_Nobility");
 		int tokens = SaveGameManager.Tokens;
 		int coins = SaveGameManager.Coins;
@@ -75,7 +69,7 @@ public class GiftTests
 	[Fact]
 	public void FreeDailyGiftIsClaimedOnceADay()
 	{
-		Start();
+		GameFixture.Start();
 		Item_Product_Gift gift = Gift("Item_Gift_Welfare");
 		int tokens = SaveGameManager.Tokens;
 
@@ -99,7 +93,7 @@ public class GiftTests
 	[Fact]
 	public void SpecialProductAppliesItsEffectWhenPaid()
 	{
-		Start();
+		GameFixture.Start();
 		Singleton<StoreManager>.Instance.PurchaseProduct(Item_Product_Func.PRODUCT_FUNC_UNLOCKALLMAP);
 		EngineLoop.RunFrames(60);
 		Assert.False(SaveGameManager.UnlockAllMission);
@@ -115,9 +109,7 @@ public class GiftTests
 	[Fact]
 	public void GiftBagButtonsOnTheTitleOpenTheirOffers()
 	{
-		Start();
-		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
-		GameFixture.RunUntil(() => GUIScreenManager.CurrentScreen is GUIScreen_Title && !GUIScreenManager.IsBlocked);
+		GameFixture.StartAtTitle();
 		GUIPiece_GiftBagButton bag = GUIPiece.Get<GUIPiece_GiftBagButton>();
 		// Without the 369 gift or video adverts: the newcomer's bag and the luxury bag, laid out in a column.
 		Assert.Equal(new[] { GUIPiece_GiftBag.GiftType.QGiftBag, GUIPiece_GiftBag.GiftType.LuxuryGiftBag }, bag.ButtonList.Keys);
@@ -145,6 +137,7 @@ public class GiftTests
 		GUIPiece_GiftPack pack = GUIPiece.Get<GUIPiece_GiftPack>();
 		Assert.True(pack.IsShowing);
 		Assert.Equal("ITEM_GIFT_FRESH_AND", pack.titleLable.text);
+		Assert.Equal("Now 1元, was 6元", pack.desLable.text);
 		Assert.Equal(2, pack.grid.GetComponentsInChildren<GUIElement_GiftPackItem>().Length);
 	}
 }

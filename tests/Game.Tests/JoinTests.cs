@@ -8,16 +8,9 @@ using Xunit;
 /// </summary>
 public class JoinTests
 {
-	static GUIScreen_GameDead RunUntilDead(bool settled = true)
-	{
-		var dead = GUIScreen.Get<GUIScreen_GameDead>();
-		GameFixture.RunUntil(() => dead.IsOpen && (!settled || !GUIScreenManager.IsBlocked), 4000);
-		return dead;
-	}
-
 	static GUIScreen_GameOver GiveUp()
 	{
-		UICamera.Click(RunUntilDead().CloseButton.gameObject);
+		UICamera.Click(GameFixture.RunUntilDead().CloseButton.gameObject);
 		var over = GUIScreen.Get<GUIScreen_GameOver>();
 		GameFixture.RunUntil(() => over.IsOpen && !GUIScreenManager.IsBlocked);
 		// A first run's score is a new best: its submit comes first, then the screen's buttons show.
@@ -105,7 +98,7 @@ public class JoinTests
 		Assert.True(counter.IsShowing);
 		Assert.Equal(coins(), counter.coinCountText.text);
 
-		UICamera.Click(RunUntilDead().tokenBooster.button.gameObject);
+		UICamera.Click(GameFixture.RunUntilDead().tokenBooster.button.gameObject);
 		Assert.Equal(3, SaveGameManager.Tokens);
 		Assert.Equal(tokens(), counter.tokenCountText.text);
 		Assert.Equal(coins(), counter.coinCountText.text);
@@ -116,7 +109,7 @@ public class JoinTests
 	{
 		GameFixture.StartAtTitle();
 		GameFixture.StartRunFromMap();
-		GUIScreen_GameDead dead = RunUntilDead(false);
+		GUIScreen_GameDead dead = GameFixture.RunUntilDead(false);
 		Assert.True(GUIScreenManager.IsBlocked);
 
 		UICamera.Click(dead.CloseButton.gameObject);
@@ -127,10 +120,8 @@ public class JoinTests
 	[Fact]
 	public void AStartAndARunPutTheSaveOnTheServer()
 	{
-		GameServer.Server server = GameServer.Server.Start(0);
-		try
+		GameFixture.AgainstServer(server =>
 		{
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
 			GameFixture.StartAtTitle();
 			OnlineTests.Wait(() => OnlineManager.Instance.IsLoggedIn);
 			GameFixture.StartRunFromMap();
@@ -144,12 +135,7 @@ public class JoinTests
 			string token = PlayerPrefs.GetString("OnlineSaveGameToken", string.Empty);
 			Assert.NotNull(server.GetSaveGame(token));
 			Assert.Equal(SaveGameManager.CurrentSaveGame.CompressedBytes, server.GetSaveGame(token));
-		}
-		finally
-		{
-			server.Stop();
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-		}
+		});
 	}
 
 	[Fact]

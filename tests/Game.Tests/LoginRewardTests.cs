@@ -7,9 +7,7 @@ public class LoginRewardTests
 	/// <summary>A start on the data folder (a fresh one when null), run until the title is open.</summary>
 	static GUIPiece_NoviceAward StartAtTitle(string dataPath)
 	{
-		GameFixture.Start(dataPath);
-		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
-		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_Title>().IsOpen && !GUIScreenManager.IsBlocked);
+		GameFixture.StartAtTitle(dataPath);
 		return GUIPiece.Get<GUIPiece_NoviceAward>();
 	}
 

@@ -23,10 +23,9 @@ public class OnlineTests
 		Assert.True(condition(), "condition not reached");
 	}
 
-	/// <summary>A fresh start of the game pointed at the server.</summary>
-	static void StartAgainst(GameServer.Server server, bool waitForLogin = true)
+	/// <summary>A fresh start of the game, pointed at the server by GameFixture.AgainstServer.</summary>
+	static void StartOnline(bool waitForLogin = true)
 	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
 		GameFixture.Start();
 		if (waitForLogin)
 		{
@@ -43,20 +42,13 @@ public class OnlineTests
 
 	static string FirstMissionId { get { return MissionManager.Instance.mainMissions[0].MissionId; } }
 
-	static void Stop(GameServer.Server server)
-	{
-		server.Stop();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-	}
-
 	[Fact]
 	public void TheStartLogsInAndSendsTheProfileDeviceAndSaveGame()
 	{
-		GameServer.Server server = GameServer.Server.Start(0);
-		try
+		GameFixture.AgainstServer(server =>
 		{
 			server.SetConfigFlag("news_enabled", true);
-			StartAgainst(server);
+			StartOnline();
 
 			// Server status: its configuration is taken.
 			Assert.True(OnlineManager.Instance.GetConfigFlag("news_enabled"));
@@ -76,20 +68,15 @@ public class OnlineTests
 			OnlineManager.Instance.PlayerName = "Skier";
 			Wait(() => "Skier".Equals(server.GetPlayer(player.Id).Profile.GetValueOrDefault("name")));
 			Assert.Single(server.GetPlayers());
-		}
-		finally
-		{
-			Stop(server);
-		}
+		});
 	}
 
 	[Fact]
 	public void ABestScoreReachesTheServerAndIsMarkedSubmitted()
 	{
-		GameServer.Server server = GameServer.Server.Start(0);
-		try
+		GameFixture.AgainstServer(server =>
 		{
-			StartAgainst(server);
+			StartOnline();
 			string missionId = FirstMissionId;
 			SaveGameLeaderboardEntry entry = SaveGameManager.GenerateLeaderboardEntry("icon", "Skier", 500, Difficulty.Hard, "{\"run\":1}");
 			SaveGameManager.AddLeaderboardEntry(missionId, entry);
@@ -108,20 +95,15 @@ public class OnlineTests
 			SaveGameManager.AddLeaderboardEntry(otherMissionId, closedEntry);
 			Wait(() => closedEntry.IsSubmitted);
 			Assert.Empty(server.GetScores(otherMissionId));
-		}
-		finally
-		{
-			Stop(server);
-		}
+		});
 	}
 
 	[Fact]
 	public void ASecondPlayerFindsTheFirstAndGetsARankBelowIt()
 	{
-		GameServer.Server server = GameServer.Server.Start(0);
-		try
+		GameFixture.AgainstServer(server =>
 		{
-			StartAgainst(server);
+			StartOnline();
 			OnlineManager.Instance.PlayerName = "First";
 			string firstId = OnlineManager.Instance.LastPlayerId;
 			string missionId = FirstMissionId;
@@ -130,7 +112,7 @@ public class OnlineTests
 			Wait(() => best.IsSubmitted && "First".Equals(server.GetPlayer(firstId).Profile.GetValueOrDefault("name")));
 
 			// Another device: a new player.
-			StartAgainst(server);
+			StartOnline();
 			Assert.NotEqual(firstId, OnlineManager.Instance.LastPlayerId);
 
 			// Friends by id: the known id gives the player, the unknown one is left out.
@@ -156,20 +138,15 @@ public class OnlineTests
 			Wait(() => global != null);
 			Assert.Equal(2, predictedRank);
 			Assert.Equal(400, global.GetEntry(0).Score);
-		}
-		finally
-		{
-			Stop(server);
-		}
+		});
 	}
 
 	[Fact]
 	public void RatingTicketAndNetworkTimeAreSent()
 	{
-		GameServer.Server server = GameServer.Server.Start(0);
-		try
+		GameFixture.AgainstServer(server =>
 		{
-			StartAgainst(server);
+			StartOnline();
 			string missionId = FirstMissionId;
 
 			// Mission rating: sent, then no longer waiting to be sent.
@@ -189,21 +166,16 @@ public class OnlineTests
 			OnlineTask_NetworkTime time = Run(new OnlineTask_NetworkTime());
 			Assert.Equal(OnlineTaskStatus.OnlineTaskStatus_Finished, time.Status);
 			Assert.InRange(time.networkTime, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
-		}
-		finally
-		{
-			Stop(server);
-		}
+		});
 	}
 
 	[Fact]
 	public void AServerDownKeepsTheGameLoggedOutAndFailedRequestsReportTheirError()
 	{
-		GameServer.Server server = GameServer.Server.Start(0);
-		try
+		GameFixture.AgainstServer(server =>
 		{
 			server.SetStatus("maintenance");
-			StartAgainst(server, false);
+			StartOnline(false);
 
 			// The rating waits behind the status check; the server refuses it from a player it
 			// never gave an id: the task aborts with that error and the rating stays unsent.
@@ -222,11 +194,7 @@ public class OnlineTests
 			OnlineTask_SubmitSupportTicket ticket = Run(new OnlineTask_SubmitSupportTicket("T2", "other", "hello"));
 			Assert.Equal(OnlineTaskStatus.OnlineTaskStatus_Aborted, ticket.Status);
 			Assert.Equal(OnlineClient.Result.NetworkError, ticket.LastResult);
-		}
-		finally
-		{
-			Stop(server);
-		}
+		});
 	}
 
 	/// <summary>The inspector's part for a panel made in a test: every reference a blank child carrying it.</summary>
@@ -250,10 +218,9 @@ public class OnlineTests
 	[Fact]
 	public void TheLeaderboardPanelListsTheLocalBoardWithThePlayersRow()
 	{
-		GameServer.Server server = GameServer.Server.Start(0);
-		try
+		GameFixture.AgainstServer(server =>
 		{
-			StartAgainst(server, false);
+			StartOnline(false);
 			string missionId = FirstMissionId;
 			SaveGameLeaderboardEntry mine = SaveGameManager.GenerateLeaderboardEntry("icon", "Skier", 500, Difficulty.Easy, string.Empty);
 			SaveGameManager.AddLeaderboardEntry(missionId, SaveGameManager.GenerateLeaderboardEntry("icon", "Ann", 800, Difficulty.Easy, string.Empty));
@@ -281,20 +248,15 @@ public class OnlineTests
 			Assert.Equal(new[] { "Ann", "Skier", "Cid" }, rows.ConvertAll(r => r.playerNameLabel.text));
 			Assert.Equal(new[] { false, true, false }, rows.ConvertAll(r => r.highlightSprite.enabled));
 			Assert.False(panel.myScoreRoot.activeSelf);
-		}
-		finally
-		{
-			Stop(server);
-		}
+		});
 	}
 
 	[Fact]
 	public void TheEditedNameIsCheckedAgainstTheBadWordList()
 	{
-		GameServer.Server server = GameServer.Server.Start(0);
-		try
+		GameFixture.AgainstServer(server =>
 		{
-			StartAgainst(server);
+			StartOnline();
 			GameObject nameObject = new GameObject("GUIPlayerName");
 			nameObject.SetActive(false);
 			GUIPlayerName playerName = nameObject.AddComponent<GUIPlayerName>();
@@ -321,10 +283,6 @@ public class OnlineTests
 			string words = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, ResourceConfig.ReferCsvDic["Mod"]));
 			Assert.True(GameTools.RegixName("what the shit", words.Replace("\r", string.Empty)));
 			Assert.False(GameTools.RegixName("Skier", words.Replace("\r", string.Empty)));
-		}
-		finally
-		{
-			Stop(server);
-		}
+		});
 	}
 }

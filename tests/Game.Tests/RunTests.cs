@@ -10,13 +10,6 @@ using Xunit;
 /// </summary>
 public class RunTests
 {
-	static GUIScreen_GameDead RunUntilDead()
-	{
-		var dead = GUIScreen.Get<GUIScreen_GameDead>();
-		GameFixture.RunUntil(() => dead.IsOpen && !GUIScreenManager.IsBlocked, 4000);
-		return dead;
-	}
-
 	// Back on the slope, the threat put back behind, the run going on.
 	static void AssertRevived()
 	{
@@ -37,19 +30,35 @@ public class RunTests
 		GameFixture.StartAtTitle();
 		SaveGameManager.AddRewardItem("Item_Booster_SuperBlueBoost", 1, string.Empty);
 		SaveGameManager.AddRewardItem("Item_Booster_CoinMagnet", 1, string.Empty);
+		SaveGameManager.AddRewardItem("Item_Booster_PocketRocket", 1, string.Empty);
+		SaveGameManager.Save();
 
 		GameFixture.StartRunFromMap();
 
 		Assert.True(Mission.Instance.IsRunning);
 		GUIElementList offered = GUIScreen.Get<GUIScreen_GameLoad>().boosterList;
-		Assert.Equal(1, offered.ElementCount);
-		var element = offered.GetElementAt<GUIElement_GameBooster>(0);
+		Assert.Equal(2, offered.ElementCount);
+		Assert.Equal("Item_Booster_PocketRocket", offered.GetElementAt<GUIElement_GameBooster>(0).BoosterItem.name);
+		var element = offered.GetElementAt<GUIElement_GameBooster>(1);
 		Assert.Equal("Item_Booster_SuperBlueBoost", element.BoosterItem.name);
 		UICamera.Click(element.button.gameObject);
 		GameFixture.RunUntilPlaying();
 		EngineLoop.RunFrames(2);
 		Assert.Equal(FlamePowerup.Level.SuperBlue, Player.Instance.IgnitionLevel);
 		Assert.Equal(0, ((Item_Booster)ItemManager.Instance.GetItem("Item_Booster_SuperBlueBoost")).CurrentCount);
+
+		// The next start: the mount booster is left, and its ride starts the run.
+		GameFixture.StartAtTitle(GameFixture.DataPath);
+		GameFixture.StartRunFromMap();
+		element = GUIScreen.Get<GUIScreen_GameLoad>().boosterList.GetElementAt<GUIElement_GameBooster>(0);
+		Assert.Equal("Item_Booster_PocketRocket", element.BoosterItem.name);
+		Player mounted = null;
+		Player.Mounted += (from, to, source, wasDamageDone) => mounted = to;
+		UICamera.Click(element.button.gameObject);
+		GameFixture.RunUntilPlaying();
+		GameFixture.RunUntil(() => mounted, 60);
+		Assert.Same(mounted, Player.Instance);
+		Assert.Equal(0, ((Item_Booster)ItemManager.Instance.GetItem("Item_Booster_PocketRocket")).CurrentCount);
 	}
 
 	[Fact]
@@ -74,8 +83,11 @@ public class RunTests
 		Assert.Equal(mission.PendingCoinCount.ToString("N0"), counter.coinCountText.text);
 		Assert.Equal(mission.PendingTokenCount.ToString("N0"), counter.tokenCountText.text);
 
-		UICamera.Click(RunUntilDead().CloseButton.gameObject);
-		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameOver>().IsOpen);
+		UICamera.Click(GameFixture.RunUntilDead().CloseButton.gameObject);
+		var over = GUIScreen.Get<GUIScreen_GameOver>();
+		GameFixture.RunUntil(() => over.IsOpen && !GUIScreenManager.IsBlocked);
+		Assert.Contains("Better than [ff5353]", over.new_BestHighScoreLabel.text);
+		Assert.EndsWith("%[-] of players", over.new_BestHighScoreLabel.text);
 		Assert.True(SaveGameManager.Coins >= SaveGameManager.CurrentMissionTotalCoins && SaveGameManager.Coins > 0);
 		Assert.Equal(SaveGameManager.CurrentMissionTotalTokens, SaveGameManager.Tokens);
 		Assert.Equal(0, mission.PendingCoinCount);
@@ -91,7 +103,7 @@ public class RunTests
 		GameFixture.RunUntilPlaying();
 		Assert.False(Threat.Instance.Contains(Player.Instance.transform.position));
 
-		RunUntilDead();
+		GameFixture.RunUntilDead();
 
 		Assert.True(Threat.Instance.transform.position.x >= Player.Instance.transform.position.x - 1f);
 		Assert.Equal(Location.Instance.GetDeadPlayerPrefab().name, Player.Instance.name);
@@ -105,7 +117,7 @@ public class RunTests
 	{
 		GameFixture.StartAtTitle();
 		GameFixture.StartRunFromMap();
-		GUIScreen_GameDead dead = RunUntilDead();
+		GUIScreen_GameDead dead = GameFixture.RunUntilDead();
 
 		UICamera.Click(dead.buyButton.gameObject);
 
@@ -123,7 +135,7 @@ public class RunTests
 		SaveGameManager.AddTokensToCurrentDevice(100);
 		int cost = ItemManager.Instance.GetItem("Item_Product_Func_relive_2").TokenCost;
 		GameFixture.StartRunFromMap();
-		GUIScreen_GameDead dead = RunUntilDead();
+		GUIScreen_GameDead dead = GameFixture.RunUntilDead();
 
 		UICamera.Click(dead.buyButton.gameObject);
 
@@ -137,7 +149,7 @@ public class RunTests
 	{
 		GameFixture.StartAtTitle();
 		GameFixture.StartRunFromMap();
-		GUIScreen_GameDead dead = RunUntilDead();
+		GUIScreen_GameDead dead = GameFixture.RunUntilDead();
 
 		UICamera.Click(dead.adBooster.button.gameObject);
 		GameFixture.RunUntil(() => !dead.IsOpen, 300);
@@ -152,7 +164,7 @@ public class RunTests
 		GameFixture.StartAtTitle();
 		SaveGameManager.FreeResurge = 1;
 		GameFixture.StartRunFromMap();
-		GUIScreen_GameDead dead = RunUntilDead();
+		GUIScreen_GameDead dead = GameFixture.RunUntilDead();
 		dead.LimitScore = 0;
 
 		UICamera.Click(dead.buyButton.gameObject);
@@ -169,7 +181,7 @@ public class RunTests
 	{
 		GameFixture.StartAtTitle();
 		GameFixture.StartRunFromMap();
-		UICamera.Click(RunUntilDead().CloseButton.gameObject);
+		UICamera.Click(GameFixture.RunUntilDead().CloseButton.gameObject);
 		var over = GUIScreen.Get<GUIScreen_GameOver>();
 		GameFixture.RunUntil(() => over.IsOpen && !GUIScreenManager.IsBlocked);
 
@@ -241,7 +253,7 @@ public class RunTests
 		GameFixture.StartRunFromMap();
 		Assert.Equal(lockedName, Mission.Instance.name);
 		Assert.Equal(1, SaveGameManager.GetTryMapCount(lockedName));
-		UICamera.Click(RunUntilDead().CloseButton.gameObject);
+		UICamera.Click(GameFixture.RunUntilDead().CloseButton.gameObject);
 		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_GameOver>().IsOpen);
 		int plays = SaveGameManager.PlayGameCount;
 		Assert.True(plays > 0);
@@ -273,7 +285,7 @@ public class RunTests
 			Assert.Equal(0, SaveGameManager.Tokens);
 			UICamera.Click(lucky.m_GOButton.gameObject);
 
-			UICamera.Click(RunUntilDead().CloseButton.gameObject);
+			UICamera.Click(GameFixture.RunUntilDead().CloseButton.gameObject);
 			var over = GUIScreen.Get<GUIScreen_GameOver>();
 			GameFixture.RunUntil(() => over.IsOpen && !GUIScreenManager.IsBlocked);
 

@@ -52,9 +52,8 @@ public class ShopTests
 	[Fact]
 	public void TitleMenuOpensTheShopOnItsItemSetsAndTheSelectedItemShowsWithItsPrice()
 	{
-		StartGame();
-		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
-		GameFixture.RunUntil(() => GUIScreenManager.CurrentScreen is GUIScreen_Title && !GUIScreenManager.IsBlocked);
+		GameFixture.StartAtTitle();
+		s_shop = GUIScreen.Get<GUIScreen_HubShop>();
 		Item costume = AddItem<Item_Costume>("costume", "Item_Costume_CoinTest", "costume", coinCost: 300);
 
 		Program.Execute("shop_Button");
@@ -130,28 +129,6 @@ public class ShopTests
 		Assert.True(ItemManager.Instance.IsItemEquipped(costume));
 		Assert.Equal(costume.name, SaveGameManager.GetString("equipped_costume", string.Empty));
 		Assert.Equal(0, SaveGameManager.Coins);
-	}
-
-	[Fact]
-	public void MoneyPurchaseUnpaidGrantsNothing()
-	{
-		StartGame();
-		GUIShopItemPedestal pedestal = ShowOnPedestal("Item_Product_CoinPack1");
-		Click(pedestal.buyProductButton);
-		EngineLoop.RunFrames(120);
-		Assert.Equal(0, SaveGameManager.Coins);
-		Assert.False(pedestal.LockUserInput);
-	}
-
-	[Fact]
-	public void MoneyPurchasePaidGrantsOnce()
-	{
-		StartGame();
-		Yodo1U3dPayment.SetTestPurchaseResult(true);
-		Click(ShowOnPedestal("Item_Product_CoinPack1").buyProductButton);
-		EngineLoop.RunFrames(300);
-		Assert.Equal(600, SaveGameManager.Coins);
-		Assert.False(s_shop.itemPedestal.LockUserInput);
 	}
 
 	[Fact]

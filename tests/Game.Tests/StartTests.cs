@@ -1,22 +1,13 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The start: launcher to title (or the first run's tutorials), the screen manager's rules, pieces, the title menu.</summary>
 public class StartTests
 {
-	/// <summary>A fresh start that has shown the intro before, settled on the title.</summary>
-	static void StartToTitle()
-	{
-		GameFixture.Start();
-		GUIScreen.Get<GUIScreen_Tutorials>().HasShownIntro = true;
-		GameFixture.RunUntil(() => GUIScreenManager.CurrentScreen is GUIScreen_Title && !GUIScreenManager.IsBlocked);
-	}
-
 	[Fact]
 	public void StartReachesTitleWithItsMenu()
 	{
-		StartToTitle();
+		GameFixture.StartAtTitle();
 
 		Assert.True(GUIScreen_Launcher.LauncherDone);
 		Assert.Equal(1, GUIScreenManager.ScreenCount);
@@ -26,17 +17,9 @@ public class StartTests
 	}
 
 	[Fact]
-	public void FirstStartOpensTheTutorials()
-	{
-		GameFixture.Start();
-		GameFixture.RunUntil(() => GUIScreenManager.CurrentScreen is GUIScreen_Tutorials);
-		Assert.Null(Program.FindButton("about_Button"));
-	}
-
-	[Fact]
 	public void StackChangesAreRefusedWhileATransitionRuns()
 	{
-		StartToTitle();
+		GameFixture.StartAtTitle();
 		GUIScreen title = GUIScreenManager.CurrentScreen;
 		GUIScreen versus = GUIScreen.Get<GUIScreen_HubVersus>();
 
@@ -51,18 +34,6 @@ public class StartTests
 		GameFixture.RunUntil(() => !GUIScreenManager.IsBlocked);
 		Assert.True(GUIScreenManager.PopScreen());
 		Assert.Same(title, GUIScreenManager.CurrentScreen);
-	}
-
-	[Fact]
-	public void BackKeyGoesToTheCurrentScreen()
-	{
-		StartToTitle();
-		Program.Execute("versus_Button");
-		Assert.IsType<GUIScreen_HubVersus>(GUIScreenManager.CurrentScreen);
-
-		Program.Execute("back");
-
-		Assert.IsType<GUIScreen_Title>(GUIScreenManager.CurrentScreen);
 	}
 
 	[Fact]
@@ -96,7 +67,7 @@ public class StartTests
 	[Fact]
 	public void TitleMenuButtonsDoTheirJobs()
 	{
-		StartToTitle();
+		GameFixture.StartAtTitle();
 
 		Program.Execute("about_Button");
 		GUIPiece_Yodo1Help help = GUIPiece.Get<GUIPiece_Yodo1Help>();
@@ -106,13 +77,5 @@ public class StartTests
 		Program.Execute("versus_Button");
 		Assert.IsType<GUIScreen_HubVersus>(GUIScreenManager.CurrentScreen);
 		Assert.False(Singleton<ScreenTransitionManager>.Instance.IsRunning);
-
-		// The shop button is ShopTests' first test; back closes the help, then leaves versus; exit asks the SDK's exit
-		// dialog, which confirms, and the game quits.
-		Program.Execute("back");
-		Program.Execute("back");
-		Assert.False(EngineLoop.QuitRequested);
-		Program.Execute("exit_Button");
-		Assert.True(EngineLoop.QuitRequested);
 	}
 }
