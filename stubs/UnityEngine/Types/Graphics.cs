@@ -4,7 +4,6 @@ namespace UnityEngine
 {
 	public static class Graphics
 	{
-		public static void Blit(Texture source, RenderTexture dest) { Blit(source, dest, null); }
 		public static void Blit(Texture source, Material mat) { Blit(source, RenderTexture.active, mat); }
 		public static void Blit(Texture source, RenderTexture dest, Material mat)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: JsonUtility, on System.Text.Json. As in the engine, an object is written and
+// Stand-in for the Unity engine: JsonUtility, on System.Text.Json. As in the engine, an object is
 // read through its fields (public ones and [SerializeField] ones), not its properties.
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,6 @@ namespace UnityEngine
 	public static class JsonUtility
 	{
 		static readonly JsonSerializerOptions s_options = CreateOptions(false);
-		static readonly JsonSerializerOptions s_prettyOptions = CreateOptions(true);
 
 		static JsonSerializerOptions CreateOptions(bool pretty)
 		{
@@ -51,12 +50,6 @@ namespace UnityEngine
 			return JsonSerializer.Deserialize<T>(json, s_options);
 		}
 
-		public static object FromJson(string json, Type type)
-		{
-			if (string.IsNullOrEmpty(json)) return null;
-			return JsonSerializer.Deserialize(json, type, s_options);
-		}
-
 		public static void FromJsonOverwrite(string json, object objectToOverwrite)
 		{
 			if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
@@ -73,13 +66,6 @@ namespace UnityEngine
 					}
 				}
 			}
-		}
-
-		public static string ToJson(object obj) { return ToJson(obj, false); }
-		public static string ToJson(object obj, bool prettyPrint)
-		{
-			if (obj == null) return string.Empty;
-			return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_prettyOptions : s_options);
 		}
 	}
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
 	public sealed class LightmapData
 	{
 		public Texture2D lightmapColor { get; set; }
-		public Texture2D lightmapDir { get; set; }
 	}
 
 	public static class LightmapSettings

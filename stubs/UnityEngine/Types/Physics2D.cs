@@ -4,8 +4,5 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
-
-		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) { IgnoreCollision(collider1, collider2, true); }
-		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore) { }
 	}
 }

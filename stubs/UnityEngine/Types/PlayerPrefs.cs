@@ -13,7 +13,6 @@ namespace UnityEngine
 		class Store
 		{
 			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 
@@ -52,7 +51,6 @@ namespace UnityEngine
 		static void RemoveKey(Store store, string key)
 		{
 			store.ints.Remove(key);
-			store.floats.Remove(key);
 			store.strings.Remove(key);
 		}
 
@@ -61,14 +59,6 @@ namespace UnityEngine
 			Store store = Current;
 			RemoveKey(store, key);
 			store.ints[key] = value;
-			Save();
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Store store = Current;
-			RemoveKey(store, key);
-			store.floats[key] = value;
 			Save();
 		}
 
@@ -87,39 +77,11 @@ namespace UnityEngine
 			return Current.ints.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			float value;
-			return Current.floats.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue)
 		{
 			string value;
 			return Current.strings.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
-		public static bool HasKey(string key)
-		{
-			Store store = Current;
-			return store.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			RemoveKey(Current, key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Store store = Current;
-			store.ints.Clear();
-			store.floats.Clear();
-			store.strings.Clear();
-			Save();
 		}
 	}
 }

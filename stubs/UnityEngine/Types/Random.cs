@@ -16,7 +16,6 @@ namespace UnityEngine
 		}
 
 		static State s_state;
-		static int s_seed;
 
 		static Random()
 		{
@@ -25,7 +24,6 @@ namespace UnityEngine
 
 		public static void InitState(int seed)
 		{
-			s_seed = seed;
 			uint x = (uint)seed;
 			uint y = x * 1812433253u + 1u;
 			uint z = y * 1812433253u + 1u;
@@ -34,18 +32,6 @@ namespace UnityEngine
 			s_state.s1 = y;
 			s_state.s2 = z;
 			s_state.s3 = w;
-		}
-
-		public static int seed
-		{
-			get { return s_seed; }
-			set { InitState(value); }
-		}
-
-		public static State state
-		{
-			get { return s_state; }
-			set { s_state = value; }
 		}
 
 		static uint NextUInt()
@@ -78,42 +64,6 @@ namespace UnityEngine
 			if (span > 0)
 				return (int)(min + (long)(NextUInt() % (ulong)span));
 			return (int)(min - (long)(NextUInt() % (ulong)(-span)));
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float angle = Range(0f, 2f * Mathf.PI);
-				float radius = Mathf.Sqrt(value);
-				return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
-			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float z = Range(-1f, 1f);
-				float angle = Range(0f, 2f * Mathf.PI);
-				float r = Mathf.Sqrt(1f - z * z);
-				return new Vector3(r * Mathf.Cos(angle), r * Mathf.Sin(angle), z);
-			}
-		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); }
-		}
-
-		public static Quaternion rotation
-		{
-			get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
-		}
-
-		public static Color ColorHSV()
-		{
-			return new Color(value, value, value, 1f);
 		}
 	}
 }

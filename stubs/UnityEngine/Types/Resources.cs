@@ -95,13 +95,9 @@ namespace UnityEngine
 			foreach (string key in gone) s_loaded.Remove(key);
 			return new AsyncOperation();
 		}
-
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 	}
 }
