@@ -1,7 +1,7 @@
 // The start: builds the first scene and runs the frame loop. Reads lines from standard input — a button's name (or
-// PARENT/NAME) clicks that button, `type NAME TEXT` types into an input and submits it, `hold N` holds a touch for N
-// frames, `back` is the back key, `frames N` runs N frames, `quit` ends — and after each line prints the screen stack,
-// the text of the labels and the names of the buttons on screen. With no input it runs until the program quits.
+// PARENT/NAME, NAME#N) clicks that button, `type NAME TEXT` types into an input and submits it, `hold N` holds a touch
+// for N frames, `back` is the back key, `frames N` runs N frames, `quit` ends — and after each line prints the screen
+// stack, the text of the labels and the names of the buttons on screen. With no input it runs until the program quits.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -89,14 +89,27 @@ public static class Program
 		return go.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
 	}
 
-	/// <summary>The object on screen named NAME, or NAME under an object named PARENT; one that fits first.</summary>
+	/// <summary>
+	/// The object on screen named NAME, or NAME under an object named PARENT; one that fits first. NAME#N (or
+	/// PARENT/NAME#N): the Nth of them that fits, counted from 1.
+	/// </summary>
 	public static GameObject FindOnScreen(string path, Func<GameObject, bool> fits)
+	{
+		int hash = path.LastIndexOf('#');
+		int n;
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n))
+			return Named(path.Substring(0, hash)).Where(fits).ElementAtOrDefault(n - 1);
+		List<GameObject> named = Named(path);
+		return named.FirstOrDefault(fits) ?? named.FirstOrDefault();
+	}
+
+	/// <summary>The objects on screen named NAME, or NAME under an object named PARENT, in listing order.</summary>
+	static List<GameObject> Named(string path)
 	{
 		int slash = path.LastIndexOf('/');
 		string name = path.Substring(slash + 1);
-		List<GameObject> named = EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go) && go.name == name
+		return EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go) && go.name == name
 			&& (slash < 0 || HasAncestor(go.transform, path.Substring(0, slash)))).ToList();
-		return named.FirstOrDefault(fits) ?? named.FirstOrDefault();
 	}
 
 	static bool HasAncestor(Transform node, string name)
@@ -143,11 +156,12 @@ public static class Program
 		List<GameObject> buttons = EngineLoop.AllGameObjects.Where(go => go && IsOnScreen(go) && IsButton(go)).ToList();
 		foreach (GameObject go in buttons)
 		{
-			// Where names repeat, the button's parent names it.
-			if (go.transform.parent != null && buttons.Count(other => other.name == go.name) > 1)
-				text.Append(' ').Append(go.transform.parent.name).Append('/').Append(go.name);
-			else
-				text.Append(' ').Append(go.name);
+			// Where names repeat, the button's parent names it; where that path still repeats, its place among them.
+			string path = go.transform.parent != null && buttons.Count(other => other.name == go.name) > 1 ? go.transform.parent.name + "/" + go.name : go.name;
+			List<GameObject> same = Named(path).Where(IsButton).ToList();
+			text.Append(' ').Append(path);
+			if (same.Count > 1)
+				text.Append('#').Append(same.IndexOf(go) + 1);
 		}
 		return text.ToString();
 	}
