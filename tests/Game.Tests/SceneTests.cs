@@ -197,4 +197,13 @@ public class SceneTests
 
 		Assert.Equal("ITEM_BOOSTER_COINMAGNET", GUIScreen.Get<GUIScreen_HubShop>().itemPedestal.nameLabel.text);
 	}
+
+	[Fact]
+	public void NoShopTileListsTheLockedMarksTheGameNeverShows()
+	{
+		OpenShop();
+		Assert.DoesNotContain("lockedButton", Buttons());
+		Program.Execute("Item_Avatar_Penguin/button");
+		Assert.DoesNotContain("lockedButton", Buttons());
+	}
 }
