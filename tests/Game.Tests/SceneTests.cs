@@ -206,4 +206,29 @@ public class SceneTests
 		Program.Execute("Item_Avatar_Penguin/button");
 		Assert.DoesNotContain("lockedButton", Buttons());
 	}
+
+	[Fact]
+	public void TheRunsChallengeListHidesAfterItsTimeAndADoneChallengeWithoutItsCount()
+	{
+		GameFixture.StartAtTitle();
+		GameFixture.StartRunFromMap();
+		GameFixture.RunUntilPlaying();
+		GameFixture.RunUntil(() => GUIPiece.Get<GUIPiece_GameChallengeList>().IsShowingList, 60);
+		Assert.Contains("label countLabel: 0/2", Program.Describe());
+
+		// Two backflips while the list shows do its first challenge.
+		for (int flip = 0; flip < 2; flip++)
+		{
+			GameFixture.RunUntil(() => Player.Instance.Actor.OnGround);
+			Program.Execute("hold 20");
+			GameFixture.RunUntil(() => Player.Instance.Actor.OnGround, 300);
+		}
+		Program.Execute("frames 3");
+		Assert.True(GUIPiece.Get<GUIPiece_GameChallengeList>().IsShowingList);
+		Assert.Contains("CHAL_MIS_MAIN_PENGUINPEAKS_BACKFLIP", Program.Describe());
+		Assert.DoesNotContain("/2", Program.Describe());
+
+		Program.Execute("frames 300");
+		Assert.DoesNotContain("CHAL_MIS_", Program.Describe());
+	}
 }
