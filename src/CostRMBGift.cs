@@ -34,6 +34,8 @@ public class CostRMBGift : MonoBehaviour
 
 		bool byTokens = gift.TokenCost > 0;
 		bool daily = gift.IsReceiveFree;
+		// A money gift pays through the third-party pair in place of BuyButton, as in the gift pack.
+		bool thirdPay = !byTokens && !daily && Yodo1SDKManager.instance.IsOpenThirdPay && !Yodo1SDKManager.CheckIfOtherPaytypeOnly(gift.MoneyCost);
 		if (priceLabel)
 		{
 			priceLabel.text = gift.MoneyCost.ToString() + "元";
@@ -42,7 +44,9 @@ public class CostRMBGift : MonoBehaviour
 		{
 			tokenPriceLabel.text = gift.TokenCost.ToString();
 		}
-		SetButtonActive(BuyButton, !byTokens && !daily);
+		SetButtonActive(BuyButton, !byTokens && !daily && !thirdPay);
+		SetButtonActive(messageButton, thirdPay);
+		SetButtonActive(otherButton, thirdPay);
 		SetButtonActive(BuyTokenButton, byTokens && !daily);
 		SetButtonActive(DailyButton, daily);
 		if (boughtObject)

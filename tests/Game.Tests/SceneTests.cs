@@ -208,6 +208,23 @@ public class SceneTests
 	}
 
 	[Fact]
+	public void GiftEntriesOfferTheThirdPayPairOnlyForAMoneyGiftWithThirdPayOn()
+	{
+		foreach (string thirdPay in new[] { "off", "on" })
+		{
+			using (GameFixture.OnlineParameters("SupportThirdPaySwitch=" + thirdPay))
+			{
+				GameFixture.StartAtTitle();
+				Program.Execute("button_LuxuryGiftBag");
+				Assert.Null(Program.FindButton("Item_Gift_Newbie/messageButton"));
+				Assert.Null(Program.FindButton("Item_Gift_Welfare/otherButton"));
+				Assert.Equal(thirdPay == "on", Program.FindButton("Item_Gift_Nobility/messageButton") != null);
+				Assert.Equal(thirdPay == "on", Program.FindButton("Item_Gift_Nobility/otherButton") != null);
+			}
+		}
+	}
+
+	[Fact]
 	public void TheRunsChallengeListHidesAfterItsTimeAndADoneChallengeWithoutItsCount()
 	{
 		GameFixture.StartAtTitle();
