@@ -197,4 +197,55 @@ public class SceneTests
 
 		Assert.Equal("ITEM_BOOSTER_COINMAGNET", GUIScreen.Get<GUIScreen_HubShop>().itemPedestal.nameLabel.text);
 	}
+
+	[Fact]
+	public void NoShopTileListsTheLockedMarksTheGameNeverShows()
+	{
+		OpenShop();
+		Assert.DoesNotContain("lockedButton", Buttons());
+		Program.Execute("Item_Avatar_Penguin/button");
+		Assert.DoesNotContain("lockedButton", Buttons());
+	}
+
+	[Fact]
+	public void GiftEntriesOfferTheThirdPayPairOnlyForAMoneyGiftWithThirdPayOn()
+	{
+		foreach (string thirdPay in new[] { "off", "on" })
+		{
+			using (GameFixture.OnlineParameters("SupportThirdPaySwitch=" + thirdPay))
+			{
+				GameFixture.StartAtTitle();
+				Program.Execute("button_LuxuryGiftBag");
+				Assert.Null(Program.FindButton("Item_Gift_Newbie/messageButton"));
+				Assert.Null(Program.FindButton("Item_Gift_Welfare/otherButton"));
+				Assert.Equal(thirdPay == "on", Program.FindButton("Item_Gift_Nobility/messageButton") != null);
+				Assert.Equal(thirdPay == "on", Program.FindButton("Item_Gift_Nobility/otherButton") != null);
+			}
+		}
+	}
+
+	[Fact]
+	public void TheRunsChallengeListHidesAfterItsTimeAndADoneChallengeWithoutItsCount()
+	{
+		GameFixture.StartAtTitle();
+		GameFixture.StartRunFromMap();
+		GameFixture.RunUntilPlaying();
+		GameFixture.RunUntil(() => GUIPiece.Get<GUIPiece_GameChallengeList>().IsShowingList, 60);
+		Assert.Contains("label countLabel: 0/2", Program.Describe());
+
+		// Two backflips while the list shows do its first challenge.
+		for (int flip = 0; flip < 2; flip++)
+		{
+			GameFixture.RunUntil(() => Player.Instance.Actor.OnGround);
+			Program.Execute("hold 20");
+			GameFixture.RunUntil(() => Player.Instance.Actor.OnGround, 300);
+		}
+		Program.Execute("frames 3");
+		Assert.True(GUIPiece.Get<GUIPiece_GameChallengeList>().IsShowingList);
+		Assert.Contains("CHAL_MIS_MAIN_PENGUINPEAKS_BACKFLIP", Program.Describe());
+		Assert.DoesNotContain("/2", Program.Describe());
+
+		Program.Execute("frames 300");
+		Assert.DoesNotContain("CHAL_MIS_", Program.Describe());
+	}
 }
