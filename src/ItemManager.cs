@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>
@@ -136,6 +137,8 @@ public class ItemManager : MonoBehaviour
 			itemObject.transform.SetParent(itemSet.transform, false);
 			Item item = (Item)itemObject.AddComponent(namedItem.type);
 			item.ProductID = namedItem.productId;
+			// Icons are named after their item, as the code's own gui_item_avatar_yeti: the words of the name after Item_.
+			item.iconName = "gui_item_" + Regex.Replace(namedItem.itemName.Substring("Item_".Length), "(?<=[a-z0-9])(?=[A-Z])", "_").ToLower();
 			if (namedItem.setup != null)
 			{
 				namedItem.setup(item);
