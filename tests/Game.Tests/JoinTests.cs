@@ -56,8 +56,10 @@ public class JoinTests
 		GameFixture.RunUntilPlaying();
 		var bar = GUIPiece.Get<GUIPiece_GameProp>();
 		Assert.True(bar.IsShowing);
-		var element = bar.boosterList.GetElementAt<GUIElement_GameBooster>(0);
+		// One entry a booster: the second is the super blue boost.
+		var element = bar.boosterList.GetElementAt<GUIElement_GameBooster>(1);
 		var booster = element.BoosterItem;
+		Assert.Equal("Item_Booster_SuperBlueBoost", booster.name);
 		Assert.Equal(0, booster.CurrentCount);
 
 		// None left: the buy pauses the run; billing answers unpaid and the run goes on without it.

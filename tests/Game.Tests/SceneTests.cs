@@ -36,7 +36,7 @@ public class SceneTests
 	public void TheCoinPackOffersOnlyItsMoneyBuyAndUnpaidGivesNothing()
 	{
 		OpenShop();
-		Assert.Equal("ITEM_PRODUCT_COINPACK1", GUIScreen.Get<GUIScreen_HubShop>().itemPedestal.nameLabel.text);
+		Assert.Equal("ITEM_PRODUCT_COINPACK1_AND", GUIScreen.Get<GUIScreen_HubShop>().itemPedestal.nameLabel.text);
 		Assert.Contains("buyProductButton", Buttons());
 		Assert.DoesNotContain("buyButton", Buttons());
 		Assert.DoesNotContain("collectionButton", Buttons());
