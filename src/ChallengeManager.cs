@@ -113,11 +113,6 @@ public class ChallengeManager : Singleton<ChallengeManager>
 		Mission.Finished += OnMissionFinished;
 	}
 
-	void Start()
-	{
-		CountStars();
-	}
-
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();

@@ -164,6 +164,7 @@ public class MissionManager : Singleton<MissionManager>
 		foreach (Mission mainMission in mainMissions)
 			SaveGameManager.CurrentSaveGame.CreateMission(mainMission.MissionId, mainMission.Units, mainMission.Sorting);
 
+		ChallengeManager.Instance.CountStars();
 		Mission mission = CurrentMainMission;
 
 		if (mission)
