@@ -37,6 +37,7 @@ public class GUIScreen_HubScreenTransition : GUIScreen
 		{
 			yield return null;
 		}
+		GUIPiece.Get<GUIPiece_HubScreenBackground>().ShowBackground(transitionName, false);
 
 		if (GUIScreenManager.IsScreenInStack(screen))
 		{

@@ -51,6 +51,7 @@ public class GUIScreen_Title : GUIScreen
 			pieces = titlePieces.ToArray();
 		}
 		base.OnOpening();
+		GUIPiece.Get<GUIPiece_HubScreenBackground>().Hide();
 		// The first opening on a new calendar day advances the login rewards and shows the novice panel.
 		GUIPiece.Get<GUIPiece_NoviceAward>().CheckLogin();
 	}
