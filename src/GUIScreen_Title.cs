@@ -52,8 +52,15 @@ public class GUIScreen_Title : GUIScreen
 		}
 		base.OnOpening();
 		GUIPiece.Get<GUIPiece_HubScreenBackground>().Hide();
-		// The first opening on a new calendar day advances the login rewards and shows the novice panel.
+		// The first opening on a new calendar day advances the login rewards; the novice panel shows while
+		// today's reward is unclaimed, and hides with the title.
 		GUIPiece.Get<GUIPiece_NoviceAward>().CheckLogin();
+	}
+
+	public override void OnClosing()
+	{
+		base.OnClosing();
+		GUIPiece.Get<GUIPiece_NoviceAward>().Hide();
 	}
 
 	/// <summary>
