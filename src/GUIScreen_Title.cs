@@ -52,6 +52,7 @@ public class GUIScreen_Title : GUIScreen
 		}
 		base.OnOpening();
 		GUIPiece.Get<GUIPiece_HubScreenBackground>().Hide();
+		GradeAwardButton.Clicked += OnGradeAwardButtonClicked;
 		// The first opening on a new calendar day advances the login rewards; the novice panel shows while
 		// today's reward is unclaimed, and hides with the title.
 		GUIPiece.Get<GUIPiece_NoviceAward>().CheckLogin();
@@ -60,7 +61,13 @@ public class GUIScreen_Title : GUIScreen
 	public override void OnClosing()
 	{
 		base.OnClosing();
+		GradeAwardButton.Clicked -= OnGradeAwardButtonClicked;
 		GUIPiece.Get<GUIPiece_NoviceAward>().Hide();
+	}
+
+	void OnGradeAwardButtonClicked(GUIButton button)
+	{
+		GUIPiece.Get<GUIPiece_SuperGift>().Show(string.Empty);
 	}
 
 	/// <summary>
