@@ -51,8 +51,23 @@ public class GUIScreen_Title : GUIScreen
 			pieces = titlePieces.ToArray();
 		}
 		base.OnOpening();
-		// The first opening on a new calendar day advances the login rewards and shows the novice panel.
+		GUIPiece.Get<GUIPiece_HubScreenBackground>().Hide();
+		GradeAwardButton.Clicked += OnGradeAwardButtonClicked;
+		// The first opening on a new calendar day advances the login rewards; the novice panel shows while
+		// today's reward is unclaimed, and hides with the title.
 		GUIPiece.Get<GUIPiece_NoviceAward>().CheckLogin();
+	}
+
+	public override void OnClosing()
+	{
+		base.OnClosing();
+		GradeAwardButton.Clicked -= OnGradeAwardButtonClicked;
+		GUIPiece.Get<GUIPiece_NoviceAward>().Hide();
+	}
+
+	void OnGradeAwardButtonClicked(GUIButton button)
+	{
+		GUIPiece.Get<GUIPiece_SuperGift>().Show(string.Empty);
 	}
 
 	/// <summary>
