@@ -104,19 +104,6 @@ namespace UnityEngine
 			s_quitRequested = false;
 		}
 
-		/// <summary>Sends an application message (OnApplicationPause(true), OnApplicationFocus(false), OnApplicationQuit) to every awake script on an active object.</summary>
-		public static void SendApplicationMessage(string message, object arg)
-		{
-			foreach (Component component in s_components.ToArray())
-			{
-				if (!(component is MonoBehaviour) || !component.m_awoken || component.IsDestroyed || !component.gameObject.activeInHierarchy)
-					continue;
-				System.Reflection.MethodInfo method = Lifecycle.FindMessageMethod(component.GetType(), message, arg);
-				if (method != null)
-					Lifecycle.Call(component, method, arg);
-			}
-		}
-
 		// ---- bookkeeping ----
 
 		internal static void Register(GameObject gameObject) { s_gameObjects.Add(gameObject); }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.GameObject (components, active state, tag/layer, find, messages).
+// Stand-in for the Unity engine: UnityEngine.GameObject (components, active state, tag/layer, messages).
 using System;
 using System.Collections.Generic;
 
@@ -113,23 +113,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component component in m_components)
-			{
-				if ((component.GetType().Name == type || component.GetType().FullName == type) && !component.IsDestroyed)
-					return component;
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
-
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
-			results.AddRange(GetComponents<T>());
-		}
 
 		public Component[] GetComponents(Type type)
 		{
@@ -142,8 +126,6 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			List<Component> result = new List<Component>();
@@ -154,16 +136,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
-
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren<T>(false, results); }
-
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-		{
-			results.Clear();
-			results.AddRange(GetComponentsInChildren<T>(includeInactive));
-		}
-
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
@@ -176,17 +148,11 @@ namespace UnityEngine
 
 		public T GetComponentInParent<T>(bool includeInactive) { return (T)(object)GetComponentInParent(typeof(T), includeInactive); }
 
-		public Component GetComponentInParent(Type type) { return GetComponentInParent(type, false); }
-
 		public Component GetComponentInParent(Type type, bool includeInactive)
 		{
 			Component[] found = GetComponentsInParent(type, includeInactive);
 			return found.Length > 0 ? found[0] : null;
 		}
-
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return Cast<T>(GetComponentsInParent(typeof(T), includeInactive)); }
 
 		public Component[] GetComponentsInParent(Type type, bool includeInactive)
 		{
@@ -225,8 +191,6 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -234,85 +198,6 @@ namespace UnityEngine
 			bool received = Lifecycle.SendMessageTo(this, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform current = m_transform; current != null; current = current.parent)
-				received |= Lifecycle.SendMessageTo(current.gameObject, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool received = Broadcast(methodName, parameter);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		bool Broadcast(string methodName, object parameter)
-		{
-			bool received = Lifecycle.SendMessageTo(this, methodName, parameter);
-			foreach (Transform child in m_transform.m_children.ToArray())
-				received |= child.gameObject.Broadcast(methodName, parameter);
-			return received;
-		}
-
-		// ---- static finding ----
-
-		/// <summary>An active object by name, or by path ("Root/Child/Grandchild").</summary>
-		public static GameObject Find(string name)
-		{
-			if (string.IsNullOrEmpty(name))
-				return null;
-			string trimmed = name.TrimStart('/');
-			int slash = trimmed.IndexOf('/');
-			foreach (GameObject gameObject in EngineLoop.SceneGameObjects())
-			{
-				if (!gameObject.activeInHierarchy)
-					continue;
-				if (slash < 0)
-				{
-					if (gameObject.name == trimmed && (!name.StartsWith("/") || gameObject.transform.parent == null))
-						return gameObject;
-				}
-				else if (gameObject.transform.parent == null && gameObject.name == trimmed.Substring(0, slash))
-				{
-					Transform found = gameObject.transform.Find(trimmed.Substring(slash + 1));
-					if (found != null && found.gameObject.activeInHierarchy)
-						return found.gameObject;
-				}
-			}
-			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] found = FindGameObjectsWithTag(tag);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> result = new List<GameObject>();
-			foreach (GameObject gameObject in EngineLoop.SceneGameObjects())
-			{
-				if (gameObject.activeInHierarchy && gameObject.m_tag == tag)
-					result.Add(gameObject);
-			}
-			return result.ToArray();
 		}
 	}
 }

@@ -45,16 +45,6 @@ namespace UnityEngine
 			s_entries.RemoveAll(e => e.cancelled);
 		}
 
-		public static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			foreach (Entry entry in s_entries)
-			{
-				if (!entry.cancelled && entry.owner == (object)owner && (methodName == null || entry.methodName == methodName))
-					return true;
-			}
-			return false;
-		}
-
 		/// <summary>Fires the timers that are due (called once a frame by the frame loop).</summary>
 		public static void RunDue()
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.MonoBehaviour, the base of scripts (coroutines, Invoke timers, print).
+// Stand-in for the Unity engine: UnityEngine.MonoBehaviour, the base of scripts (coroutines, Invoke timers).
 using System.Collections;
 using System.Reflection;
 
@@ -6,10 +6,6 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; }
-
-		public static void print(object message) { Debug.Log(message); }
-
 		// ---- coroutines ----
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine, null); }
@@ -31,7 +27,6 @@ namespace UnityEngine
 			return Coroutine.Start(this, routine, methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine) { Coroutine.Stop(this, null, routine, null); }
 		public void StopCoroutine(Coroutine routine) { Coroutine.Stop(this, routine, null, null); }
 		public void StopCoroutine(string methodName) { Coroutine.Stop(this, null, null, methodName); }
 		public void StopAllCoroutines() { Coroutine.StopAll(this); }
@@ -40,9 +35,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { Invoker.Add(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Invoker.Add(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Invoker.Cancel(this, null); }
 		public void CancelInvoke(string methodName) { Invoker.Cancel(this, methodName); }
-		public bool IsInvoking() { return Invoker.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Invoker.IsInvoking(this, methodName); }
 	}
 }

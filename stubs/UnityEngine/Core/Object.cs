@@ -23,8 +23,6 @@ namespace UnityEngine
 		internal virtual string GetNameInternal() { return m_name; }
 		internal virtual void SetNameInternal(string value) { m_name = value; }
 
-		public int GetInstanceID() { return m_instanceId; }
-
 		/// <summary>True once the object is destroyed (the engine then treats it as null).</summary>
 		internal virtual bool IsDestroyed { get { return m_destroyed; } }
 
@@ -67,15 +65,11 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return ObjectCopier.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Transform parent) { return ObjectCopier.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return ObjectCopier.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return ObjectCopier.Instantiate(original, null, false, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return ObjectCopier.Instantiate(original, parent, false, true, position, rotation); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
 		// ---- Destroy ----
 

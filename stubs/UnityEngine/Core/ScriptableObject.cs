@@ -30,19 +30,5 @@ namespace UnityEngine
 			Lifecycle.CallNoArgument(instance, "OnEnable");
 			return instance;
 		}
-
-		public static ScriptableObject CreateInstance(string className)
-		{
-			foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				foreach (Type type in assembly.GetTypes())
-				{
-					if ((type.Name == className || type.FullName == className) && typeof(ScriptableObject).IsAssignableFrom(type))
-						return CreateInstance(type);
-				}
-			}
-			Debug.LogError("CreateInstance: no ScriptableObject class named " + className);
-			return null;
-		}
 	}
 }

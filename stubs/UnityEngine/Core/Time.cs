@@ -17,9 +17,6 @@ namespace UnityEngine
 		public static float unscaledTime { get { return (float)s_unscaledTime; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
 		public static float realtimeSinceStartup { get { return (float)s_unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return (float)s_time; } }
-		public static float smoothDeltaTime { get { return s_deltaTime; } }
-		public static float fixedTime { get { return (float)s_fixedTime; } }
 		public static int frameCount { get { return s_frameCount; } }
 
 		public static float timeScale

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: the things a coroutine can yield (YieldInstruction, WaitForSeconds, WaitForEndOfFrame, CustomYieldInstruction, ...).
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -34,36 +33,5 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 
 		public virtual void Reset() { }
-	}
-
-	/// <summary>Waits the given seconds of unscaled time.</summary>
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float m_waitUntil;
-
-		public WaitForSecondsRealtime(float time)
-		{
-			m_waitUntil = Time.realtimeSinceStartup + time;
-		}
-
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_waitUntil; } }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-
-		public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-
-		public override bool keepWaiting { get { return !m_predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-
-		public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-
-		public override bool keepWaiting { get { return m_predicate(); } }
 	}
 }
