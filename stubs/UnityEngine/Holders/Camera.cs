@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: Camera. Holds its settings and projects points between world, viewport and
-// screen; Render() has no scene to draw, so it clears its target texture to the background colour.
+// Stand-in for the Unity engine: Camera. Holds its settings and projects points between world and viewport;
+// Render() has no scene to draw, so it clears its target texture to the background colour.
 using System;
 using System.Collections.Generic;
 
@@ -22,16 +22,7 @@ namespace UnityEngine
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public bool useOcclusionCulling { get; set; } = true;
-		public bool allowHDR { get; set; }
-
-		static Camera s_current;
-		public static Camera current { get { return s_current; } }
 
 		public static Camera[] allCameras
 		{
@@ -45,8 +36,6 @@ namespace UnityEngine
 				return result.ToArray();
 			}
 		}
-
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		// The first enabled camera tagged "MainCamera"; else the first enabled camera.
 		public static Camera main
@@ -67,10 +56,6 @@ namespace UnityEngine
 
 		public int pixelWidth { get { return (int)(TargetWidth * rect.width); } }
 		public int pixelHeight { get { return (int)(TargetHeight * rect.height); } }
-		public Rect pixelRect
-		{
-			get { return new Rect(rect.x * TargetWidth, rect.y * TargetHeight, pixelWidth, pixelHeight); }
-		}
 
 		float m_aspect = -1f;
 		public float aspect
@@ -78,14 +63,11 @@ namespace UnityEngine
 			get { return m_aspect > 0f ? m_aspect : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
 			set { m_aspect = value; }
 		}
-		public void ResetAspect() { m_aspect = -1f; }
 
 		public void Render()
 		{
-			s_current = this;
 			if (targetTexture != null && clearFlags != CameraClearFlags.Depth && clearFlags != CameraClearFlags.Nothing)
 				targetTexture.Clear(backgroundColor);
-			s_current = null;
 		}
 
 		// Half the view's height and width at distance 1 (perspective) or in world units (orthographic).
@@ -116,21 +98,6 @@ namespace UnityEngine
 			float scale = orthographic ? 1f : position.z;
 			Vector3 local = new Vector3(nx * halfWidth * scale, ny * halfHeight * scale, position.z);
 			return transform.position + transform.rotation * local;
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			Rect r = pixelRect;
-			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
-		}
-
-		public Vector3 ScreenToViewportPoint(Vector3 position)
-		{
-			Rect r = pixelRect;
-			return new Vector3(r.width != 0f ? (position.x - r.x) / r.width : 0f, r.height != 0f ? (position.y - r.y) / r.height : 0f, position.z);
 		}
 	}
 }

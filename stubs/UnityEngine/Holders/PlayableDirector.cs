@@ -35,10 +35,8 @@ namespace UnityEngine.Playables
 		public bool playOnAwake { get; set; } = true;
 		public DirectorWrapMode extrapolationMode { get; set; } = DirectorWrapMode.None;
 		public DirectorUpdateMode timeUpdateMode { get; set; } = DirectorUpdateMode.GameTime;
-		public PlayState state { get { return m_state; } }
 
 		public event Action<PlayableDirector> played;
-		public event Action<PlayableDirector> paused;
 		public event Action<PlayableDirector> stopped;
 
 		void Awake()
@@ -53,15 +51,6 @@ namespace UnityEngine.Playables
 			if (played != null) played(this);
 		}
 
-		public void Pause()
-		{
-			if (m_state != PlayState.Playing) return;
-			m_state = PlayState.Paused;
-			if (paused != null) paused(this);
-		}
-
-		public void Resume() { Play(); }
-
 		public void Stop()
 		{
 			bool wasPlaying = m_state == PlayState.Playing;
@@ -69,8 +58,6 @@ namespace UnityEngine.Playables
 			time = initialTime;
 			if (wasPlaying && stopped != null) stopped(this);
 		}
-
-		public void Evaluate() { }
 
 		void Update()
 		{

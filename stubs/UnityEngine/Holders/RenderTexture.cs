@@ -30,18 +30,9 @@ namespace UnityEngine
 		public RenderTextureFormat format { get; set; }
 		public int antiAliasing { get; set; } = 1;
 
-		public bool Create() { return true; }
-		public bool IsCreated() { return true; }
-		public void Release() { }
-		public void DiscardContents() { }
-
 		internal void Clear(Color color)
 		{
 			AllocatePixels(m_width, m_height, color);
 		}
-
-		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 }

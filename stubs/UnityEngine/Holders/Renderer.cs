@@ -10,12 +10,6 @@ namespace UnityEngine
 		bool m_instanced;
 
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public int sortingLayerID { get; set; }
-		public bool receiveShadows { get; set; } = true;
-		public int lightmapIndex { get; set; } = -1;
 		public Bounds bounds { get { return new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero); } }
 
 		Material[] Shared
@@ -54,12 +48,6 @@ namespace UnityEngine
 			set { SetFirst(value); m_instanced = false; }
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])Shared.Clone(); }
-			set { m_materials = value != null ? (Material[])value.Clone() : new Material[0]; m_instanced = false; }
-		}
-
 		public Material material
 		{
 			get { Instance(); return m_materials.Length > 0 ? m_materials[0] : null; }
@@ -89,7 +77,5 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 	}
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public sealed class Shader : Object
 	{
 		static readonly Dictionary<string, Shader> s_shaders = new Dictionary<string, Shader>();
-		static readonly List<string> s_propertyNames = new List<string>();
 
 		Shader() { }
 
@@ -22,15 +21,5 @@ namespace UnityEngine
 			}
 			return shader;
 		}
-
-		public static int PropertyToID(string name)
-		{
-			int id = s_propertyNames.IndexOf(name);
-			if (id >= 0) return id;
-			s_propertyNames.Add(name);
-			return s_propertyNames.Count - 1;
-		}
-
-		public bool isSupported { get { return true; } }
 	}
 }

@@ -16,9 +16,6 @@ namespace UnityEngine
 
 		public virtual int width { get { return m_width; } set { m_width = value; } }
 		public virtual int height { get { return m_height; } set { m_height = value; } }
-		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public int anisoLevel { get; set; } = 1;
 		public float mipMapBias { get; set; }
 
 		internal void AllocatePixels(int w, int h, Color fill)

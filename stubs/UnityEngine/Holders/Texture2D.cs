@@ -18,17 +18,9 @@ namespace UnityEngine
 			AllocatePixels(width, height, new Color(0.804f, 0.804f, 0.804f, 0.804f));
 		}
 
-		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
-
 		public TextureFormat format { get; private set; }
-		public int mipmapCount { get { return 1; } }
 
 		public Color GetPixel(int x, int y) { return ReadPixel(x, y); }
-
-		public Color GetPixelBilinear(float u, float v)
-		{
-			return ReadPixel(Mathf.FloorToInt(u * width), Mathf.FloorToInt(v * height));
-		}
 
 		public void SetPixel(int x, int y, Color color)
 		{
@@ -37,62 +29,12 @@ namespace UnityEngine
 			m_pixels[y * m_width + x] = color;
 		}
 
-		public Color[] GetPixels() { return GetPixels(0, 0, m_width, m_height); }
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] result = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-					result[j * blockWidth + i] = ReadPixel(x + i, y + j);
-			return result;
-		}
-
-		public void SetPixels(Color[] colors) { SetPixels(0, 0, m_width, m_height, colors); }
-
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			if (colors == null || colors.Length < blockWidth * blockHeight)
-				throw new ArgumentException("Array size must be at least width*height");
-			OwnPixels();
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-				{
-					int px = x + i, py = y + j;
-					if (px >= 0 && py >= 0 && px < m_width && py < m_height)
-						m_pixels[py * m_width + px] = colors[j * blockWidth + i];
-				}
-		}
-
-		public Color32[] GetPixels32()
-		{
-			Color[] colors = GetPixels();
-			Color32[] result = new Color32[colors.Length];
-			for (int i = 0; i < colors.Length; i++) result[i] = colors[i];
-			return result;
-		}
-
-		public void SetPixels32(Color32[] colors)
-		{
-			Color[] converted = new Color[colors.Length];
-			for (int i = 0; i < colors.Length; i++) converted[i] = colors[i];
-			SetPixels(converted);
-		}
-
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
 		public bool Resize(int width, int height)
 		{
 			AllocatePixels(width, height, Color.clear);
 			return true;
-		}
-
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-		{
-			this.format = format;
-			return Resize(width, height);
 		}
 
 		// Reads from RenderTexture.active into this texture at (destX, destY).
@@ -133,22 +75,11 @@ namespace UnityEngine
 			return data;
 		}
 
-		public byte[] EncodeToJPG() { return EncodeToJPG(75); }
-
 		public byte[] EncodeToJPG(int quality)
 		{
 			using (MemoryStream stream = new MemoryStream())
 			{
 				new ImageWriter().WriteJpg(ToBytes(3), m_width, m_height, StbImageWriteSharp.ColorComponents.RedGreenBlue, stream, Mathf.Clamp(quality, 1, 100));
-				return stream.ToArray();
-			}
-		}
-
-		public byte[] EncodeToPNG()
-		{
-			using (MemoryStream stream = new MemoryStream())
-			{
-				new ImageWriter().WritePng(ToBytes(4), m_width, m_height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
 				return stream.ToArray();
 			}
 		}
@@ -186,35 +117,6 @@ namespace UnityEngine
 		internal void SetToErrorImage()
 		{
 			AllocatePixels(8, 8, Color.red);
-		}
-
-		static Texture2D s_white;
-		static Texture2D s_black;
-
-		public static Texture2D whiteTexture
-		{
-			get
-			{
-				if (s_white == null)
-				{
-					s_white = new Texture2D(4, 4);
-					s_white.AllocatePixels(4, 4, Color.white);
-				}
-				return s_white;
-			}
-		}
-
-		public static Texture2D blackTexture
-		{
-			get
-			{
-				if (s_black == null)
-				{
-					s_black = new Texture2D(4, 4);
-					s_black.AllocatePixels(4, 4, new Color(0f, 0f, 0f, 0f));
-				}
-				return s_black;
-			}
 		}
 	}
 }
