@@ -45,17 +45,6 @@ public abstract class AbstractGoTween
 		Go.addTween(this);
 	}
 
-	public void pause()
-	{
-		if (state == GoTweenState.Running) state = GoTweenState.Paused;
-	}
-
-	public void destroy()
-	{
-		Go.removeTween(this);
-		state = GoTweenState.Destroyed;
-	}
-
 	internal void markDestroyed()
 	{
 		state = GoTweenState.Destroyed;

@@ -79,21 +79,9 @@ public class GoTweenConfig
 		return this;
 	}
 
-	public GoTweenConfig setIterations(int iterations)
-	{
-		this.iterations = iterations;
-		return this;
-	}
-
 	public GoTweenConfig setEaseType(GoEaseType easeType)
 	{
 		this.easeType = easeType;
-		return this;
-	}
-
-	public GoTweenConfig setUpdateType(GoUpdateType updateType)
-	{
-		this.updateType = updateType;
 		return this;
 	}
 

@@ -28,14 +28,6 @@ public class EventDelegate
 		m_methodName = methodName;
 	}
 
-	public MonoBehaviour target { get { return m_callback != null ? m_callback.Target as MonoBehaviour : m_target; } }
-	public string methodName { get { return m_callback != null ? m_callback.Method.Name : m_methodName; } }
-
-	public bool isValid
-	{
-		get { return m_callback != null || (m_target != null && !string.IsNullOrEmpty(m_methodName)); }
-	}
-
 	public bool Execute()
 	{
 		if (m_callback != null)

@@ -35,11 +35,6 @@ public static class NGUITools
 		return go != null && go.activeInHierarchy;
 	}
 
-	public static bool GetActive(Behaviour mb)
-	{
-		return mb != null && mb.enabled && mb.gameObject.activeInHierarchy;
-	}
-
 	/// <summary>
 	/// Destroys obj at the end of the frame; a game object is first taken off its parent so it
 	/// no longer counts as a child.

@@ -27,7 +27,4 @@ public class TweenHeight : UITweener
 	{
 		value = Mathf.RoundToInt(from * (1f - factor) + to * factor);
 	}
-
-	public override void SetStartToCurrentValue() { from = value; }
-	public override void SetEndToCurrentValue() { to = value; }
 }

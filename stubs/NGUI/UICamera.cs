@@ -16,7 +16,6 @@ public class UICamera : MonoBehaviour
 	/// </summary>
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
 		public GameObject pressed;
 		public GameObject current;
 		public int clickCount;
@@ -31,7 +30,6 @@ public class UICamera : MonoBehaviour
 	public static MouseOrTouch currentTouch;
 
 	public bool useController = true;
-	public bool useTouch = true;
 
 	void Awake()
 	{
@@ -83,20 +81,6 @@ public class UICamera : MonoBehaviour
 			{
 				Notify(value, "OnSelect", true);
 			}
-		}
-	}
-
-	/// <summary>
-	/// True while a text field is selected for typing.
-	/// </summary>
-	public static bool inputHasFocus
-	{
-		get
-		{
-			GameObject selected = selectedObject;
-			if (selected == null) return false;
-			UIInput input = selected.GetComponent<UIInput>();
-			return input != null && input.isSelected;
 		}
 	}
 

@@ -7,7 +7,6 @@ public class UIScrollView : MonoBehaviour
 	/// Momentum in UI units per second; it decays over time while it moves the content.
 	/// </summary>
 	public Vector3 currentMomentum = Vector3.zero;
-	public float momentumAmount = 35f;
 
 	UIPanel m_panel;
 	bool m_calculatedBounds;

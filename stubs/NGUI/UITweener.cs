@@ -47,12 +47,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor
-	{
-		get { return m_factor; }
-		set { m_factor = Mathf.Clamp01(value); }
-	}
-
 	protected virtual void Start()
 	{
 		Update();
@@ -143,28 +137,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 		OnUpdate(val, isFinished);
 	}
-
-	public void PlayForward() { Play(true); }
-
-	public void PlayReverse() { Play(false); }
-
-	public void Play(bool forward)
-	{
-		m_amountPerDelta = Mathf.Abs(amountPerDelta);
-		if (!forward) m_amountPerDelta = -m_amountPerDelta;
-		enabled = true;
-		Update();
-	}
-
-	public void ResetToBeginning()
-	{
-		m_started = false;
-		m_factor = amountPerDelta < 0f ? 1f : 0f;
-		Sample(m_factor, false);
-	}
-
-	public virtual void SetStartToCurrentValue() { }
-	public virtual void SetEndToCurrentValue() { }
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 

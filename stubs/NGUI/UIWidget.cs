@@ -124,11 +124,6 @@ public class UIWidget : UIRect
 		return new Bounds((min + max) * 0.5f, max - min);
 	}
 
-	public Bounds CalculateBounds()
-	{
-		return CalculateBounds(null);
-	}
-
 	public virtual void Invalidate(bool includeChildren)
 	{
 		if (includeChildren)
