@@ -116,15 +116,6 @@ public class Actor : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Records the ground collider last stood on (for surface-based challenges).
-	/// </summary>
-	public void SetGroundContact(Collider2D collider)
-	{
-		m_lastGroundContactCollider = collider;
-		m_lastGroundContactCollisionHandler = collider ? collider.GetComponent<CollisionHandler>() : null;
-	}
-
 	protected virtual float TargetSpeed
 	{
 		get { return basePhysics.maxSpeed; }

@@ -28,9 +28,6 @@ public class GUIButton : MonoBehaviour, IGUINavigatable
 	public class Navigation
 	{
 		public GameObject up;
-		public GameObject down;
-		public GameObject left;
-		public GameObject right;
 	}
 
 	public UISprite sprite;
@@ -152,45 +149,6 @@ public class GUIButton : MonoBehaviour, IGUINavigatable
 			{
 				return true;
 			}
-		}
-		return false;
-	}
-
-	public Transform GetTransform()
-	{
-		return transform;
-	}
-
-	/// <summary>
-	/// CustomNavigate may claim the move; otherwise the focus moves to the navigation target of
-	/// that direction, when there is one.
-	/// </summary>
-	public bool Navigate(GUINavigationDir navigationDir, bool isRepeat)
-	{
-		if (CustomNavigate != null && CustomNavigate(this, navigationDir, isRepeat))
-		{
-			return true;
-		}
-		GameObject target = null;
-		switch (navigationDir)
-		{
-		case GUINavigationDir.Up:
-			target = navigation.up;
-			break;
-		case GUINavigationDir.Down:
-			target = navigation.down;
-			break;
-		case GUINavigationDir.Left:
-			target = navigation.left;
-			break;
-		case GUINavigationDir.Right:
-			target = navigation.right;
-			break;
-		}
-		if (target && target.activeInHierarchy)
-		{
-			UICamera.selectedObject = target;
-			return true;
 		}
 		return false;
 	}

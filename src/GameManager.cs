@@ -43,9 +43,4 @@ public class GameManager : MonoBehaviour
 		Instance = this;
 		DontDestroyOnLoad(gameObject);
 	}
-
-	void OnApplicationQuit()
-	{
-		HasApplicationQuit = true;
-	}
 }

@@ -1,10 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// Something the controller can move through: it answers a direction and says whether it used it.
+/// Something the controller can move through.
 /// </summary>
 public interface IGUINavigatable
 {
-	Transform GetTransform();
-	bool Navigate(GUINavigationDir navigationDir, bool isRepeat);
 }

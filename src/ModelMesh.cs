@@ -10,7 +10,6 @@ public class ModelMesh : MonoBehaviour
 	[Serializable]
 	public class ModelEvent
 	{
-		public string eventName;
 	}
 
 	public VOSource VO;

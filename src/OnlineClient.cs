@@ -43,8 +43,6 @@ public class OnlineClient
 			m_displayTerm = displayTerm;
 		}
 
-		public string Code { get { return m_code; } }
-
 		public string DisplayTerm { get { return m_displayTerm; } }
 
 		/// <summary>
@@ -133,8 +131,6 @@ public class OnlineClient
 	/// has given the player an id.
 	/// </summary>
 	public string PlayerId { get; set; }
-
-	public bool IsBusy { get { return m_requests.Count > 0; } }
 
 	private OnlineClient()
 	{

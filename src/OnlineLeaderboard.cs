@@ -5,19 +5,15 @@ using System.Collections.Generic;
 /// </summary>
 public class OnlineLeaderboard : ILeaderboard
 {
-	private string m_leaderboardId;
 	private LeaderboardUnits m_units;
 	private LeaderboardSorting m_sorting;
 	private List<OnlineLeaderboardEntry> m_entries = new List<OnlineLeaderboardEntry>();
 
 	public OnlineLeaderboard(string leaderboardId, LeaderboardUnits units, LeaderboardSorting sorting)
 	{
-		m_leaderboardId = leaderboardId;
 		m_units = units;
 		m_sorting = sorting;
 	}
-
-	public string LeaderboardId { get { return m_leaderboardId; } }
 
 	public int EntryCount { get { return m_entries.Count; } }
 

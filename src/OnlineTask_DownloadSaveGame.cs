@@ -9,16 +9,9 @@ public class OnlineTask_DownloadSaveGame : OnlineTask
 	private byte[] m_downloadedBytes;
 	private bool m_hasIdConflict;
 
-	public OnlineTask_DownloadSaveGame(string token)
-	{
-		m_token = token;
-	}
-
 	public override OnlineTaskPriority Priority { get { return OnlineTaskPriority.DownloadSaveGame; } }
 
 	public override string Url { get { return "/savegame/load?token=" + m_token; } }
-
-	public string Token { get { return m_token; } }
 
 	public bool HasIdConflict { get { return m_hasIdConflict; } }
 

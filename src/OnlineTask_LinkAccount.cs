@@ -23,13 +23,6 @@ public class OnlineTask_LinkAccount : OnlineTask
 	private OnlinePlayer m_otherConflictPlayer;
 	private OnlinePlayer m_linkedPlayer;
 
-	public OnlineTask_LinkAccount(OnlineAccount account, string accountId, string accountName)
-	{
-		m_account = account;
-		m_accountId = accountId;
-		m_accountName = accountName;
-	}
-
 	public override OnlineTaskPriority Priority { get { return OnlineTaskPriority.LinkAccount; } }
 
 	public override string Url { get { return "/players/link"; } }
@@ -43,11 +36,6 @@ public class OnlineTask_LinkAccount : OnlineTask
 	public OnlinePlayer OtherConflictPlayer { get { return m_otherConflictPlayer; } }
 
 	public ConflictResolution CurrentConflictResolution { get { return m_resolution; } }
-
-	/// <summary>
-	/// The profile the account ended up on.
-	/// </summary>
-	public OnlinePlayer LinkedPlayer { get { return m_linkedPlayer; } }
 
 	public void ResolveConflict(ConflictResolution resolution)
 	{

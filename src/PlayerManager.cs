@@ -17,13 +17,6 @@ public static class PlayerManager
 	static Dictionary<PlayerType, Player> s_players = new Dictionary<PlayerType, Player>();
 	static Dictionary<Player, Player> s_prefabOfPlayer = new Dictionary<Player, Player>();
 
-	public static Player GetPlayer(PlayerType playerType)
-	{
-		Player player;
-		s_players.TryGetValue(playerType, out player);
-		return player;
-	}
-
 	/// <summary>
 	/// The prefab a player was spawned from (null for a plain skier).
 	/// </summary>

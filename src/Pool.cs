@@ -12,8 +12,6 @@ public static class Pool
 	[Serializable]
 	public class Preallocation
 	{
-		public GameObject prefab;
-		public int count;
 	}
 
 	static Dictionary<Object, Stack<Object>> s_free = new Dictionary<Object, Stack<Object>>();

@@ -53,11 +53,6 @@ public class SpawnManager : MonoBehaviour
 		return instance;
 	}
 
-	public SpawnLayer Layer
-	{
-		get { return m_layer; }
-	}
-
 	/// <summary>
 	/// Spawns spawnParams once the run has covered distance metres.
 	/// </summary>

@@ -16,11 +16,6 @@ public class Threat : MonoBehaviour
 
 	float m_speed;
 
-	public float Speed
-	{
-		get { return m_speed; }
-	}
-
 	/// <summary>
 	/// Back to its starting pace (the player has been revived).
 	/// </summary>
