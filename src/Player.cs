@@ -250,20 +250,6 @@ public class Player : MonoBehaviour
 		return rider;
 	}
 
-	/// <summary>
-	/// Another player starts following this one (a herd forming behind its leader).
-	/// </summary>
-	public void AddFollower(Player follower)
-	{
-		if (!follower || m_followers.Contains(follower))
-			return;
-
-		m_followers.Add(follower);
-
-		if (LeaderFollowed != null)
-			LeaderFollowed(this);
-	}
-
 	public void OnBypassedMount(InteractionTrigger interaction)
 	{
 		if (BypassedMount != null)

@@ -138,19 +138,6 @@ public class ChallengeTests
 		Assert.Equal(1000, StuntManager.Instance.Score);
 	}
 
-	[Fact]
-	public void AFollowedLeaderScores()
-	{
-		Player player = StartRun();
-		player.category = "reindeer";
-		Player follower = PlayerManager.SpawnPlayer(null, PlayerManager.PlayerType.NPC, Vector3.zero, Quaternion.identity);
-
-		player.AddFollower(follower);
-		EngineLoop.RunFrame();
-
-		Assert.Equal(500, StuntManager.Instance.Score);
-	}
-
 	/// <summary>A breakable box standing on the ground at x, with its rules set by setup.</summary>
 	static BreakableCollisionHandler PlaceBreakable(float x, System.Action<BreakableCollisionHandler> setup)
 	{
