@@ -10,7 +10,6 @@ namespace UnityEngine
 			Console.Error.WriteLine(kind + (message == null ? "Null" : message.ToString()));
 		}
 
-		public static void Log(object message) { Write("", message); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogException(Exception exception) { Write("Exception: ", exception); }
