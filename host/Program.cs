@@ -1,7 +1,8 @@
 // The start: builds the first scene and runs the frame loop. Reads lines from standard input — a button's name (or
 // PARENT/NAME, NAME#N) clicks that button, `type NAME TEXT` types into an input and submits it, `hold N` holds a touch
-// for N frames, `back` is the back key, `frames N` runs N frames, `quit` ends — and after each line prints the screen
-// stack, the text of the labels and the names of the buttons on screen. With no input it runs until the program quits.
+// for N frames, `back` is the back key, `frames N` runs N frames, `quit` ends as Application.Quit() does — and after
+// each line prints the screen stack, the text of the labels and the names of the buttons on screen. With no input it
+// runs until the program quits.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,9 +23,9 @@ public static class Program
 		string line;
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
 		{
-			if (line.Trim() == "quit")
-				return 0;
-			Console.WriteLine(Execute(line));
+			string screen = Execute(line);
+			if (line.Trim() != "quit")
+				Console.WriteLine(screen);
 		}
 		while (!EngineLoop.QuitRequested)
 			EngineLoop.RunFrame();
@@ -37,7 +38,13 @@ public static class Program
 		string command = line.Trim();
 		if (command.Length == 0)
 			return Describe();
-		if (command == "back")
+		if (command == "quit")
+		{
+			// The application ends with this frame, as Application.Quit() ends it.
+			Application.Quit();
+			EngineLoop.RunFrame();
+		}
+		else if (command == "back")
 		{
 			Input.SimulateKeyDown(KeyCode.Escape);
 			EngineLoop.RunFrames(SettleFrames);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The game's long-lived object: runs coroutines for code without an object of its own, keeps
-/// the player's nickname set and knows whether the application is quitting.
+/// the player's nickname set, knows whether the application is quitting and saves as it quits.
 /// </summary>
 public class GameManager : MonoBehaviour
 {
@@ -42,5 +42,14 @@ public class GameManager : MonoBehaviour
 	{
 		Instance = this;
 		DontDestroyOnLoad(gameObject);
+	}
+
+	/// <summary>
+	/// Writes what changed since the last save (a gift bought, the rank screen's count), as the application ends.
+	/// </summary>
+	void OnApplicationQuit()
+	{
+		HasApplicationQuit = true;
+		SaveGameManager.Save();
 	}
 }

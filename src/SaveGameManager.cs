@@ -20,7 +20,7 @@ public static class SaveGameManager
 	private static string s_localPlayerName = string.Empty;
 
 	/// <summary>
-	/// Raised after each Synchronise.
+	/// Raised each time the save game is written.
 	/// </summary>
 	public static event Action Synchronised;
 
@@ -81,7 +81,7 @@ public static class SaveGameManager
 	}
 
 	/// <summary>
-	/// Writes the save file when something changed since the last write, and then uploads it.
+	/// Writes the save file when something changed since the last write, then uploads it and tells the listeners.
 	/// </summary>
 	public static bool Save()
 	{
@@ -105,6 +105,10 @@ public static class SaveGameManager
 		{
 			OnlineManager.Instance.UploadSaveGame();
 		}
+		if (Synchronised != null)
+		{
+			Synchronised();
+		}
 		return true;
 	}
 
@@ -117,7 +121,7 @@ public static class SaveGameManager
 	}
 
 	/// <summary>
-	/// Writes the save game (always, when force is set) and tells the listeners.
+	/// Writes the save game (always, when force is set).
 	/// </summary>
 	public static void Synchronise(bool force)
 	{
@@ -126,11 +130,6 @@ public static class SaveGameManager
 			CurrentSaveGame.AddExternalModification();
 		}
 		Save();
-
-		if (Synchronised != null)
-		{
-			Synchronised();
-		}
 	}
 
 	#endregion

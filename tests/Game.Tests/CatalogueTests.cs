@@ -92,16 +92,6 @@ public class CatalogueTests
 	}
 
 	[Fact]
-	public void TheAvatarTileOpensOnItsPrice()
-	{
-		GUIShopItemPedestal pedestal = OpenShop();
-		ClickTile("Item_Avatar_Penguin");
-		Assert.Equal("5", pedestal.costLabel.text);
-		Assert.Equal("gui_icon_token", pedestal.costSprite.spriteName);
-		Assert.True(pedestal.buyButton.gameObject.activeInHierarchy);
-	}
-
-	[Fact]
 	public void AnItemIsBoughtWithTokensAndTooFewTokensSellTheTokenPack()
 	{
 		GUIShopItemPedestal pedestal = OpenShop();

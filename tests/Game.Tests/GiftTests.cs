@@ -67,23 +67,21 @@ public class GiftTests
 	}
 
 	[Fact]
-	public void FreeDailyGiftIsClaimedOnceADay()
+	public void FreeDailyGiftIsClaimedOnceADayAcrossARestart()
 	{
-		GameFixture.Start();
-		Item_Product_Gift gift = Gift("Item_Gift_Welfare");
+		GameFixture.StartAtTitle();
 		int tokens = SaveGameManager.Tokens;
-
-		CostRMBGift entry = OpenGiftList().FindGiftName(gift.name);
-		Assert.True(entry.DailyButton.gameObject.activeSelf);
-		UICamera.Click(entry.DailyButton.gameObject);
-		EngineLoop.RunFrames(5);
+		Program.Execute("button_LuxuryGiftBag");
+		Program.Execute("Item_Gift_Welfare/DailyButton");
 		Assert.Equal(tokens + 5, SaveGameManager.Tokens);
 		Assert.False(GiftManager.Instance.DailyGift());
 
-		GUIPiece.Get<GUIPiece_GiftList>().Hide();
-		EngineLoop.RunFrames(10);
-		entry = OpenGiftList().FindGiftName(gift.name);
-		Assert.False(entry.DailyButton.gameObject.activeSelf);
+		// Taken just before quitting: a new start the same day no longer offers it.
+		Program.Execute("quit");
+		GameFixture.StartAtTitle(GameFixture.DataPath);
+		Program.Execute("button_LuxuryGiftBag");
+		Assert.Null(Program.FindButton("Item_Gift_Welfare/DailyButton"));
+		Assert.Equal(tokens + 5, SaveGameManager.Tokens);
 
 		// The next day it is offered again.
 		SaveGameManager.GiftTime = DateTime.Now.AddDays(-1).ToString();

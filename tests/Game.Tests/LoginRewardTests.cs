@@ -41,6 +41,7 @@ public class LoginRewardTests
 		UICamera.Click(GUIPiece.Get<GUIPiece_Gift>().giftButton.gameObject);
 		GameFixture.RunUntil(() => SaveGameManager.Coins > coins, 600);
 		Assert.Equal(coins + 300, SaveGameManager.Coins);
+		Assert.Equal((coins + 300).ToString(), GUIWorldHub.Instance.coinCountLabel.text);
 		Assert.Single(Yodo1U3dAnalytics.LoggedEvents, e => e.Contains("FRESH_LOGIN_REWARD"));
 
 		// Another start the same day: the login stays on day 1, nothing left to claim.

@@ -14,6 +14,7 @@ namespace UnityEngine
 		static readonly List<Object> s_pendingDestroys = new List<Object>();
 		static readonly List<KeyValuePair<Object, double>> s_delayedDestroys = new List<KeyValuePair<Object, double>>();
 		static bool s_quitRequested;
+		static bool s_quit;
 
 		/// <summary>Raised at the end of each frame, after the end-of-frame coroutines (stand-ins clear per-frame input here).</summary>
 		internal static event Action EndOfFrame;
@@ -47,9 +48,14 @@ namespace UnityEngine
 			return prefab;
 		}
 
-		/// <summary>One frame: time advance, FixedUpdate(s), Start, Update, Invoke timers, coroutines, LateUpdate, end-of-frame yields, destroys.</summary>
+		/// <summary>
+		/// One frame: time advance, FixedUpdate(s), Start, Update, Invoke timers, coroutines, LateUpdate, end-of-frame yields,
+		/// destroys. Once quit was asked, the frame ends by sending OnApplicationQuit, and no frame runs after it.
+		/// </summary>
 		public static void RunFrame()
 		{
+			if (s_quit)
+				return;
 			Time.s_frameCount++;
 			Time.s_unscaledDeltaTime = FrameLength;
 			Time.s_unscaledTime += FrameLength;
@@ -78,6 +84,22 @@ namespace UnityEngine
 			if (EndOfFrame != null)
 				EndOfFrame();
 			ProcessDestroys();
+			if (s_quitRequested)
+				SendApplicationQuit();
+		}
+
+		/// <summary>OnApplicationQuit to every awake script on an active object, as the application ends.</summary>
+		static void SendApplicationQuit()
+		{
+			s_quit = true;
+			foreach (Component component in s_components.ToArray())
+			{
+				if (!(component is MonoBehaviour) || !component.m_awoken || component.IsDestroyed || !component.gameObject.activeInHierarchy)
+					continue;
+				System.Reflection.MethodInfo method = Lifecycle.FindMessageMethod(component.GetType(), "OnApplicationQuit", null);
+				if (method != null)
+					Lifecycle.Call(component, method, null);
+			}
 		}
 
 		public static void RunFrames(int n)
@@ -102,6 +124,7 @@ namespace UnityEngine
 			Invoker.Clear();
 			Time.Reset();
 			s_quitRequested = false;
+			s_quit = false;
 		}
 
 		// ---- bookkeeping ----
