@@ -194,7 +194,10 @@ public abstract class AdManager : MonoBehaviour
             );
 
             s_lastRequestedZoneId = zoneId;
-            s_lastShownInstance = instance;
+            if (!s_isShowingAd)
+            {
+                s_lastShownInstance = instance;
+            }
         }
 
         #endregion
