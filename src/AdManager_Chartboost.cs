@@ -35,7 +35,9 @@ public class AdManager_Chartboost : AdManager
     }
     protected override void DoShowAdForZone(string zoneId, AdType adType)
     {
-        // Not showing an interstitial right now
+        // Not showing an interstitial right now; the guard is raised so the failed finish is
+        // still reported
+        m_isShowingInterstitial = true;
         FinaliseInterstitial(false);
     }
     private void DidFailToCacheInterstitial(string zoneId, string error)
