@@ -60,8 +60,8 @@ public class BreakableCollisionHandler: CollisionHandler
 		}
 
 		// Check against max normal angle to world up
-		float angle = Mathf.Abs(Mathf.Atan2(contactInfo.normal.x, contactInfo.normal.y) * Mathf.Rad2Deg) - transform.eulerAngles.z;
-		angle = GeometryUtils.NormaliseAngle180(angle);
+		float angle = Mathf.Atan2(contactInfo.normal.x, contactInfo.normal.y) * Mathf.Rad2Deg - transform.eulerAngles.z;
+		angle = Mathf.Abs(GeometryUtils.NormaliseAngle180(angle));
 		if(maxNormalAngle < 180.0f && angle > maxNormalAngle)
 		{
 			return false;
