@@ -21,6 +21,7 @@ public class BundleOverrideManager : Singleton<BundleOverrideManager> {
 
         if(m_bundles.Count > 0) {
             BundleManager.Instance.RemoveReference(m_bundles, name);
+            m_bundles.Clear();
         }
 
         foreach(BundleSet bundleSet in bundleSets) {
@@ -54,6 +55,9 @@ public class BundleOverrideManager : Singleton<BundleOverrideManager> {
     }
 
     protected override void OnDestroy () {
+        OnlineManager.Instance.ConfigChanged -= OnConfigChanged;
+        Location.Loaded -= OnLocationLoaded;
+
         if(m_bundles.Count > 0) {
             BundleManager.Instance.RemoveReference(m_bundles, name, true);
         }
