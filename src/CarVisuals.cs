@@ -21,7 +21,7 @@ public class CarVisuals : MonoBehaviour
             return;
         }
 
-        // If the model is missing the wheel arrays stay null and FixedUpdate will throw on them.
+        // If the model is missing the wheel arrays stay null and FixedUpdate skips them.
         if (!m_skier.model)
         {
             return;
@@ -43,7 +43,7 @@ public class CarVisuals : MonoBehaviour
     void FixedUpdate()
     {
         // Do not run if there is no skier, fail silently
-        if (!m_skier)
+        if (!m_skier || m_frontWheelTransforms == null || m_rearWheelTransforms == null)
         {
             return;
         }
