@@ -45,6 +45,11 @@ public class GUIGameScoreStunt : MonoBehaviour
 	/// </summary>
 	public void Setup(int points, int combo, string stuntName, bool ignited, PointsAddedCallbackDelgate callback)
 	{
+		StopAllCoroutines();
+		PointsAdded();
+		Go.killAllTweensWithTarget(nameText);
+		Go.killAllTweensWithTarget(scoreText);
+		Go.killAllTweensWithTarget(scoreText.transform);
 		transform.localScale = Vector3.one * baseStartScale;
 		
 		Go.killAllTweensWithTarget(transform);
