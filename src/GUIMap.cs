@@ -80,7 +80,8 @@ public class GUIMap : MonoBehaviour
 	private void Awake()
 	{
 		// Requires at least one location; the first map is shown until SetLocation is called.
-		mapMaterial.SetTexture("_MainTex", locations[0].mapTexture);
+		m_currentMapTexture = locations[0].mapTexture;
+		mapMaterial.SetTexture("_MainTex", m_currentMapTexture);
 		mapMaterial.SetFloat("_Ratio", 0);
 	}
 }	
