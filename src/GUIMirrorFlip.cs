@@ -61,8 +61,9 @@ public class GUIMirrorFlip : MonoBehaviour
 			if (m_widget.isAnchoredHorizontally)
 			{
 				// Relative anchors are mirrored, e.g. 0.2 becomes 0.8, and applied immediately.
-				m_widget.leftAnchor.relative = 1 - m_widget.leftAnchor.relative;
-				m_widget.rightAnchor.relative = 1 - m_widget.rightAnchor.relative;
+				float leftRelative = m_widget.leftAnchor.relative;
+				m_widget.leftAnchor.relative = 1 - m_widget.rightAnchor.relative;
+				m_widget.rightAnchor.relative = 1 - leftRelative;
 				m_widget.UpdateAnchors();
 			}
 		}
