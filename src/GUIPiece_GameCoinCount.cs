@@ -221,11 +221,11 @@ public class GUIPiece_GameCoinCount : GUIPiece
 			}
 			break;
 		case State.ShowingCoins:
-			// Each new change restarts the hide timer. m_hasAddedCoins is never cleared here, so
-			// added coins keep extending it until OnShowing resets it.
+			// Each new change restarts the hide timer.
 			if (m_hasCoinCountChanged || m_hasAddedCoins)
 			{
 				m_hasCoinCountChanged = false;
+				m_hasAddedCoins = false;
 				m_autoHideTime = stateRealTime + autoHideDelay;
 			}
 			else if (stateRealTime >= m_autoHideTime)
