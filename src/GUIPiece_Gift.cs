@@ -150,7 +150,14 @@ public class GUIPiece_Gift : GUIPiece
 			queuedGift.isAlreadyUnlocked = true;
 			m_queuedGifts.Add(queuedGift);
 		}
-		ShowQueuedGift();
+		if (m_queuedGifts.Count > 0)
+		{
+			ShowQueuedGift();
+		}
+		else if (FinishedShowingGifts != null)
+		{
+			FinishedShowingGifts();
+		}
 		return;
 	}
 
