@@ -41,6 +41,7 @@ public class GUIPiece_HubMissionAndroidButtons : GUIPiece
 		BuyButtonLeft.Clicked -= OnLeftButtonClicked;
 		BuyButtonRight.Clicked -= OnRightButtonClicked;
 		SelectButton.Clicked -= SelectButtonClicked;
+		missionGiftButton.Clicked -= OnMissionGiftClicked;
 	}
 
 	/// <summary>
