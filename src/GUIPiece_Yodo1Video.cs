@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using ArabicSupport;
 using UnityEngine;
 
@@ -504,21 +505,21 @@ public class GUIPiece_Yodo1Video : GUIPiece
 	}
 
 	/// <summary>
-	/// Rounds up only when the text after the point parses above 5, so 12.6 gives 13 and 12.5 gives
+	/// Rounds up only when the fraction after the point is above one half, so 12.6 gives 13 and 12.5 gives
 	/// 12.
 	/// </summary>
 	public int CalculateScore(float score)
 	{
 		score *= this.GetScoreBuffer();
-		string text = score.ToString();
+		string text = score.ToString("F6", CultureInfo.InvariantCulture);
 		string[] array = text.Split(new char[]
 		{
 			'.'
 		});
 		int num = 0;
-		// The fraction is read as an integer from the digits, so "12.05" parses as 5 and is not
+		// The fraction is read as a decimal value, so "12.05" parses as 0.05 and is not
 		// rounded up.
-		if (array.Length > 1 && int.Parse(array[1]) > 5)
+		if (array.Length > 1 && double.Parse("0." + array[1], CultureInfo.InvariantCulture) > 0.5)
 		{
 			num = 1;
 		}
