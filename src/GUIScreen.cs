@@ -168,6 +168,10 @@ public class GUIScreen : MonoBehaviour {
 		s_screens.Add(this);
 	}
 	
+	void OnDestroy () {
+		s_screens.Remove(this);
+	}
+	
 	void Start () {
 		OnStart();
 		if (!m_isOpen) {
