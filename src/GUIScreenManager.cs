@@ -386,7 +386,8 @@ public class GUIScreenManager : MonoBehaviour, IGUINavigatable
 		// Replace current screen with pushScreen
 		GUIScreen prevScreen = CurrentScreen;
 
-		m_screenStack.RemoveAt(m_screenStack.Count - 1);
+		if (m_screenStack.Count > 0)
+			m_screenStack.RemoveAt(m_screenStack.Count - 1);
 		m_screenStack.Add(pushScreen);
 			
 		Transition(prevScreen);
@@ -472,8 +473,9 @@ public class GUIScreenManager : MonoBehaviour, IGUINavigatable
 		if (prevScreen != null && prevScreen.name == screens[0].name)
 			return true;
 
-		m_screenStack.RemoveAt(m_screenStack.Count - 1);
-		m_screenStack.Add(screens[0]);
+		if (prevScreen != null)
+			m_screenStack.RemoveAt(m_screenStack.Count - 1);
+		m_screenStack.Add(GetScreenInstance(screens[0]));
 
 		Transition(prevScreen);
 
