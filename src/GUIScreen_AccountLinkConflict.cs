@@ -48,8 +48,8 @@ public class GUIScreen_AccountLinkConflict : GUIScreen
     {
         base.OnOpening();
         m_linkAccountTask = OnlineManager.Instance.CurrentTask as OnlineTask_LinkAccount;
-        // The task handlers are never removed on closing, so they stay attached for the task's
-        // lifetime.
+        // The task handlers are removed again on closing, so they stay attached only while the
+        // screen is open.
         m_linkAccountTask.Restarted += OnLinkAccountTaskResetted;
         m_linkAccountTask.Finished += OnLinkAccountTaskFinished;
         accountIconSprite.spriteName = m_linkAccountTask.Account.iconName;
@@ -72,6 +72,8 @@ public class GUIScreen_AccountLinkConflict : GUIScreen
     /// </summary>
     public override void OnClosing() {
         base.OnClosing();
+        m_linkAccountTask.Restarted -= OnLinkAccountTaskResetted;
+        m_linkAccountTask.Finished -= OnLinkAccountTaskFinished;
         dontLinkButton.Clicked -= OnDontLinkButtonClicked;
         player.button.Clicked -= OnCurrentPlayerButtonClicked;
         otherPlayer.button.Clicked -= OnOtherPlayerButtonClicked;
