@@ -295,7 +295,8 @@ public class GUIScreen_HubPhotos : GUIScreen
     private void OnShowPhotoComplete(AbstractGoTween tween)
     {
         // Hover only resumes once the photo has settled.
-        m_state.SetState(State.IdlePhoto, false);
+        if(m_state.State == State.ShowingPhoto)
+            m_state.SetState(State.IdlePhoto, false);
         photoHover.enabled = true;
     }
 
