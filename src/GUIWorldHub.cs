@@ -273,9 +273,9 @@ public class GUIWorldHub : Singleton<GUIWorldHub>
 				nextItem = GetRandomItem(item, false);
 			}
 
-			// Equal means nothing new came back, for example null on both sides; it retries after
-			// one second without animating.
-			if (nextItem != item)
+			// Null or equal means nothing new came back; it retries after one second without
+			// animating and keeps the current item on display.
+			if (nextItem != null && nextItem != item)
 			{
 				// On the first pass there is no item, so it skips the slide-out.
 				if (item)
