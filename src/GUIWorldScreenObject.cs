@@ -5,19 +5,30 @@ public class GUIWorldScreenObject : MonoBehaviour
 	public GUIScreen screen;
 	public UIPanel panel;
 	
+	private GUIScreen m_guiScreen;
+	
 	private void Start()
 	{
 		// Looks up the live screen by the type of the referenced screen, not the reference itself.
-		GUIScreen guiScreen = GUIScreen.Find(screen.GetType());
-		guiScreen.Opening += OnScreenOpening;
-		guiScreen.Closing += OnScreenClosing;
+		m_guiScreen = GUIScreen.Find(screen.GetType());
+		m_guiScreen.Opening += OnScreenOpening;
+		m_guiScreen.Closing += OnScreenClosing;
 		
 		// The collider is taken as present; input is accepted only while the screen is open.
-		GetComponent<Collider>().enabled = guiScreen.IsOpen;
+		GetComponent<Collider>().enabled = m_guiScreen.IsOpen;
 		
 		if (panel)
 		{
-			panel.alpha = guiScreen.IsOpen ? 1f : 0f;
+			panel.alpha = m_guiScreen.IsOpen ? 1f : 0f;
+		}
+	}
+	
+	private void OnDestroy()
+	{
+		if (m_guiScreen != null)
+		{
+			m_guiScreen.Opening -= OnScreenOpening;
+			m_guiScreen.Closing -= OnScreenClosing;
 		}
 	}
 	
