@@ -104,7 +104,7 @@ public class GiftManager {
 
         if (list.Count > 0) {
             list.Sort(delegate (Item_Product A, Item_Product B) {
-                if (A.Order == B.Order) return -1;
+                if (A.Order == B.Order) return 0;
                 return A.Order.CompareTo(B.Order);
             });
         }
@@ -122,7 +122,7 @@ public class GiftManager {
 	void SortOwnGift() {
 		SortedSet.Sort(delegate (Item_Product a, Item_Product b) {
 			if (!SaveGameManager.GetGiftItemStatus(b.name) && !SaveGameManager.GetGiftItemStatus(a.name))
-				return -1;
+				return 0;
 
 			return Convert.ToInt32(SaveGameManager.GetGiftItemStatus(a.name)).CompareTo(Convert.ToInt32(SaveGameManager.GetGiftItemStatus(b.name)));
 		});
