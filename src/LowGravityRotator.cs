@@ -49,7 +49,8 @@ public class LowGravityRotator : MonoBehaviour
             m_easeOutTimer = 0;
 
             transform.localEulerAngles += new Vector3(0, rotationSpeed * Time.deltaTime, 0);
-            m_stretchMaterial.mainTextureScale = stretchMaterialTargetTiling;
+            if (m_stretchMaterial)
+                m_stretchMaterial.mainTextureScale = stretchMaterialTargetTiling;
         }
         else if (m_easeOutTimer < easeOutDuration)
         {
@@ -66,7 +67,8 @@ public class LowGravityRotator : MonoBehaviour
             if (m_easeOutTimer >= easeOutDuration)
             {
                 transform.localRotation = Quaternion.identity;
-                m_stretchMaterial.mainTextureScale = m_stretchMaterialBaseScale;
+                if (m_stretchMaterial)
+                    m_stretchMaterial.mainTextureScale = m_stretchMaterialBaseScale;
             }
             else
             {
@@ -75,7 +77,8 @@ public class LowGravityRotator : MonoBehaviour
                 float p = m_easeOutTimer / easeOutDuration;
                 float lerp = easeFunction(p, 0, 1, 1);
                 transform.localEulerAngles = new Vector3(0, Mathf.Lerp(m_easeOutStartRotation, m_easeOutEndRotation, lerp), 0);
-                m_stretchMaterial.mainTextureScale = Vector2.Lerp(stretchMaterialTargetTiling, m_stretchMaterialBaseScale, lerp);
+                if (m_stretchMaterial)
+                    m_stretchMaterial.mainTextureScale = Vector2.Lerp(stretchMaterialTargetTiling, m_stretchMaterialBaseScale, lerp);
             }
         }
     }
