@@ -1704,6 +1704,7 @@ public abstract class Mission : Item
                     SaveGameManager.UpdateBestDistance(MissionId, m_currentDistance);
 
                     CancelInvoke("SpawnPlayer");
+                    StopCoroutine("SpawnPlayer");
 
                     GUIPiece.Get<GUIPiece_GameNotification>().ClearTargetScores();
                     // The state is set to Stopped before the Stopped event and OnStopMission, so a
