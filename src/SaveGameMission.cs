@@ -73,15 +73,17 @@ public class SaveGameMission :
   {
     m_id = other.m_id;
 
-    // The leaderboard and rating are copied, but the medal and starting-mount lists share their
-    // element objects with the source.
+    // The leaderboard, rating, medals and starting mounts are all copied, so no element objects
+    // are shared with the source.
     m_leaderboard = other.m_leaderboard.Copy();
 
     m_medals = new List< SaveGameMedal >();
-    m_medals.AddRange (other.m_medals);
+    foreach (SaveGameMedal otherMedal in other.m_medals)
+      m_medals.Add (otherMedal.Copy());
 
     m_startingMounts = new List< SaveGameStartingMount >();
-    m_startingMounts.AddRange (other.m_startingMounts);
+    foreach (SaveGameStartingMount otherStartingMount in other.m_startingMounts)
+      m_startingMounts.Add (otherStartingMount.Copy());
 
     m_bestDistance = other.m_bestDistance;
 
