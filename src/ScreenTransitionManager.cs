@@ -128,6 +128,8 @@ public class ScreenTransitionManager : Singleton<ScreenTransitionManager>
 			cam.targetTexture = null;
 			if(Singleton<SkyDome>.Instance)
 				Singleton<SkyDome>.Instance.skyCamera.targetTexture = null;
+			renderTexture.Release();
+			Destroy(renderTexture);
 
 			if (mode == Mode.SwipeOutIn)
 			{

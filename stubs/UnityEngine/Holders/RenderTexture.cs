@@ -30,6 +30,12 @@ namespace UnityEngine
 		public RenderTextureFormat format { get; set; }
 		public int antiAliasing { get; set; } = 1;
 
+		// Frees the pixels; the texture takes new ones when it is drawn into again.
+		public void Release()
+		{
+			m_pixels = null;
+		}
+
 		internal void Clear(Color color)
 		{
 			AllocatePixels(m_width, m_height, color);
