@@ -181,10 +181,11 @@ public static class SerialisationUtils
 		} 
 		else if (type == typeof(string))
 		{
-			return value.ToString();
+			return value != null ? value.ToString() : null;
 		}
 		else if (type.IsEnum)
 		{
+			if (value == null) return Activator.CreateInstance(type);
 			return Enum.Parse(type, value.ToString());
 		}
 
@@ -192,6 +193,7 @@ public static class SerialisationUtils
 
 		if (type.IsArray)
 		{
+			if (value == null) return null;
 			ArrayList list = (ArrayList)value;
 			// The array constructor takes the length, and elements are then filled by index.
 			IList result = (IList)type.GetConstructors()[0].Invoke(new object[] { list.Count });
@@ -208,6 +210,7 @@ public static class SerialisationUtils
 
 		if (type.GetInterface("IList") != null)
 		{
+			if (value == null) return null;
 			IList result = (IList)type.GetConstructors()[0].Invoke(null);
 			Type elType = type.GetElementType();
 			// GetElementType is null for generic lists, so the first type argument supplies the
@@ -308,7 +311,7 @@ public static class SerialisationUtils
         // and returns null.
         if (!String.IsNullOrEmpty(typeName))
         {
-            type = Type.GetType(typeName);
+            type = FindType(typeName);
             if (type == null)
             {
                 return null;
@@ -318,6 +321,18 @@ public static class SerialisationUtils
 		Component component = gameObject.AddComponent(type);
 		DeserialiseFields(component, hashtable, parent);
 		return component;
+	}
+
+	private static Type FindType(string typeName)
+	{
+		Type type = Type.GetType(typeName);
+		if (type != null) return type;
+		foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+		{
+			type = assembly.GetType(typeName);
+			if (type != null) return type;
+		}
+		return null;
 	}
 
 	private static void DeserialiseFields(object obj, Hashtable hashtable, Transform parent)
