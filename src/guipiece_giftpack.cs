@@ -420,7 +420,7 @@ public class GUIPiece_GiftPack : GUIPiece
     /// <summary>
     /// Preview-only bundles are recorded in previewBundlesDic so close and OnDestroy can release
     /// them. Equipped items are left out because RestBigSizePack and CloseButton handle those.
-    /// Dictionary.Add throws if the same item name is previewed twice before close.
+    /// An item name previewed twice before close keeps a single entry.
     /// </summary>
     private IEnumerator LoadModel(Item item, int _spareIndex)
     {
@@ -435,9 +435,9 @@ public class GUIPiece_GiftPack : GUIPiece
             var scarfItem = ItemManager.Instance.GetItemSet("scarf").EquippedItem;
             var costumeItem = ItemManager.Instance.GetItemSet("costume").EquippedItem;
 
-            if (!item.name.Equals(equipItem.name) && !item.name.Equals(scarfItem.name) && !item.name.Equals(costumeItem.name))
+            if ((!equipItem || !item.name.Equals(equipItem.name)) && (!scarfItem || !item.name.Equals(scarfItem.name)) && (!costumeItem || !item.name.Equals(costumeItem.name)))
             {
-                previewBundlesDic.Add(item.name, item.Bundles);
+                previewBundlesDic[item.name] = item.Bundles;
             }
             // Waits frame by frame until the bundle is loaded, with no timeout.
             while (!BundleManager.Instance.IsLoaded(item.Bundles))
@@ -572,6 +572,8 @@ public class GUIPiece_GiftPack : GUIPiece
 						Yodo1SDKManager.instance.PushCount-=1;
 					}
 					m_369PushItemList.Remove(m_369PushItemList[i]);
+					i--;
+					continue;
 				}
 				if(m_369PushItemList[i].name == "Item_Product_Func_UnlockAllMap"&&SaveGameManager.UnlockAllMission)
 				{
@@ -580,6 +582,8 @@ public class GUIPiece_GiftPack : GUIPiece
 						Yodo1SDKManager.instance.PushCount-=1;
 					}
 					m_369PushItemList.Remove(m_369PushItemList[i]);
+					i--;
+					continue;
 				}	
 				if(m_369PushItemList[i].name == "Item_Product_Func_InfiniteRevive"&&SaveGameManager.InfiniteRevive)
 				{
@@ -588,6 +592,8 @@ public class GUIPiece_GiftPack : GUIPiece
 						Yodo1SDKManager.instance.PushCount-=1;
 					}
 					m_369PushItemList.Remove(m_369PushItemList[i]);
+					i--;
+					continue;
 				}
 			}
 			// A list reduced to one entry holds nothing left to rotate unless the daily gift is
@@ -751,7 +757,7 @@ public class GUIPiece_GiftPack : GUIPiece
 		
 	public override bool OnBack()
 	{
-		Hide();
+		OnButtonClicked(m_gifType == GiftType.SpecialGift ? m_369CloseButton : CloseButton);
 		return true;
 	}
 
