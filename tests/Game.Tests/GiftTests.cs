@@ -137,5 +137,12 @@ public class GiftTests
 		Assert.Equal("ITEM_GIFT_FRESH_AND", pack.titleLable.text);
 		Assert.Equal("Now 1元, was 6元", pack.desLable.text);
 		Assert.Equal(2, pack.grid.GetComponentsInChildren<GUIElement_GiftPackItem>().Length);
+
+		// Back closes it as its close button does, the preview model with it.
+		Assert.NotEmpty(pack.Bigsize_giftPack.model.GetComponentsInChildren<GUIModel>(true));
+		Program.Execute("back");
+		EngineLoop.RunFrames(2);
+		Assert.False(pack.IsShowing);
+		Assert.Empty(pack.Bigsize_giftPack.model.GetComponentsInChildren<GUIModel>(true));
 	}
 }
