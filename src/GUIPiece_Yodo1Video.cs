@@ -204,17 +204,17 @@ public class GUIPiece_Yodo1Video : GUIPiece
 
 	private void ChangeAndroidGoinShow(string data)
 	{
-		string[] array = data.Split(new char[]
+		string[] parts = data.Split(new char[]
 		{
 			','
 		});
-		string text = array[0];
-		if (text != null)
+		string currency = parts[0];
+		if (currency != null)
 		{
 			// Any first field other than "1" or "2" is the all-owned entry.
-			if (!(text == "1"))
+			if (!(currency == "1"))
 			{
-				if (text == "2")
+				if (currency == "2")
 				{
 					this.m_AndroidGoinSprite.spriteName = "gui_icon_token";
 				}
@@ -231,7 +231,7 @@ public class GUIPiece_Yodo1Video : GUIPiece
 				this.m_AndroidGoinSprite.spriteName = "gui_icon_coin";
 			}
 		}
-		this.m_AndroidGoinLabel.text = array[1];
+		this.m_AndroidGoinLabel.text = parts[1];
 	}
 
 	private bool OnAndroidGoinButtonDown(GUIButton button, string data)
@@ -335,39 +335,39 @@ public class GUIPiece_Yodo1Video : GUIPiece
 
 	private void ActiveBuffEffect(int type, bool active)
 	{
-		string text = "blue";
-		string text2 = "coin";
-		string text3 = "score";
-		string text4 = "max";
-		string text5 = "icon_back";
+		string bluePrefix = "blue";
+		string coinPrefix = "coin";
+		string scorePrefix = "score";
+		string maxPrefix = "max";
+		string backPrefix = "icon_back";
 		// The "_active" suffix swaps both icon and backing to their lit sprites; an inactive state
 		// uses the base names.
-		string text6 = (!active) ? string.Empty : "_active";
+		string activeSuffix = (!active) ? string.Empty : "_active";
 		switch (type)
 		{
 		case 0:
-			this.m_Blue.spriteName = text + text6;
-			this.m_Blue_Back.spriteName = text5 + text6;
+			this.m_Blue.spriteName = bluePrefix + activeSuffix;
+			this.m_Blue_Back.spriteName = backPrefix + activeSuffix;
 			this.m_BlueEffect.gameObject.SetActive(active);
 			// The static flags outlive this panel and are what the score, coin, booster and combo
 			// getters read during the run.
 			GUIPiece_Yodo1Video.m_blueBuffer = active;
 			break;
 		case 1:
-			this.m_Coin.spriteName = text2 + text6;
-			this.m_Coin_Back.spriteName = text5 + text6;
+			this.m_Coin.spriteName = coinPrefix + activeSuffix;
+			this.m_Coin_Back.spriteName = backPrefix + activeSuffix;
 			this.m_CoinEffect.gameObject.SetActive(active);
 			GUIPiece_Yodo1Video.m_coinBuffer = active;
 			break;
 		case 2:
-			this.m_Score.spriteName = text3 + text6;
-			this.m_Score_Back.spriteName = text5 + text6;
+			this.m_Score.spriteName = scorePrefix + activeSuffix;
+			this.m_Score_Back.spriteName = backPrefix + activeSuffix;
 			this.m_TokenEffect.gameObject.SetActive(active);
 			GUIPiece_Yodo1Video.m_scoreBuffer = active;
 			break;
 		case 3:
-			this.m_Max.spriteName = text4 + text6;
-			this.m_Max_Back.spriteName = text5 + text6;
+			this.m_Max.spriteName = maxPrefix + activeSuffix;
+			this.m_Max_Back.spriteName = backPrefix + activeSuffix;
 			this.m_MaxEffect.gameObject.SetActive(active);
 			GUIPiece_Yodo1Video.m_maxBuffer = active;
 			break;
@@ -482,21 +482,21 @@ public class GUIPiece_Yodo1Video : GUIPiece
 	/// </summary>
 	public int GetRandom()
 	{
-		int num = 0;
+		int totalWeight = 0;
 		for (int i = 0; i < this.m_bufferCount; i++)
 		{
 			if (this.m_randomDic.ContainsKey(this.m_buffList[i]))
 			{
-				num += this.m_randomDic[this.m_buffList[i]];
+				totalWeight += this.m_randomDic[this.m_buffList[i]];
 			}
 		}
 		// Range with ints excludes the upper bound, so the roll is from 0 to total minus 1.
-		int num2 = UnityEngine.Random.Range(0, num);
-		int num3 = 0;
+		int roll = UnityEngine.Random.Range(0, totalWeight);
+		int cumulativeWeight = 0;
 		for (int j = 0; j < this.m_randomList.Length; j++)
 		{
-			num3 += this.m_randomList[j];
-			if (num3 > num2)
+			cumulativeWeight += this.m_randomList[j];
+			if (cumulativeWeight > roll)
 			{
 				return j;
 			}
@@ -511,18 +511,18 @@ public class GUIPiece_Yodo1Video : GUIPiece
 	public int CalculateScore(float score)
 	{
 		score *= this.GetScoreBuffer();
-		string text = score.ToString("F6", CultureInfo.InvariantCulture);
-		string[] array = text.Split(new char[]
+		string scoreText = score.ToString("F6", CultureInfo.InvariantCulture);
+		string[] parts = scoreText.Split(new char[]
 		{
 			'.'
 		});
-		int num = 0;
+		int roundUp = 0;
 		// The fraction is read as a decimal value, so "12.05" parses as 0.05 and is not
 		// rounded up.
-		if (array.Length > 1 && double.Parse("0." + array[1], CultureInfo.InvariantCulture) > 0.5)
+		if (parts.Length > 1 && double.Parse("0." + parts[1], CultureInfo.InvariantCulture) > 0.5)
 		{
-			num = 1;
+			roundUp = 1;
 		}
-		return int.Parse(array[0]) + num;
+		return int.Parse(parts[0]) + roundUp;
 	}
 }
