@@ -55,30 +55,30 @@ public class GUIPiece_Tip : GUIPiece
 	public void ShowTip(string title, string des, delegateDo CallSure, delegateDo CallCancel = null, ETipType type = ETipType.singleButton)
 	{
 		OnShowing ();
-		bool flag = false;
+		bool twoButtons = false;
 		NGUITools.SetActive (nextTitle.gameObject, false);
 		NGUITools.SetActive (titleLabel.gameObject, true);
 		switch (type) {
 		case ETipType.singleButton:
-			flag = false;
+			twoButtons = false;
 			break;
 		case ETipType.doubleButton:
 			NGUITools.SetActive (SureButton.gameObject, true);
 			GUIUtils.SetTerm(SureButton.contentLabels[0], "SURE");
-			flag = true;
+			twoButtons = true;
 			break;
 		case ETipType.buyButton:
 			NGUITools.SetActive (SureButton.gameObject, true);
 			GUIUtils.SetTerm(SureButton.contentLabels[0], "BUY");
-			flag = true;
+			twoButtons = true;
 			break;
 
 		}
 		// singleButton shows doButton only. The double and buy types show Sure and Cancel, and the
 		// Sure label reads SURE or BUY.
-		NGUITools.SetActive (doButton.gameObject, !flag);
-		NGUITools.SetActive (SureButton.gameObject, flag);
-		NGUITools.SetActive (CancelButton.gameObject, flag);
+		NGUITools.SetActive (doButton.gameObject, !twoButtons);
+		NGUITools.SetActive (SureButton.gameObject, twoButtons);
+		NGUITools.SetActive (CancelButton.gameObject, twoButtons);
 		if (!string.IsNullOrEmpty (title)) {
 			GUIUtils.SetTerm (titleLabel, title);
 			GUIUtils.SetTerm (nextTitle, title);
@@ -102,11 +102,11 @@ public class GUIPiece_Tip : GUIPiece
 	/// </summary>
 	string ReplaceLine(string str)
 	{
-		string tmp = GUIUtils.GetTermTranslation (str);
-		if (string.IsNullOrEmpty (tmp)) {
+		string translation = GUIUtils.GetTermTranslation (str);
+		if (string.IsNullOrEmpty (translation)) {
 			return str;
 		}
-		return tmp;
+		return translation;
 	}
 	
 	private void ClickDo(GUIButton button)
