@@ -25,25 +25,25 @@ public class GUIPiece_TitleCenter : GUIPiece
 
 	private void InitCenterButton()
 	{
-		int num = 0;
+		int buttonCount = 0;
 		// Buttons are laid out left to right at multiples of wide, in the dictionary's enumeration
 		// order.
 		foreach (KeyValuePair<string, Action> keyValuePair in this.centerButtonActions)
 		{
-			GameObject gameObject = TransformUtils.Instantiate(this.TitleButton, base.transform);
-			gameObject.transform.localPosition = new Vector3((float)(num * this.wide), 0f, 0f);
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.layer = LayerMask.NameToLayer("NGUI");
-			Title_Button component = gameObject.GetComponent<Title_Button>();
-			component.Init(keyValuePair.Key);
-			component.action = keyValuePair.Value;
-			this.centernButtons.Add(component);
-			num++;
+			GameObject buttonObject = TransformUtils.Instantiate(this.TitleButton, base.transform);
+			buttonObject.transform.localPosition = new Vector3((float)(buttonCount * this.wide), 0f, 0f);
+			buttonObject.transform.localScale = Vector3.one;
+			buttonObject.layer = LayerMask.NameToLayer("NGUI");
+			Title_Button button = buttonObject.GetComponent<Title_Button>();
+			button.Init(keyValuePair.Key);
+			button.action = keyValuePair.Value;
+			this.centernButtons.Add(button);
+			buttonCount++;
 		}
 		// Half the button count as a decimal keeps odd counts exact, so five buttons give 2.5 and
 		// x = -2.5 * 200 + 70 = -430.
-		decimal num2 = (decimal)num / 2m;
-		float x = -(float)num2 * (float)this.wide + 70f;
+		decimal halfButtonCount = (decimal)buttonCount / 2m;
+		float x = -(float)halfButtonCount * (float)this.wide + 70f;
 		base.transform.GetComponent<GUITransition>().showPos = new Vector3(x, -565f, 0f);
 		base.transform.GetComponent<GUITransition>().hidePos = new Vector3(x, -1000f, 0f);
 	}
