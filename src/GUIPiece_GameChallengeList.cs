@@ -88,8 +88,8 @@ public class GUIPiece_GameChallengeList : GUIPiece
 		int i = 0;
 		while (i < list.ElementCount)
 		{
-			GUIElement_GameChallenge elementAt = list.GetElementAt<GUIElement_GameChallenge>(i);
-			if (!(elementAt.Challenge != null) || !challenges.Contains(elementAt.Challenge))
+			GUIElement_GameChallenge element = list.GetElementAt<GUIElement_GameChallenge>(i);
+			if (!(element.Challenge != null) || !challenges.Contains(element.Challenge))
 			{
 				list.RemoveElementAt(i);
 			}
@@ -118,8 +118,8 @@ public class GUIPiece_GameChallengeList : GUIPiece
 			// progress does not trigger a pop-up.
 			if (m_challengeInfoList.Find((ChallengeInfo ci) => ci.challenge == challenge) == null)
 			{
-				GUIElement_GameChallenge gUIElement_GameChallenge = list.AddElement<GUIElement_GameChallenge>();
-				gUIElement_GameChallenge.Challenge = challenge;
+				GUIElement_GameChallenge newElement = list.AddElement<GUIElement_GameChallenge>();
+				newElement.Challenge = challenge;
 				m_challengeInfoList.Add(new ChallengeInfo
 				{
 					challenge = challenge,
@@ -256,19 +256,19 @@ public class GUIPiece_GameChallengeList : GUIPiece
 		}
 		// A pop-up ends after progressShowDuration, or earlier when another queued challenge has a
 		// higher completion ratio.
-		bool flag = stateGameTime >= m_progressHideTime;
-		if (!flag)
+		bool shouldHide = stateGameTime >= m_progressHideTime;
+		if (!shouldHide)
 		{
 			foreach (ChallengeInfo challengeInfo in m_challengeInfoList)
 			{
 				if (challengeInfo != m_showingChallengeInfo && challengeInfo.shouldShow && challengeInfo.lastCompletionRatio > m_showingChallengeInfo.lastCompletionRatio)
 				{
-					flag = true;
+					shouldHide = true;
 					break;
 				}
 			}
 		}
-		if (flag)
+		if (shouldHide)
 		{
 			// Moving the shown challenge to the end lets other queued challenges be found first by
 			// the Hidden state's Find.
