@@ -95,30 +95,30 @@ public class Police : Threat
 	private void UpdateDistanceModifiers()
 	{
 		float currentDistance = Mission.Instance.CurrentDistance;
-		float num = currentDistance - m_previousDistance;
-		if (num > distanceModifiers[m_distanceModifierIndex].distance)
+		float stageDistance = currentDistance - m_previousDistance;
+		if (stageDistance > distanceModifiers[m_distanceModifierIndex].distance)
 		{
 			if (m_distanceModifierIndex < distanceModifiers.Length - 1)
 			{
 				DistanceModifier distanceModifier = distanceModifiers[m_distanceModifierIndex];
-				float distance = num - distanceModifier.distance;
+				float overshoot = stageDistance - distanceModifier.distance;
 				// The overshoot is carried into the next stage so no distance is lost between
 				// frames.
-				m_previousDistance = currentDistance - distance;
+				m_previousDistance = currentDistance - overshoot;
 				m_previousFarSpeed += distanceModifier.farSpeedIncrease;
 				m_previousCloseSpeed += distanceModifier.closeSpeedIncrease;
 				m_distanceModifierIndex++;
 			}
 			else
 			{
-				// The last stage never advances; clamping num holds speeds at their final maximum.
-				num = distanceModifiers[m_distanceModifierIndex].distance;
+				// The last stage never advances; clamping stageDistance holds speeds at their final maximum.
+				stageDistance = distanceModifiers[m_distanceModifierIndex].distance;
 			}
 		}
-		DistanceModifier distanceModifier2 = distanceModifiers[m_distanceModifierIndex];
-		float num2 = Mathf.Clamp01(num / distanceModifier2.distance);
-		farSpeed = m_previousFarSpeed + num2 * distanceModifier2.farSpeedIncrease;
-		closeSpeed = m_previousCloseSpeed + num2 * distanceModifier2.closeSpeedIncrease;
+		DistanceModifier currentModifier = distanceModifiers[m_distanceModifierIndex];
+		float stageProgress = Mathf.Clamp01(stageDistance / currentModifier.distance);
+		farSpeed = m_previousFarSpeed + stageProgress * currentModifier.farSpeedIncrease;
+		closeSpeed = m_previousCloseSpeed + stageProgress * currentModifier.closeSpeedIncrease;
 	}
 
 	private bool CanAttack()
@@ -130,13 +130,13 @@ public class Police : Threat
 	{
 		if ((bool)Player.Instance && (bool)m_policeman)
 		{
-			float num = Player.Instance.transform.position.x - base.transform.position.x;
-			// num is the player's lead along x; a negative lead also triggers an attack.
-			if (num < attackPlayerDistance && CanAttack())
+			float playerLead = Player.Instance.transform.position.x - base.transform.position.x;
+			// playerLead is the player's lead along x; a negative lead also triggers an attack.
+			if (playerLead < attackPlayerDistance && CanAttack())
 			{
 				m_policeman.Attack();
 			}
-			else if (m_policeman.IsAttacking && m_policeman.IsAttachedToVehicle && num > forgetPlayerDistance)
+			else if (m_policeman.IsAttacking && m_policeman.IsAttachedToVehicle && playerLead > forgetPlayerDistance)
 			{
 				ResetPoliceman();
 			}
@@ -151,25 +151,25 @@ public class Police : Threat
 	{
 		// The large default keeps the stop-distance snap below from running once the player is
 		// gone.
-		float num = 1000f;
+		float playerLead = 1000f;
 		if ((bool)Player.Instance)
 		{
-			num = Player.Instance.transform.position.x - base.transform.position.x;
+			playerLead = Player.Instance.transform.position.x - base.transform.position.x;
 			// Speed blends from closeSpeed at 0 lead to farSpeed at farDistance lead, then scales
 			// to 0 between slowDistance and stopDistance. With the defaults, a lead of 5.5 gives
 			// factor (5.5-3)/5 = 0.5.
-			float num2 = Mathf.Clamp01(num / farDistance);
-			m_currentSpeed = Mathf.Lerp(closeSpeed, farSpeed, num2);
-			float num3 = slowDistance - stopDistance;
-			float num4 = Mathf.Clamp01((num - stopDistance) / num3);
-			m_currentSpeed *= num4;
+			float leadFactor = Mathf.Clamp01(playerLead / farDistance);
+			m_currentSpeed = Mathf.Lerp(closeSpeed, farSpeed, leadFactor);
+			float slowRange = slowDistance - stopDistance;
+			float slowFactor = Mathf.Clamp01((playerLead - stopDistance) / slowRange);
+			m_currentSpeed *= slowFactor;
 		}
 		else
 		{
 			m_timeSincePlayerDead += Time.deltaTime;
 			// Once the player is gone the vehicle ramps to farSpeed over 5 seconds.
-			float num5 = 5f;
-			float t = Mathf.Min(1f, m_timeSincePlayerDead / num5);
+			float rampDuration = 5f;
+			float t = Mathf.Min(1f, m_timeSincePlayerDead / rampDuration);
 			m_currentSpeed = Mathf.Lerp(closeSpeed, farSpeed, t);
 		}
 		if (m_policeman.IsLaunched)
@@ -191,7 +191,7 @@ public class Police : Threat
 			m_velocity.y *= 0.5f;
 			base.transform.rotation = GeometryUtils.QuaternionFromUp(normal);
 		}
-		if (num < stopDistance && (bool)Player.Instance)
+		if (playerLead < stopDistance && (bool)Player.Instance)
 		{
 			// Inside stopDistance the vehicle is pulled 80% of the way to a point stopDistance
 			// behind the player.
