@@ -128,7 +128,7 @@ public class Police : Threat
 
 	private void UpdatePoliceman()
 	{
-		if ((bool)Player.Instance && (bool)m_policeman)
+		if (Player.Instance && m_policeman)
 		{
 			float playerLead = Player.Instance.transform.position.x - base.transform.position.x;
 			// playerLead is the player's lead along x; a negative lead also triggers an attack.
@@ -152,7 +152,7 @@ public class Police : Threat
 		// The large default keeps the stop-distance snap below from running once the player is
 		// gone.
 		float playerLead = 1000f;
-		if ((bool)Player.Instance)
+		if (Player.Instance)
 		{
 			playerLead = Player.Instance.transform.position.x - base.transform.position.x;
 			// Speed blends from closeSpeed at 0 lead to farSpeed at farDistance lead, then scales
@@ -191,7 +191,7 @@ public class Police : Threat
 			m_velocity.y *= 0.5f;
 			base.transform.rotation = GeometryUtils.QuaternionFromUp(normal);
 		}
-		if (playerLead < stopDistance && (bool)Player.Instance)
+		if (playerLead < stopDistance && Player.Instance)
 		{
 			// Inside stopDistance the vehicle is pulled 80% of the way to a point stopDistance
 			// behind the player.
@@ -228,7 +228,7 @@ public class Police : Threat
 		{
 			m_vehicle = TransformUtils.Instantiate(vehicles[m_vehicleStage].prefab, base.transform, true, false);
 		}
-		if ((bool)policemanPrefab)
+		if (policemanPrefab)
 		{
 			m_policeman = TransformUtils.Instantiate(policemanPrefab, base.transform, true, false);
 		}
@@ -245,11 +245,11 @@ public class Police : Threat
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
-		if ((bool)m_vehicle)
+		if (m_vehicle)
 		{
 			Object.Destroy(m_vehicle.gameObject);
 		}
-		if ((bool)m_policeman)
+		if (m_policeman)
 		{
 			Object.Destroy(m_policeman.gameObject);
 		}
@@ -280,7 +280,7 @@ public class Police : Threat
 		Gizmos.DrawWireSphere(base.transform.position, attackPlayerDistance);
 		Gizmos.color = Color.green;
 		Gizmos.DrawWireSphere(base.transform.position, forgetPlayerDistance);
-		if ((bool)m_policeman)
+		if (m_policeman)
 		{
 			Gizmos.color = ((!m_policeman.IsCollisionEnabled) ? (m_policeman.IsAttacking ? Color.yellow : Color.black) : Color.red);
 			Gizmos.DrawWireSphere(m_policeman.transform.position, m_policeman.collisionRadius);
