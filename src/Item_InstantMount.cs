@@ -19,7 +19,7 @@ public class Item_InstantMount : Item_Booster
 	{
 		get
 		{
-			if ((bool)m_player && m_player == Player.Instance)
+			if (m_player && m_player == Player.Instance)
 			{
 				return m_player.TimeToLiveRatio;
 			}
@@ -30,8 +30,8 @@ public class Item_InstantMount : Item_Booster
 	protected override void Awake()
 	{
 		base.Awake();
-		Player instance = Player.Instance;
-		Vector3 eulerAngles = instance.transform.eulerAngles;
+		Player currentPlayer = Player.Instance;
+		Vector3 eulerAngles = currentPlayer.transform.eulerAngles;
 		// Euler z is in [0,360), so above 180 it is a negative pitch; clamp to at least
 		// 360+minPitch, e.g. 300 for -60.
 		if (eulerAngles.z > 180f)
@@ -44,21 +44,21 @@ public class Item_InstantMount : Item_Booster
 		}
 		eulerAngles.x = 0f;
 		eulerAngles.y = 0f;
-		Quaternion quaternion = Quaternion.Euler(eulerAngles);
-		Vector3 zero = Vector3.zero;
+		Quaternion mountRotation = Quaternion.Euler(eulerAngles);
+		Vector3 extraVelocity = Vector3.zero;
 		if (minSpeed > 0f)
 		{
-			Vector3 vector = quaternion * Vector3.right;
-			float num = Vector3.Dot(vector, instance.Actor.Velocity);
+			Vector3 heading = mountRotation * Vector3.right;
+			float forwardSpeed = Vector3.Dot(heading, currentPlayer.Actor.Velocity);
 			// Adds only the forward speed missing to reach minSpeed, e.g. 4 along the heading
 			// gives an extra 6.
-			if (num < minSpeed)
+			if (forwardSpeed < minSpeed)
 			{
-				zero.x = minSpeed - num;
+				extraVelocity.x = minSpeed - forwardSpeed;
 			}
 		}
 		PlayerReference playerReference = AssetManager.LoadAsset<PlayerReference>("Players/" + playerReferenceName, true);
-		m_player = instance.Mount(playerReference.playerPrefab, instance.transform.position, quaternion, startIgnited, zero, null, true);
+		m_player = currentPlayer.Mount(playerReference.playerPrefab, currentPlayer.transform.position, mountRotation, startIgnited, extraVelocity, null, true);
 		AssetManager.UnloadAsset(playerReference);
 	}
 }
