@@ -542,10 +542,10 @@ public class GUIWorldHub : Singleton<GUIWorldHub>
 	public void SetTitleModel(Transform parent, string path, Vector3 vc)
 	{
 		clearTarget(parent);
-		GameObject obj = Instantiate(Resources.Load(path)) as GameObject;
-		obj.transform.parent = parent;
-		obj.transform.localPosition = vc;
-		obj.name = "title_model";
+		GameObject titleModel = Instantiate(Resources.Load(path)) as GameObject;
+		titleModel.transform.parent = parent;
+		titleModel.transform.localPosition = vc;
+		titleModel.name = "title_model";
 	}
 
 	/// <summary>
@@ -554,12 +554,12 @@ public class GUIWorldHub : Singleton<GUIWorldHub>
 	/// </summary>
 	public void clearTarget(Transform target)
 	{
-		int num = target.childCount;
-		if (num==0)
+		int childCount = target.childCount;
+		if (childCount==0)
 		{
 			return;
 		}
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < childCount; i++)
 		{
 			DestroyObject(target.GetChild(i).gameObject);
 		}
