@@ -389,13 +389,13 @@ public class GUIScreen_HubPhotos : GUIScreen
 
     private void OnPhotoCountChanged()
     {
-        bool lit = photoList.ElementCount > 0;
-        photoPivot.gameObject.SetActive(lit);
-        noPhotos.SetVisible(!lit, false);
+        bool hasPhotos = photoList.ElementCount > 0;
+        photoPivot.gameObject.SetActive(hasPhotos);
+        noPhotos.SetVisible(!hasPhotos, false);
 
         // An empty list hides the photo controls and share buttons, leaving only the no-photos
         // view.
-        if(!lit)
+        if(!hasPhotos)
         {
             checkSNSShare();
             GUITransitionUtils.HideAll(transitions);
@@ -759,8 +759,8 @@ public class GUIScreen_HubPhotos : GUIScreen
                 photoPivot.transform.localPosition = photoShowNode.localPosition + new Vector3(photoTouchInteraction.DragX, photoTouchInteraction.DragY);
                 photoPivot.transform.localScale = photoShowNode.localScale * photoTouchInteraction.zoom;
                 
-                bool lit = false;
-                bool rit = false;
+                bool showLeftBookend = false;
+                bool showRightBookend = false;
 
                 // A swipe changes photo either when dragged past the change distance, or when
                 // released while moving faster than the change speed. The speed test is skipped
@@ -773,7 +773,7 @@ public class GUIScreen_HubPhotos : GUIScreen
                     }
                     else
                     {
-                        rit = true;
+                        showRightBookend = true;
                         // Dragging past the last photo fades in the right bookend instead of
                         // changing photo. With drag -700, change distance 600, limit.min -1000 and
                         // max alpha 0.75, alpha is (700-600)/(1000-600)*0.75 = 0.1875. It reaches
@@ -789,7 +789,7 @@ public class GUIScreen_HubPhotos : GUIScreen
                     }
                     else
                     {
-                        lit = true;
+                        showLeftBookend = true;
                         // Bookend fade on the first photo, mirroring the right side. With drag
                         // 700, limit.max 1000 and change distance 600, alpha is
                         // (700-600)/(1000-600)*0.75 = 0.1875.
@@ -822,8 +822,8 @@ public class GUIScreen_HubPhotos : GUIScreen
                 // Stored as a float each idle frame, so the next frame can tell whether zoom rose.
                 m_previousZoom = photoTouchInteraction.zoom.ToFloat();
 
-                photoBookendLeft.enabled = lit;
-                photoBookendRight.enabled = rit;
+                photoBookendLeft.enabled = showLeftBookend;
+                photoBookendRight.enabled = showRightBookend;
             }
             break;
 
@@ -956,9 +956,9 @@ public class GUIScreen_HubPhotos : GUIScreen
         string path = Singleton<ScreenshotManager>.Instance.GetImageFullPath(element.ScreenshotId);
 
         // One of the first three entries is picked, so shareTextArray needs at least three terms.
-        string text = GUIUtils.GetTermTranslation(shareTextArray[UnityEngine.Random.Range(0, 3)]);
+        string statusText = GUIUtils.GetTermTranslation(shareTextArray[UnityEngine.Random.Range(0, 3)]);
         string type = "weixin";
-        Yodo1SDKManager.PostStatus(text, Yodo1U3dConstants.Yodo1SNSType.Yodo1SNSTypeWeixinMoments, path, type);
+        Yodo1SDKManager.PostStatus(statusText, Yodo1U3dConstants.Yodo1SNSType.Yodo1SNSTypeWeixinMoments, path, type);
     }
 
     private void OnShareSinaClicked(GUIButton button)
@@ -973,9 +973,9 @@ public class GUIScreen_HubPhotos : GUIScreen
         GUIElement_HubPhotoThumbnail element = GUIScreen.Get<GUIScreen_HubPhotos>().photoList.GetElementAt<GUIElement_HubPhotoThumbnail>(GUIScreen.Get<GUIScreen_HubPhotos>().SelectedIndex);
         string path = Singleton<ScreenshotManager>.Instance.GetImageFullPath(element.ScreenshotId);
 
-        string text = GUIUtils.GetTermTranslation(shareTextArray[UnityEngine.Random.Range(0, 3)]);
+        string statusText = GUIUtils.GetTermTranslation(shareTextArray[UnityEngine.Random.Range(0, 3)]);
         string type = "appicon.png";
-        Yodo1SDKManager.PostStatus(text, Yodo1U3dConstants.Yodo1SNSType.Yodo1SNSTypeSinaWeibo, path, type);
+        Yodo1SDKManager.PostStatus(statusText, Yodo1U3dConstants.Yodo1SNSType.Yodo1SNSTypeSinaWeibo, path, type);
     }
 
     private void OnShareWeiConClicked(GUIButton button)
@@ -990,9 +990,9 @@ public class GUIScreen_HubPhotos : GUIScreen
         string path = Singleton<ScreenshotManager>.Instance.GetImageFullPath(element.ScreenshotId);
 
 
-        string text = GUIUtils.GetTermTranslation(shareTextArray[UnityEngine.Random.Range(0, 3)]);
+        string statusText = GUIUtils.GetTermTranslation(shareTextArray[UnityEngine.Random.Range(0, 3)]);
         string type = "weixin";
-        Yodo1SDKManager.PostStatus(text, Yodo1U3dConstants.Yodo1SNSType.Yodo1SNSTypeWeixinContacts, path, type);
+        Yodo1SDKManager.PostStatus(statusText, Yodo1U3dConstants.Yodo1SNSType.Yodo1SNSTypeWeixinContacts, path, type);
     }
 
     private void OnSavePhotoToAlbumClicked(GUIButton button)
@@ -1021,9 +1021,9 @@ public class GUIScreen_HubPhotos : GUIScreen
         GUIElement_HubPhotoThumbnail element = GUIScreen.Get<GUIScreen_HubPhotos>().photoList.GetElementAt<GUIElement_HubPhotoThumbnail>(GUIScreen.Get<GUIScreen_HubPhotos>().SelectedIndex);
         string path = Singleton<ScreenshotManager>.Instance.GetImageFullPath(element.ScreenshotId);
 
-        string text = GUIUtils.GetTermTranslation(shareTextArray[UnityEngine.Random.Range(0, 3)]);
+        string statusText = GUIUtils.GetTermTranslation(shareTextArray[UnityEngine.Random.Range(0, 3)]);
         string type = "appicon.png";
-        Yodo1SDKManager.PostStatus(text, Yodo1U3dConstants.Yodo1SNSType.Yodo1SNSTypeTencentQQ, path, type);
+        Yodo1SDKManager.PostStatus(statusText, Yodo1U3dConstants.Yodo1SNSType.Yodo1SNSTypeTencentQQ, path, type);
     }
 
 
