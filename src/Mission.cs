@@ -485,15 +485,15 @@ public abstract class Mission : Item
     {
         get
         {
-            int num = 0;
+            int unlockedCount = 0;
             for (int i = 0; i < startingMounts.Count; i++)
             {
                 if(startingMounts[i].IsFinalised)
                 {
-                    num++;
+                    unlockedCount++;
                 }
             }
-            return num;
+            return unlockedCount;
         }
     }
 
