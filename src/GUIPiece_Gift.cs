@@ -355,7 +355,7 @@ public class GUIPiece_Gift : GUIPiece
 		}
 		else if (reward is Reward_Booster)
 		{
-			Reward_Booster rewardBooster = (Reward_Booster)reward as Reward_Booster;
+			Reward_Booster rewardBooster = reward as Reward_Booster;
 			rewardBoosterObject.SetActive(true);
 			GUIUtils.SetTerm(rewardBoosterNameLabel, rewardBooster.boosterItem.DisplayName);
 			rewardBoosterSprite.spriteName = rewardBooster.boosterItem.iconName;
@@ -373,13 +373,13 @@ public class GUIPiece_Gift : GUIPiece
 		}
 		else if (reward is Reward_Key)
 		{
-			Reward_Key rewardKey = (Reward_Key)reward as Reward_Key;
+			Reward_Key rewardKey = reward as Reward_Key;
 			rewardKeyObject.SetActive(true);
 			rewardKeyTitleLabel.text = (rewardKey.title);
 		}
 		else if (reward is Reward_Item)
 		{
-			Reward_Item rewardItem = (Reward_Item)reward as Reward_Item;
+			Reward_Item rewardItem = reward as Reward_Item;
 			rewardItemObject.SetActive(true);
 			GUIUtils.SetTerm(rewardItemNameLabel, rewardItem.Item.DisplayName);
 
