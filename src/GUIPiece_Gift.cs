@@ -135,18 +135,18 @@ public class GUIPiece_Gift : GUIPiece
 		Show(string.Empty);
 		
 		// Show all items as gifts
-		foreach (Item citem in collection.Reward.items)
+		foreach (Item collectionItem in collection.Reward.items)
 		{
 			// Mission items are skipped. Every other item is wrapped in a Reward_Item component on
 			// this object, which is destroyed once the whole queue has played.
-			if(citem is Mission)
+			if(collectionItem is Mission)
 				continue;
-			Reward_Item item=gameObject.AddComponent<Reward_Item>();
-			item.Item=citem;
+			Reward_Item itemReward=gameObject.AddComponent<Reward_Item>();
+			itemReward.Item=collectionItem;
 			
-			m_collectionRewards.Add(item);
+			m_collectionRewards.Add(itemReward);
 			QueuedGift queuedGift = new QueuedGift();
-			queuedGift.reward = item;
+			queuedGift.reward = itemReward;
 			queuedGift.isAlreadyUnlocked = true;
 			m_queuedGifts.Add(queuedGift);
 		}
