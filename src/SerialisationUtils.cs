@@ -162,21 +162,21 @@ public static class SerialisationUtils
 			// Anything else, including null, gives 0.
 			if (value is double) return (int)((double)value);
 			int val;
-			if (value is string && int.TryParse((string)value, out val)) return (int)val;
+			if (value is string && int.TryParse((string)value, out val)) return val;
 			return 0;
 		} 
 		else if (type == typeof(float))
 		{
 			if (value is double) return (float)((double)value);
 			float val;
-			if (value is string && float.TryParse((string)value, out val)) return (float)val;
+			if (value is string && float.TryParse((string)value, out val)) return val;
 			return 0f;
 		} 
 		else if (type == typeof(bool))
 		{
 			if (value is bool) return (bool)value;
 			bool val;
-			if (value is string && bool.TryParse((string)value, out val)) return (bool)val;
+			if (value is string && bool.TryParse((string)value, out val)) return val;
 			return false;
 		} 
 		else if (type == typeof(string))
