@@ -108,8 +108,8 @@ public class GUIPiece_GameCoinCount : GUIPiece
 		Go.killAllTweensWithTarget(addedCoinCountText);
 		// Starts offset above the world point and tweens to the pivot's origin, so the coins fly
 		// into the counter.
-		Vector3 vector = GUIUtils.WorldToLocalPosition(worldPosition, addedCoinsPivot) + addedCoinsStartOffset;
-		addedCoinsContainer.localPosition = vector;
+		Vector3 startPosition = GUIUtils.WorldToLocalPosition(worldPosition, addedCoinsPivot) + addedCoinsStartOffset;
+		addedCoinsContainer.localPosition = startPosition;
 		addedCoinsContainer.localEulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(0f - addedCoinsContainerAngleMax, addedCoinsContainerAngleMax));
 		addedCoinsContainer.localScale = Vector3.zero;
 		addedCoinsContainer.gameObject.SetActive(value: true);
