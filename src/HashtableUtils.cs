@@ -28,8 +28,8 @@ public static class HashtableUtils
 		{
 			return defaultValue;
 		}
-		string text = value as string;
-		return text != null ? text : Convert.ToString(value, CultureInfo.InvariantCulture);
+		string stringValue = value as string;
+		return stringValue != null ? stringValue : Convert.ToString(value, CultureInfo.InvariantCulture);
 	}
 
 	public static int GetInt(Hashtable data, string key, int defaultValue)
