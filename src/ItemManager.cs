@@ -329,12 +329,12 @@ public class ItemManager : MonoBehaviour
 		}
 		foreach (string line in File.ReadAllLines(filePath))
 		{
-			string text = line.Trim();
-			if (text.Length == 0 || text.StartsWith("#"))
+			string trimmedLine = line.Trim();
+			if (trimmedLine.Length == 0 || trimmedLine.StartsWith("#"))
 			{
 				continue;
 			}
-			ShopValueData data = JsonUtility.FromJson<ShopValueData>(text);
+			ShopValueData data = JsonUtility.FromJson<ShopValueData>(trimmedLine);
 			if (data != null && GetValues(data.Name) == null)
 			{
 				ShopValueManager.instance.LoadData(data);
