@@ -39,18 +39,18 @@ public class Item_Collection : Item_NonConsumableProduct
 
 	public int CountUnlockedItems()
 	{
-		int num = 0;
+		int unlockedCount = 0;
 		for (int i = 0; i < Reward.items.Count; i++)
 		{
 			if (Reward != null)
 			{
 				if ((bool)Reward.items[i] && Reward.items[i].Unlocked)
 				{
-					num++;
+					unlockedCount++;
 				}
 			}
 		}
-		return num;
+		return unlockedCount;
 	}
 
 	public override void OnPurchase(string transactionId)
