@@ -30,7 +30,6 @@ public abstract class Item_Product : Item
 	public string GetGiftTexture(string name)
 	{
 		// Always uses the ANDROID folder.
-		string text = "Texture/SaleGift/ANDROID/" + name;
-		return text;
+		return "Texture/SaleGift/ANDROID/" + name;
 	}
 }
