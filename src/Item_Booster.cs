@@ -71,7 +71,7 @@ public class Item_Booster : Item
 			if (Used != null)
 			{
 				Used(this);
-				if ((bool)Player.Instance && Player.Instance is Player_Dead)
+				if (Player.Instance && Player.Instance is Player_Dead)
 				{
 					Player.Instance.GetComponent<CircleCollider2D>().radius = 0f;
 				}

@@ -50,7 +50,7 @@ public class Item_CoinMagnet : Item_Booster
 
 	protected override void OnDestroy()
 	{
-		if ((bool)m_magnetBackpackInstance)
+		if (m_magnetBackpackInstance)
 		{
 			Pool.Despawn(m_magnetBackpackInstance);
 			m_magnetBackpackInstance = null;

@@ -44,7 +44,7 @@ public class Item_Collection : Item_NonConsumableProduct
 		{
 			if (Reward != null)
 			{
-				if ((bool)Reward.items[i] && Reward.items[i].Unlocked)
+				if (Reward.items[i] && Reward.items[i].Unlocked)
 				{
 					unlockedCount++;
 				}

@@ -12,7 +12,7 @@ public class Item_SuperBlueBoost : Item_Booster
 	{
 		get
 		{
-			if ((bool)Player.Instance && Player.Instance.IgnitionLevel == FlamePowerup.Level.SuperBlue)
+			if (Player.Instance && Player.Instance.IgnitionLevel == FlamePowerup.Level.SuperBlue)
 			{
 				return Player.Instance.FlamePowerup.FlameRatio;
 			}

@@ -54,7 +54,7 @@ public class PenguinPeaksEnvironmentModifier : MissionEnvironmentModifierSinglet
 		RockModifier();
 		// Location reloads only after all spawn and bundle entries are replaced, so it sees the
 		// whole new theme at once.
-		if ((bool)Location.Instance)
+		if (Location.Instance)
 		{
 			Location.Instance.Reload();
 		}
