@@ -97,14 +97,14 @@ public class PenguinPeaksEnvironmentModifier : MissionEnvironmentModifierSinglet
 	private void TreeModifier()
 	{
 		int suitTypeSwitch = SwitchSuitType(m_type);
-		Location component = GetComponent<Location>();
-		for (int i = 0; i < component.spawnSettings.spawnParams.Length; i++)
+		Location location = GetComponent<Location>();
+		for (int i = 0; i < location.spawnSettings.spawnParams.Length; i++)
 		{
-			if (IsMyTree(component.spawnSettings.spawnParams[i]))
+			if (IsMyTree(location.spawnSettings.spawnParams[i]))
 			{
 				// Matching is by name against every variant, so a tree already swapped to another
 				// theme is still recognised and swapped again.
-				component.spawnSettings.spawnParams[i] = trees[suitTypeSwitch];
+				location.spawnSettings.spawnParams[i] = trees[suitTypeSwitch];
 			}
 		}
 	}
@@ -124,14 +124,14 @@ public class PenguinPeaksEnvironmentModifier : MissionEnvironmentModifierSinglet
 	private void BundleModifier()
 	{
 		int suitTypeSwitch = SwitchSuitType(m_type);
-		Location component = GetComponent<Location>();
+		Location location = GetComponent<Location>();
 		for (int i = 0; i < bundlesModifier.Length; i++)
 		{
-			for (int j = 0; j < component.assetSettings.environmentBundles.Length; j++)
+			for (int j = 0; j < location.assetSettings.environmentBundles.Length; j++)
 			{
-				if (IsMyBundle(component.assetSettings.environmentBundles[j], bundlesModifier[i].m_bundlesType))
+				if (IsMyBundle(location.assetSettings.environmentBundles[j], bundlesModifier[i].m_bundlesType))
 				{
-					component.assetSettings.environmentBundles[j] = bundlesModifier[i].m_bundles[suitTypeSwitch];
+					location.assetSettings.environmentBundles[j] = bundlesModifier[i].m_bundles[suitTypeSwitch];
 					// Only the first bundle whose name contains the type string is replaced per
 					// modifier entry.
 					break;
@@ -152,26 +152,26 @@ public class PenguinPeaksEnvironmentModifier : MissionEnvironmentModifierSinglet
 	private void RockModifier()
 	{
 		int suitTypeSwitch = SwitchSuitType(m_type);
-		Location component = GetComponent<Location>();
-		for (int i = 0; i < component.spawnSettings.initialQueuedSpawns.Length; i++)
+		Location location = GetComponent<Location>();
+		for (int i = 0; i < location.spawnSettings.initialQueuedSpawns.Length; i++)
 		{
-			if (IsMyRock(component.spawnSettings.initialQueuedSpawns[i].spawnParams, rocks_Starting.m_rocks))
+			if (IsMyRock(location.spawnSettings.initialQueuedSpawns[i].spawnParams, rocks_Starting.m_rocks))
 			{
-				component.spawnSettings.initialQueuedSpawns[i].spawnParams = rocks_Starting.m_rocks[suitTypeSwitch];
+				location.spawnSettings.initialQueuedSpawns[i].spawnParams = rocks_Starting.m_rocks[suitTypeSwitch];
 				// Only the first matching starting rock is replaced; later matches keep their
 				// current variant.
 				break;
 			}
 		}
-		for (int j = 0; j < component.spawnSettings.spawnParams.Length; j++)
+		for (int j = 0; j < location.spawnSettings.spawnParams.Length; j++)
 		{
-			if (IsMyRock(component.spawnSettings.spawnParams[j], rocks_01.m_rocks))
+			if (IsMyRock(location.spawnSettings.spawnParams[j], rocks_01.m_rocks))
 			{
-				component.spawnSettings.spawnParams[j] = rocks_01.m_rocks[suitTypeSwitch];
+				location.spawnSettings.spawnParams[j] = rocks_01.m_rocks[suitTypeSwitch];
 			}
-			else if (IsMyRock(component.spawnSettings.spawnParams[j], rocks_02.m_rocks))
+			else if (IsMyRock(location.spawnSettings.spawnParams[j], rocks_02.m_rocks))
 			{
-				component.spawnSettings.spawnParams[j] = rocks_02.m_rocks[suitTypeSwitch];
+				location.spawnSettings.spawnParams[j] = rocks_02.m_rocks[suitTypeSwitch];
 			}
 		}
 	}
