@@ -66,6 +66,8 @@ public class GUIPlayerName : MonoBehaviour {
                 }
             }
         }
+        // The avatar picker closes through its own stop, which also hides its panel.
+        if (avatarEditTransition.IsShowing) StopEditingAvatar();
         if (m_isEditing)
         {
                 // Tells StopEditingName that masking has already run, so it does not call back

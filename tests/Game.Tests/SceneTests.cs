@@ -110,6 +110,12 @@ public class SceneTests
 	{
 		GameFixture.StartAtSetup();
 		Program.Execute("maleButton");
+		// A tap on the overlay closes the avatar picker as well.
+		GUIPlayerName setupName = GUIScreen.Get<GUIScreen_Tutorials>().playerName;
+		Program.Execute("avatarEditButton");
+		Program.Execute("overlayButton");
+		Assert.False(setupName.avatarEditTransition.IsShowing);
+		Assert.False(setupName.avatarEditButton.IsSelected);
 		Program.Execute("type nameInput shitBob");
 		Program.Execute("SureEditName");
 		Assert.Equal("*Bob", SaveGameManager.LocalPlayerName);
