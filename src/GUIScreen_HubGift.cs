@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Screen that either plays out a reward collection and then loads a mission it holds, or prompts
-/// for a video or playable ad.
+/// Screen that either plays out a reward collection and then loads a mission it holds, plays out
+/// queued pending rewards, or prompts for a video or playable ad.
 /// </summary>
 public class GUIScreen_HubGift : GUIScreen
 {
@@ -253,6 +253,10 @@ public class GUIScreen_HubGift : GUIScreen
 				}
 			}
 			GiftManager.Instance.ShowCollection(m_collection, OnFinishedGifting);
+		}
+		else if(m_pendingRewards.Count > 0)
+		{
+			GiftManager.Instance.ShowPendingRewards(m_pendingRewards, OnFinishedGifting);
 		}
 		else
 		{

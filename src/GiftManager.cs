@@ -28,6 +28,13 @@ public class GiftManager {
 		GUIPiece.Get<GUIPiece_Gift>().ShowCollection(collection);
 	}
 
+	public void ShowPendingRewards(List<PendingReward> pendingRewards, Action<bool> callback) {
+		m_giftCallback = callback;
+
+		GUIPiece.Get<GUIPiece_Gift>().FinishedShowingGifts += OnFinishedShowingGifts;
+		GUIPiece.Get<GUIPiece_Gift>().ShowGiftsForPendingRewards(pendingRewards);
+	}
+
 	void OnFinishedShowingGifts() {
 		// Unsubscribes before cleanup so a later ShowCollection does not fire this handler twice.
 		GUIPiece.Get<GUIPiece_Gift>().FinishedShowingGifts -= OnFinishedShowingGifts;

@@ -83,7 +83,7 @@ public class SdkTests : IDisposable
 	[Fact]
 	public void AdManagerPicksANetworkForAZoneAndHandsItsRewardsOnOnce()
 	{
-		Start();
+		GameFixture.StartAtTitle();
 		AdManager_Test network = new GameObject("AdManager_Test").AddComponent<AdManager_Test>();
 		network.excludedZoneIds.Add("menu");
 		network.testRewards = new[] { new AdManager_Test.TestReward { id = "coins", amount = 300 } };
@@ -102,6 +102,20 @@ public class SdkTests : IDisposable
 		Assert.Equal(300, Assert.IsType<Reward_Coins>(reward).coins);
 		Assert.False(AdManager.HasPendingRewards());
 		Assert.Empty(AdManager.GetRewards());
+
+		// Rewards that arrive later are given on the gift screen that the shop opens for them.
+		AdManager.ShowAd("hub", AdType.Offer, null);
+		GameFixture.RunUntil(AdManager.HasPendingRewards, 1000);
+		int coins = SaveGameManager.Coins;
+		Program.Execute("shop_Button");
+		GUIPiece_Gift gift = GUIPiece.Get<GUIPiece_Gift>();
+		GameFixture.RunUntil(() => GUIScreen.Get<GUIScreen_HubGift>().IsOpen && gift.giftButton.gameObject.activeInHierarchy, 600);
+		UICamera.Click(gift.giftButton.gameObject);
+		GameFixture.RunUntil(() => SaveGameManager.Coins > coins, 600);
+		Assert.Equal(coins + 300, SaveGameManager.Coins);
+		GameFixture.RunUntil(() => gift.continueButton.gameObject.activeInHierarchy, 600);
+		UICamera.Click(gift.continueButton.gameObject);
+		GameFixture.RunUntil(() => GUIScreenManager.CurrentScreen == GUIScreen.Get<GUIScreen_HubShop>(), 600);
 	}
 
 	[Fact]
